@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+using NHibernate;
+using NHibernate.Criterion;
+using BelveNo.BusinessEntities;
+using BelveNo.DataContracts;
+
+internal sealed partial class ChannelGroupQuery : ServiceBase
+{
+	public List<ChannelGroup> GetChannelGroups(ChannelType channelType, bool visibleOnly)
+	{
+		ICriteria criteria = this.NHibernateSession.CreateCriteria<ChannelGroup>();
+		if (visibleOnly)
+		{
+			// The visibility filter is added only on request; the type filter and ordering always
+			// apply.
+			criteria = criteria.Add(Restrictions.Eq(StringLookup.GetString(-2013744232), true));
+		}
+		return criteria
+			.Add(Restrictions.Eq(StringLookup.GetString(-2013747965), channelType))
+			.AddOrder(Order.Asc(StringLookup.GetString(-2013744241)))
+			.AddOrder(Order.Asc(StringLookup.GetString(-2013744196)))
+			.List<ChannelGroup>() as List<ChannelGroup>;
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+
+using BelveNo.BusinessEntities;
+using BelveNo.DataContracts;
+
+internal sealed partial class ChannelGuideAssigner : ServiceBase
+{
+	public void SetGuideChannel(Guid channelId, Guid guideChannelId)
+	{
+		Channel channel = new ChannelByIdQuery(this.Context).GetChannel(channelId);
+		// An unknown channel id throws instead of creating a channel.
+		if (channel == null)
+		{
+			throw new BelveNoException(StringLookup.GetString(-2013744490) + channelId.ToString());
+		}
+		channel.GuideChannelId = guideChannelId;
+		this.NHibernateSession.Update(channel);
+	}
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+using NHibernate;
+using NHibernate.Criterion;
+using BelveNo.BusinessEntities;
+using BelveNo.DataContracts;
+
+internal sealed partial class ChannelQuery : ServiceBase
+{
+	public List<Channel> GetChannels(ChannelType channelType, bool visibleOnly)
+	{
+		ICriteria criteria = this.NHibernateSession.CreateCriteria<Channel>();
+		// Same filtering and primary order as the channel group query, with a different secondary
+		// sort property.
+		if (visibleOnly)
+		{
+			criteria = criteria.Add(Restrictions.Eq(StringLookup.GetString(-2013744232), true));
+		}
+		return criteria
+			.Add(Restrictions.Eq(StringLookup.GetString(-2013747965), channelType))
+			.AddOrder(Order.Asc(StringLookup.GetString(-2013744241)))
+			.AddOrder(Order.Asc(StringLookup.GetString(-2013744212)))
+			.List<Channel>() as List<Channel>;
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using BelveNo.DataContracts;
+using Channel = BelveNo.BusinessEntities.Channel;
+
+internal sealed class CurrentAndNextProgramLoader : ServiceBase
+{
+  public List<CurrentAndNextProgram> GetCurrentAndNextPrograms(Guid recordingServiceId, bool forRecordingOnly, bool doStationUpdate,
+                                                               LiveStream liveStream)
+  {
+    // Channels are loaded first so the guide lookup only covers channels of this recording
+    // service, optionally limited to those used for recording.
+    List<Channel> channels = new ChannelRepository(GetUnitOfWork()).GetFullChannelsForRecordingService(recordingServiceId, forRecordingOnly);
+    return new GuideRepository(GetUnitOfWork()).GetCurrentProgramsForChannels(channels, doStationUpdate, liveStream);
+  }
+} // end class

@@ -1,0 +1,13 @@
+using BelveNo.BusinessEntities;
+using NHibernate.Criterion;
+
+internal sealed class GuideChannelByIdReader : ServiceBase
+{
+  public GuideChannel FindGuideChannel(string guideChannelId)
+  {
+    // Returns null when no row matches. More than one match throws.
+    return GetSession().CreateCriteria<GuideChannel>()
+      .Add(Restrictions.Eq(StringLookup.Get(-2013743918), guideChannelId))
+      .UniqueResult<GuideChannel>();
+  }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+
+using NHibernate;
+using NHibernate.Criterion;
+
+using Iesi.Collections;
+
+using BelveNo.DataAccess;
+using BelveNo.DataContracts;
+using BelveNo.BusinessEntities;
+using BelveNo.Common;
+
+internal sealed class PluginRepository : ServiceBase
+{
+  public PluginService GetPlugin(Guid serviceId)
+  {
+    // Get returns null when no plugin has this id.
+    return Session.Get<PluginService>(serviceId);
+  }
+}
+
+internal sealed class GuideChannelRepository : ServiceBase
+{
+  public List<GuideChannel> GetChannelsByType(ChannelType channelType)
+  {
+    // Channels come back in ascending SortOrder, so callers can show them in that order.
+    return Session.CreateCriteria<GuideChannel>()
+        .Add(Restrictions.Eq("ChannelType", channelType))
+        .AddOrder(Order.Asc("SortOrder"))
+        .List<GuideChannel>() as List<GuideChannel>;
+  }
+}
+
+internal sealed class GuideChannelFinder : ServiceBase
+{
+  public GuideChannel FindChannelByName(string channelId)
+  {
+    ICriteria criteria = Session.CreateCriteria<GuideChannel>();
+    // UniqueResult returns null when no row matches and throws when more than one row matches, so
+    // the key must identify at most one channel.
+    return criteria.Add(Restrictions.Eq("SortOrder", channelId)).UniqueResult<GuideChannel>();
+  }
+}
+
+internal sealed class ActiveEventListenerRepository : ServiceBase
+{
+  public ActiveEventListener GetEventListener(string eventListenerID)
+  {
+    return Session.Get<ActiveEventListener>(eventListenerID);
+  }
+}

@@ -1,0 +1,15 @@
+using BelveNo.BusinessEntities;
+
+internal sealed partial class LastWatchedPositionReader : ServiceBase
+{
+	public int? GetLastWatchedPosition(string recordingFileName)
+	{
+		Recording recording = new RecordingFinder(this.Context).FindRecording(recordingFileName);
+		// Null means either no recording with that file name or no stored position.
+		if (recording != null)
+		{
+			return recording.LastWatchedPosition;
+		}
+		return null;
+	}
+}

@@ -1,0 +1,17 @@
+using NHibernate.Criterion;
+using BelveNo.Common;
+using BelveNo.BusinessEntities;
+
+internal sealed partial class LatestOutboxLoader : ServiceBase
+{
+	public MailOutbox LatestMailOutbox()
+	{
+		// Ascending order with a single result returns the oldest queued mail, or null when the
+		// outbox is empty.
+		return this.NHibernateSession
+			.CreateCriteria<MailOutbox>()
+			.AddOrder(Order.Asc(StringLookup.GetString(-2013745015)))
+			.SetMaxResults(1)
+			.UniqueResult<MailOutbox>();
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using BelveNo.DataContracts;
+using BelveNo.BusinessEntities;
+using NHibernate;
+using NHibernate.Criterion;
+using NHibernate.Transform;
+
+internal sealed class RecordingGroupsByCategoryQuery : ServiceBase
+{
+    public List<RecordingGroup> GetRecordingGroupsByCategory(ChannelType channelType)
+    {
+        // Select Category, MAX(StartTime), Count(Id), Count(StopTime) from Recording where ChannelType = @channelType and IsDeleted = 'False' Group By Category Order By Max(StartTime) Desc
+        var records = GetCurrentSession()
+            .CreateCriteria<Recording>()
+            .Add(Restrictions.Eq("ChannelType", channelType))
+            .Add(Restrictions.Eq("IsDeleted", false))
+            .SetProjection(Projections.ProjectionList()
+            .Add(Projections.GroupProperty("Category"), "Category")
+            .Add(Projections.Max("StartTime"), "LatestProgramStartTime")
+            .Add(Projections.Count("Id"), "RecordingsCount")
+            .Add(Projections.Count("StopTime"), "StopTimesCount")
+            )
+            .AddOrder(Order.Desc(Projections.Max("StartTime")))
+            .SetResultTransformer(Transformers.AliasToBean<GroupData>())
+            .List<GroupData>();
+
+        var results = new List<RecordingGroup>();
+        foreach (var record in records)
+        {
+            results.Add(new RecordingGroup()
+            {
+                RecordingGroupMode = RecordingGroupMode.Category,
+                ChannelType = channelType,
+                Category = record.Category,
+                LatestProgramStartTime = record.LatestProgramStartTime,
+                RecordingsCount = record.RecordingsCount,
+                IsRecording = (record.RecordingsCount != record.StopTimesCount) ? true : false,
+            });
+        }
+
+        return results;
+    }
+
+    private class GroupData
+    {
+        public string Category { get; set; }
+        public DateTime LatestProgramStartTime { get; set; }
+        public int RecordingsCount { get; set; }
+        public int StopTimesCount { get; set; }
+    }
+}

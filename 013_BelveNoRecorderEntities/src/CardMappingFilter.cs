@@ -1,0 +1,28 @@
+using System;
+
+using BelveNo.Recorder.Constants;
+
+namespace BelveNo.Recorder.Entities
+{
+  public class CardMappingFilter
+  {
+    public Guid CardId { get; set; }
+    public bool Mapped { get; set; }
+    public ServiceType? ServiceType { get; set; }
+    public string ServiceDisplayName { get; set; }
+    public string ProviderName { get; set; }
+    public int? MaxResults { get; set; }
+
+    /// <summary>
+    /// Only the two text fields count. Null and "" are both empty, and CardId, Mapped, ServiceType
+    /// and MaxResults are ignored.
+    /// </summary>
+    public bool IsEmptyFilter
+    {
+      get
+      {
+        return (String.IsNullOrEmpty(ServiceDisplayName) && String.IsNullOrEmpty(ProviderName));
+      }
+    }
+  }
+} 

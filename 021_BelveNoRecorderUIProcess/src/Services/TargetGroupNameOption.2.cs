@@ -1,0 +1,14 @@
+namespace BelveNo.Recorder.UI.Process.Services
+{
+  /// <summary>
+  /// Ways to name the target group: the provider's name, all channels, or a specific name.
+  /// </summary>
+  public enum TargetGroupNameOption
+  {
+    ServiceProviderName,
+
+    AllChannels,
+
+    Specific
+  }
+}
