@@ -1,0 +1,9 @@
+namespace BelveNo.DataContracts
+{
+    public enum ChannelLiveState
+    {
+        Tunable,
+        NotTunable,
+        NoFreeCard
+    }
+}

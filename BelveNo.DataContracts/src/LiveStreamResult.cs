@@ -1,0 +1,12 @@
+namespace BelveNo.DataContracts
+{
+    public enum LiveStreamResult
+    {
+        Success,
+        ChannelTuneFailed,
+        NoFreeCardFound,
+        NoRetunePossible,
+        IsScrambled,
+        UnknownError
+    }
+}

@@ -1,0 +1,10 @@
+namespace BelveNo.DataContracts
+{
+    public enum UpcomingCancellationReason
+    {
+        None,
+        Manual,
+        AlreadyQueued,
+        PreviouslyRecorded
+    }
+}
