@@ -69,13 +69,13 @@ internal sealed partial class SettingSaver : ServiceBase
   {
     // Some module names are remapped before lookup so that both spellings hit the same row.
     // UpdateSetting keeps the same mapping and must stay in step with this.
-    if (module.Equals(StringLookup.GetString(-2013745689), StringComparison.InvariantCultureIgnoreCase))
+    if (module.Equals(StringLookup.Get(-2013745689), StringComparison.InvariantCultureIgnoreCase))
     {
-      module = StringLookup.GetString(-2013745896);
+      module = StringLookup.Get(-2013745896);
     }
-    if (module.Equals(StringLookup.GetString(-2013745912), StringComparison.InvariantCultureIgnoreCase))
+    if (module.Equals(StringLookup.Get(-2013745912), StringComparison.InvariantCultureIgnoreCase))
     {
-      module = StringLookup.GetString(-2013745868);
+      module = StringLookup.Get(-2013745868);
     }
 
     BelveNo.BusinessEntities.Configuration config = (new ConfigurationReader(this.GetContext())).GetConfiguration(module, key);
@@ -86,8 +86,8 @@ internal sealed partial class SettingSaver : ServiceBase
       config.ConfigKey = key;
       config.DefaultValue = defaultValue;
       config.LastModifiedTime = DateTime.Now;
-      this.GetDataProvider().Save(config);
-      CacheNotifier.NotifyChanged(this.GetDataProvider(), module, key);
+      this.GetSession().Save(config);
+      CacheNotifier.NotifyChanged(this.GetSession(), module, key);
     }
     else
     {
@@ -96,9 +96,9 @@ internal sealed partial class SettingSaver : ServiceBase
       {
         config.DefaultValue = defaultValue;
         config.LastModifiedTime = DateTime.Now;
-        this.GetDataProvider().Update(config);
+        this.GetSession().Update(config);
 
-        CacheNotifier.NotifyChanged(this.GetDataProvider(), module, key);
+        CacheNotifier.NotifyChanged(this.GetSession(), module, key);
       }
     }
   }
@@ -110,13 +110,13 @@ internal sealed partial class SettingUpdater : ServiceBase
   {
     bool isKeyChanged = false;
 
-    if (module.Equals(StringLookup.GetString(-2013745689), StringComparison.InvariantCultureIgnoreCase))
+    if (module.Equals(StringLookup.Get(-2013745689), StringComparison.InvariantCultureIgnoreCase))
     {
-      module = StringLookup.GetString(-2013745896);
+      module = StringLookup.Get(-2013745896);
     }
-    if (module.Equals(StringLookup.GetString(-2013745912), StringComparison.InvariantCultureIgnoreCase))
+    if (module.Equals(StringLookup.Get(-2013745912), StringComparison.InvariantCultureIgnoreCase))
     {
-      module = StringLookup.GetString(-2013745868);
+      module = StringLookup.Get(-2013745868);
     }
 
     BelveNo.BusinessEntities.Configuration config = (new ConfigurationReader(this.GetContext())).GetConfiguration(module, key);
@@ -127,7 +127,7 @@ internal sealed partial class SettingUpdater : ServiceBase
       config.ConfigKey = key;
       config.Value = value;
       config.LastModifiedTime = DateTime.Now;
-      this.GetDataProvider().Save(config);
+      this.GetSession().Save(config);
       isKeyChanged = true;
     }
     else
@@ -141,7 +141,7 @@ internal sealed partial class SettingUpdater : ServiceBase
         {
           config.Value = value;
           config.LastModifiedTime = DateTime.Now;
-          this.GetDataProvider().Update(config);
+          this.GetSession().Update(config);
           isKeyChanged = true;
         }
       }
@@ -151,7 +151,7 @@ internal sealed partial class SettingUpdater : ServiceBase
     // the new value.
     if (isKeyChanged)
     {
-      CacheNotifier.NotifyChanged(this.GetDataProvider(), module, key);
+      CacheNotifier.NotifyChanged(this.GetSession(), module, key);
       EventPublisher.Publish(EventKind.ConfigurationChanged, new object[] { module, key });
     }
   }
@@ -174,7 +174,7 @@ internal sealed partial class GuideChannelCreator : ServiceBase
     channel.ChannelType = channelType;
     dbChannel = channel;
 
-    this.GetDataProvider().Save(dbChannel);
+    this.GetSession().Save(dbChannel);
 
     return dbChannel.GuideChannelId;
   }
@@ -198,7 +198,7 @@ internal sealed partial class VersionChecker : ServiceBase
 {
   public bool CheckForNewVersion(out BelveNo.DataContracts.NewVersionInfo newVersionInfo)
   {
-    string xml = new StringSettingReader(this.GetContext()).ReadStringSetting(StringLookup.GetString(-2013745896), StringLookup.GetString(-2013742967), false);
+    string xml = new StringSettingReader(this.GetContext()).ReadStringSetting(StringLookup.Get(-2013745896), StringLookup.Get(-2013742967), false);
 
     return ParseVersionInfo(xml, out newVersionInfo);
   }
@@ -214,35 +214,35 @@ internal sealed partial class VersionChecker : ServiceBase
         XPathDocument xmlDoc = new XPathDocument(xmlReader);
         XPathNavigator navigator = xmlDoc.CreateNavigator();
 
-        string parentNodeName = StringLookup.GetString(-2013742943);
+        string parentNodeName = StringLookup.Get(-2013742943);
 
         // An alternate parent node is used only when it exists in the document and either the
         // setting enables it or the running product version string matches.
-        bool checkAlternateVersions = new SettingsReader(this.GetContext()).ReadBoolSetting(StringLookup.GetString(-2013745896), StringLookup.GetString(-2013742887), true).Value;
+        bool checkAlternateVersions = new SettingsReader(this.GetContext()).ReadBoolSetting(StringLookup.Get(-2013745896), StringLookup.Get(-2013742887), true).Value;
         if (checkAlternateVersions
-          || StringLookup.GetString(-2013742850).Contains(StringLookup.GetString(-2013742870))
-          || StringLookup.GetString(-2013742850).Contains(StringLookup.GetString(-2013743081)))
+          || StringLookup.Get(-2013742850).Contains(StringLookup.Get(-2013742870))
+          || StringLookup.Get(-2013742850).Contains(StringLookup.Get(-2013743081)))
         {
-          if (navigator.SelectSingleNode(StringLookup.GetString(-2013743074)) != null)
+          if (navigator.SelectSingleNode(StringLookup.Get(-2013743074)) != null)
           {
-            parentNodeName = StringLookup.GetString(-2013743051);
+            parentNodeName = StringLookup.Get(-2013743051);
           }
         }
 
         // Get assembly version
-        string newAssemblyVersionString = GetNodeString(navigator, parentNodeName + StringLookup.GetString(-2013743061));
+        string newAssemblyVersionString = GetNodeString(navigator, parentNodeName + StringLookup.Get(-2013743061));
         Version newAssemblyVersion = new Version(newAssemblyVersionString);
 
         Version currentVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
-        string currentProductVersion = StringLookup.GetString(-2013742850);
+        string currentProductVersion = StringLookup.Get(-2013742850);
         // Only one trailing character is removed, so the suffix being tested is expected to be a
         // single character.
-        if (currentProductVersion.EndsWith(StringLookup.GetString(-2013743016)))
+        if (currentProductVersion.EndsWith(StringLookup.Get(-2013743016)))
         {
           currentProductVersion = currentProductVersion.Substring(0, currentProductVersion.Length - 1);
         }
 
-        string newProductVersion = GetNodeString(navigator, parentNodeName + StringLookup.GetString(-2013743040));
+        string newProductVersion = GetNodeString(navigator, parentNodeName + StringLookup.Get(-2013743040));
 
         int versionCompareResult = newAssemblyVersion.CompareTo(currentVersion);
         if (versionCompareResult > 0 || (versionCompareResult == 0 && currentProductVersion != newProductVersion))
@@ -250,8 +250,8 @@ internal sealed partial class VersionChecker : ServiceBase
           newVersionInfo = new BelveNo.DataContracts.NewVersionInfo();
           newVersionInfo.AssemblyVersion = newAssemblyVersionString;
           newVersionInfo.ProductVersion = newProductVersion;
-          newVersionInfo.Name = GetNodeString(navigator, parentNodeName + StringLookup.GetString(-2013743026));
-          newVersionInfo.Url = GetNodeString(navigator, parentNodeName + StringLookup.GetString(-2013742981));
+          newVersionInfo.Name = GetNodeString(navigator, parentNodeName + StringLookup.Get(-2013743026));
+          newVersionInfo.Url = GetNodeString(navigator, parentNodeName + StringLookup.Get(-2013742981));
         }
       }
     }

@@ -8,7 +8,7 @@ internal sealed partial class ChannelCreator : ServiceBase
 {
 	public void AddChannelIfMissing(Guid guideChannelId, ChannelType channelType, string displayName, string groupName)
 	{
-		IList channels = new GuideChannelQuery(this.Context).GetChannelsForGuideChannel(guideChannelId);
+		IList channels = new GuideChannelQuery(this.GetContext()).GetChannelsForGuideChannel(guideChannelId);
 		// A channel is created only when none is linked to the guide channel yet, so repeated
 		// calls do not add duplicates.
 		if (channels.Count == 0)
@@ -20,14 +20,14 @@ internal sealed partial class ChannelCreator : ServiceBase
 			channel.DisplayName = displayName;
 			channel.VisibleInGuide = true;
 			channel.Sequence = 0;
-			this.NHibernateSession.Save(channel);
+			this.GetSession().Save(channel);
 
 			// The group link needs the saved channel's id, so it is made after the channel is
 			// saved.
 			if (!string.IsNullOrEmpty(groupName))
 			{
-				Guid channelGroupId = new ChannelIdentifierFactory(this.Context).CreateIdentifier(channelType, groupName);
-				new ChannelGroupAssigner(this.Context).AddChannelToGroup(channel.ChannelId, channelGroupId);
+				Guid channelGroupId = new ChannelIdentifierFactory(this.GetContext()).CreateIdentifier(channelType, groupName);
+				new ChannelGroupAssigner(this.GetContext()).AddChannelToGroup(channel.ChannelId, channelGroupId);
 			}
 		}
 	}

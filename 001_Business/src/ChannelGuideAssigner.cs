@@ -7,13 +7,13 @@ internal sealed partial class ChannelGuideAssigner : ServiceBase
 {
 	public void SetGuideChannel(Guid channelId, Guid guideChannelId)
 	{
-		Channel channel = new ChannelByIdQuery(this.Context).GetChannel(channelId);
+		Channel channel = new ChannelByIdQuery(this.GetContext()).GetChannel(channelId);
 		// An unknown channel id throws instead of creating a channel.
 		if (channel == null)
 		{
-			throw new BelveNoException(StringLookup.GetString(-2013744490) + channelId.ToString());
+			throw new BelveNoException(StringLookup.Get(-2013744490) + channelId.ToString());
 		}
 		channel.GuideChannelId = guideChannelId;
-		this.NHibernateSession.Update(channel);
+		this.GetSession().Update(channel);
 	}
 }

@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
@@ -6,6 +7,11 @@ using Channel = BelveNo.BusinessEntities.Channel;
 
 internal sealed class ChannelProgramBuilder : ServiceBase
 {
+  public ChannelProgramBuilder(ISessionContext context)
+    : base(context)
+  {
+  }
+
   /// <summary>
   /// A null channelType means every channel type. Each matching program yields one entry per
   /// visible linked channel, so results can outnumber search hits.
@@ -23,11 +29,11 @@ internal sealed class ChannelProgramBuilder : ServiceBase
     // summary shape.
     if (simpleExpression)
     {
-      searchResults = new SimpleGuideProgramFinder(GetUnitOfWork()).FindGuideProgramsBySimpleSearchExpression(expression, doStationUpdate);
+      searchResults = new SimpleGuideProgramFinder(GetContext()).FindGuideProgramsBySimpleSearchExpression(expression, doStationUpdate);
     }
     else
     {
-      searchResults = new GuideProgramFinder(GetUnitOfWork()).ListGuidePrograms(expression, doStationUpdate);
+      searchResults = new GuideProgramFinder(GetContext()).ListGuidePrograms(expression, doStationUpdate);
     }
 
     // Get the channels linked to each program
@@ -35,7 +41,7 @@ internal sealed class ChannelProgramBuilder : ServiceBase
     {
       if (!channelList.ContainsKey(program.GuideChannelId))
       {
-        channelList[program.GuideChannelId] = new GuideChannelQuery(GetUnitOfWork()).GetSchedulableChannelsForGuideChannel(program.GuideChannelId);
+        channelList[program.GuideChannelId] = new GuideChannelQuery(GetContext()).GetSchedulableChannelsForGuideChannel(program.GuideChannelId);
       }
       List<Channel> channels = channelList[program.GuideChannelId];
 

@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 using NHibernate;
@@ -13,6 +14,11 @@ using Channel = BelveNo.BusinessEntities.Channel;
 /// </summary>
 internal sealed class CurrentAndNextProgramProvider : ServiceBase
 {
+    public CurrentAndNextProgramProvider(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public CurrentAndNextProgram GetCurrentAndNext(Guid channelId, bool previewOnly, LiveStream liveStream)
     {
         Channel channel = new ChannelByIdQuery(GetContext()).GetChannel(channelId);
@@ -89,7 +95,7 @@ internal sealed class CurrentAndNextProgramProvider : ServiceBase
             }
         }
 
-        ICriteria criteria = GetNHibernateSession().CreateCriteria(typeof(BelveNo.BusinessEntities.GuideProgram));
+        ICriteria criteria = GetSession().CreateCriteria(typeof(BelveNo.BusinessEntities.GuideProgram));
         // Above 30 guide channel ids no channel filter is added, so programmes of every guide
         // channel are read and the matching loop below picks out the relevant ones.
         if (guideChannelIds.Count <= 30)

@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 using NHibernate;
@@ -10,6 +11,11 @@ using BelveNo.BusinessEntities;
 
 internal sealed class RecordingPendingRenameQuery : ServiceBase
 {
+	public RecordingPendingRenameQuery(ISessionContext context)
+	  : base(context)
+	{
+	}
+
 	public RecordingPendingRename FindPendingRename(Guid argRecordingId)
 	{
 		// Returns null when the recording has no pending rename; more than one matching row makes
@@ -25,6 +31,11 @@ internal sealed class RecordingPendingRenameQuery : ServiceBase
 
 internal sealed class ChannelRecordingSummaryQuery : ServiceBase
 {
+	public ChannelRecordingSummaryQuery(ISessionContext context)
+	  : base(context)
+	{
+	}
+
 	public List<BelveNo.DataContracts.RecordingSummary> FindRecordingSummaries(BelveNo.DataContracts.ChannelType argChannelType, string argRecordingFileName, bool calculateTimesInUtc)
 	{
 		// The default order is newest StartTime first.
@@ -62,6 +73,11 @@ internal sealed class ChannelRecordingSummaryQuery : ServiceBase
 
 internal sealed class ChannelIdRecordingSummaryQuery : ServiceBase
 {
+	public ChannelIdRecordingSummaryQuery(ISessionContext context)
+	  : base(context)
+	{
+	}
+
 	/// <summary>
 	/// List of Recording Summaries by GroupId.
 	/// </summary>
@@ -98,6 +114,11 @@ internal sealed class ChannelIdRecordingSummaryQuery : ServiceBase
 
 internal sealed class ChannelByIdQuery : ServiceBase
 {
+	public ChannelByIdQuery(ISessionContext context)
+	  : base(context)
+	{
+	}
+
 	/// <summary>
 	/// Get Channel object by Id
 	/// </summary>
@@ -111,6 +132,11 @@ internal sealed class ChannelByIdQuery : ServiceBase
 
 internal sealed class ChannelByTypeAndNumberQuery : ServiceBase
 {
+	public ChannelByTypeAndNumberQuery(ISessionContext context)
+	  : base(context)
+	{
+	}
+
 	/// <summary>
 	/// Get Channel object by ChannelType and DvbServiceId
 	/// </summary>
@@ -128,6 +154,11 @@ internal sealed class ChannelByTypeAndNumberQuery : ServiceBase
 
 internal sealed class ChannelGroupByNameQuery : ServiceBase
 {
+	public ChannelGroupByNameQuery(ISessionContext context)
+	  : base(context)
+	{
+	}
+
 	/// <summary>
 	/// Get ChannelGroup object by GroupName and ChannelType
 	/// </summary>

@@ -1,8 +1,14 @@
+using BelveNo.Business.Common;
 using BelveNo.BusinessEntities;
 using NHibernate.Criterion;
 
 internal sealed class GuideChannelByIdReader : ServiceBase
 {
+  public GuideChannelByIdReader(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public GuideChannel FindGuideChannel(string guideChannelId)
   {
     // Returns null when no row matches. More than one match throws.

@@ -1,4 +1,6 @@
+using BelveNo.Business.Common;
 using BelveNo.BusinessEntities;
+using GuideChannel = BelveNo.BusinessEntities.GuideChannel;
 using BelveNo.DataContracts;
 using NHibernate.Criterion;
 using BelveNo.DataAccess;
@@ -6,6 +8,11 @@ using System;
 
 internal sealed class GuideChannelSaver2 : ServiceBase
 {   
+         public GuideChannelSaver2(ISessionContext context)
+           : base(context)
+         {
+         }
+
          
       public GuideChannel SaveGuideChannel(GuideChannel guideChannel)
         {
@@ -15,12 +22,12 @@ internal sealed class GuideChannelSaver2 : ServiceBase
             {
                 //This is an insert
                 guideChannel.GuideChannelId = Guid.NewGuid();
-                base.UnitOfWork.Save(guideChannel);
+                base.GetSession().Save(guideChannel);
             }
             else
             {
                 //This is an update
-                base.UnitOfWork.Update(guideChannel);
+                base.GetSession().Update(guideChannel);
             }
             return guideChannel;
         }

@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 
@@ -9,23 +10,34 @@ using Iesi.Collections;
 using BelveNo.DataAccess;
 using BelveNo.DataContracts;
 using BelveNo.BusinessEntities;
+using GuideChannel = BelveNo.BusinessEntities.GuideChannel;
 using BelveNo.Common;
 
 internal sealed class PluginRepository : ServiceBase
 {
+  public PluginRepository(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public PluginService GetPlugin(Guid serviceId)
   {
     // Get returns null when no plugin has this id.
-    return Session.Get<PluginService>(serviceId);
+    return GetSession().Get<PluginService>(serviceId);
   }
 }
 
 internal sealed class GuideChannelRepository : ServiceBase
 {
+  public GuideChannelRepository(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public List<GuideChannel> GetChannelsByType(ChannelType channelType)
   {
     // Channels come back in ascending SortOrder, so callers can show them in that order.
-    return Session.CreateCriteria<GuideChannel>()
+    return GetSession().CreateCriteria<GuideChannel>()
         .Add(Restrictions.Eq("ChannelType", channelType))
         .AddOrder(Order.Asc("SortOrder"))
         .List<GuideChannel>() as List<GuideChannel>;
@@ -34,9 +46,14 @@ internal sealed class GuideChannelRepository : ServiceBase
 
 internal sealed class GuideChannelFinder : ServiceBase
 {
+  public GuideChannelFinder(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public GuideChannel FindChannelByName(string channelId)
   {
-    ICriteria criteria = Session.CreateCriteria<GuideChannel>();
+    ICriteria criteria = GetSession().CreateCriteria<GuideChannel>();
     // UniqueResult returns null when no row matches and throws when more than one row matches, so
     // the key must identify at most one channel.
     return criteria.Add(Restrictions.Eq("SortOrder", channelId)).UniqueResult<GuideChannel>();
@@ -45,8 +62,13 @@ internal sealed class GuideChannelFinder : ServiceBase
 
 internal sealed class ActiveEventListenerRepository : ServiceBase
 {
+  public ActiveEventListenerRepository(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public ActiveEventListener GetEventListener(string eventListenerID)
   {
-    return Session.Get<ActiveEventListener>(eventListenerID);
+    return GetSession().Get<ActiveEventListener>(eventListenerID);
   }
 }

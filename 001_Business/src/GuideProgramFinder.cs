@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +10,11 @@ using BelveNo.DataContracts;
 
 internal sealed class GuideProgramFinder: ServiceBase
 {
+  public GuideProgramFinder(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public List<GuideProgramSummary> ListGuidePrograms( string channelId, bool toDateInThePast )
   {
     ICriteria criteria = GetSession().CreateCriteria<BelveNo.BusinessEntities.GuideProgram>()

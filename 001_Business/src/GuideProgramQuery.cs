@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 using BelveNo.BusinessEntities;
@@ -5,6 +6,11 @@ using NHibernate.Criterion;
 
 internal sealed class GuideProgramQuery : ServiceBase
 {
+  public GuideProgramQuery(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public List<GuideProgram> GetGuidePrograms(Guid guideChannelId, DateTime lowerTime, DateTime upperTime, bool loadDetails)
   {
     // Both time bounds are exclusive. Rows come ascending by the same property as the upper bound,

@@ -1,9 +1,15 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
 
 internal sealed class GuideProgramSummaryQuery : ServiceBase
 {
+  public GuideProgramSummaryQuery(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public List<GuideProgramSummary> GetProgramSummaries(Guid[] guideChannelIds, DateTime lowerTime, DateTime upperTime)
   {
     List<GuideProgramSummary> summaries = new List<GuideProgramSummary>();

@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System.Collections.Generic;
 using BelveNo.BusinessEntities;
 using NHibernate;
@@ -10,11 +11,16 @@ using System;
 /// </summary>
 internal sealed class GuideProgramTitleSearch : ServiceBase
 {
+    public GuideProgramTitleSearch(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public StringArray FindTitles(BelveNo.DataContracts.ChannelType? channelType, string channelName, bool includePastPrograms)
     {
         // Matches a name at its start, after a space, after "(" or after "/ ". For example, "News"
         // matches "BBC News" and "(News 24)".
-        ICriteria criteria = GetNHibernateSession()
+        ICriteria criteria = GetSession()
             .CreateCriteria<GuideProgram>("gp")
             .CreateAlias("GuideChannel", "gc")
             .CreateAlias("gc.Channels", "chs")

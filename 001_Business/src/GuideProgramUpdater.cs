@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BelveNo.BusinessEntities;
+using GuideProgram = BelveNo.BusinessEntities.GuideProgram;
 using BelveNo.DataContracts;
 using BelveNo.DataAccess;
 

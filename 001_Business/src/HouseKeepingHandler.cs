@@ -17,6 +17,11 @@ using LogEntry = BelveNo.BusinessEntities.LogEntry;
 
 internal sealed class CacheClearer: ServiceBase
 {
+  public CacheClearer(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void ClearCaches()
   {
     IoC.Get<IWordFragmentsCache>().Clear();
@@ -26,6 +31,11 @@ internal sealed class CacheClearer: ServiceBase
 
 internal sealed class OldEntryPurger: ServiceBase
 {
+  public OldEntryPurger(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void PurgeOldEntries()
   {
     // Cutoff is local midnight two months back, e.g. run on 15 May, rows started before 15 March
@@ -40,6 +50,11 @@ internal sealed class OldEntryPurger: ServiceBase
 
 internal sealed class LogMailer: ServiceBase
 {
+  public LogMailer(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void SendLogMail( LogEntry logEntry )
   {
     string mailTo = new StringSettingReader(GetContext()).ReadStringSetting( BelveNoConstants.SettingsGroupName, BelveNoConstants.LogAlarmRecipient, true );
@@ -93,6 +108,11 @@ internal sealed class LogMailer: ServiceBase
 
 internal sealed class RecordingStatusUpdater: ServiceBase
 {
+  public RecordingStatusUpdater(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void UpdateStatusById( int daysToKeepLogEntries )
   {
     ISQLQuery query = GetSession().CreateSQLQuery( BelveNoConstants.SchedulingQueryRunnerRemoveOldLogEntries );
@@ -103,6 +123,11 @@ internal sealed class RecordingStatusUpdater: ServiceBase
 
 internal sealed class LogSourceLister: ServiceBase
 {
+  public LogSourceLister(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public string[] GetLogSources()
   {
     List<string> results = GetSession().CreateCriteria(typeof(LogEntry))

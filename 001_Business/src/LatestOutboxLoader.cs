@@ -8,9 +8,9 @@ internal sealed partial class LatestOutboxLoader : ServiceBase
 	{
 		// Ascending order with a single result returns the oldest queued mail, or null when the
 		// outbox is empty.
-		return this.NHibernateSession
+		return this.GetSession()
 			.CreateCriteria<MailOutbox>()
-			.AddOrder(Order.Asc(StringLookup.GetString(-2013745015)))
+			.AddOrder(Order.Asc(StringLookup.Get(-2013745015)))
 			.SetMaxResults(1)
 			.UniqueResult<MailOutbox>();
 	}

@@ -42,7 +42,7 @@ internal sealed class LogWriter : ServiceBase
 
     // Only Error and Fatal entries are mailed.
     if (entry.LogSeverity == LogSeverity.Error || entry.LogSeverity == LogSeverity.Fatal)
-      new LogMailer(this.GetSessionContext()).SendLogMail(entry);
+      new LogMailer(this.GetContext()).SendLogMail(entry);
 
     return entry.LogId;
   }

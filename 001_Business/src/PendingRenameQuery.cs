@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
 using BelveNo.BusinessEntities;
@@ -6,9 +7,14 @@ using NHibernate.Criterion;
 
 internal sealed class PendingRenameQuery : ServiceBase
 {
+    public PendingRenameQuery(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public List<RecordingPendingRename> GetPendingRenames()
     {
-        var results = GetCurrentSession()
+        var results = GetSession()
             .CreateCriteria<RecordingPendingRename>()
             .List<RecordingPendingRename>() as List<RecordingPendingRename>;
 

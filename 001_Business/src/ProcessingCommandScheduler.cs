@@ -1,9 +1,15 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 using BelveNo.BusinessEntities;
 
 internal sealed class ProcessingCommandScheduler : ServiceBase
 {
+  public ProcessingCommandScheduler(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void ScheduleCommand(Recording recording, ProcessingCommand cmd)
   {
     // Any run mode other than AtGivenTime queues the command to run immediately.

@@ -19,7 +19,7 @@ internal sealed partial class RecordingByIdLoader : ServiceBase
 
 	public Recording GetRecording(Guid recordingId)
 	{
-		return this.NHibernateSession.Get<Recording>(recordingId);
+		return this.GetSession().Get<Recording>(recordingId);
 	}
 
 	internal static ProjectionList GroupedRecordingProjections()
@@ -29,7 +29,7 @@ internal sealed partial class RecordingByIdLoader : ServiceBase
 		// so result rows map back by the same property names.
 		foreach (int propertyId in _groupedPropertyIds)
 		{
-			string propertyName = StringLookup.GetString(propertyId);
+			string propertyName = StringLookup.Get(propertyId);
 			projections.Add(Projections.GroupProperty(propertyName), propertyName);
 		}
 		return projections;

@@ -1,7 +1,13 @@
+using BelveNo.Business.Common;
 using System;
 
 internal sealed class RecordingDataPurger : ServiceBase
 {
+    public RecordingDataPurger(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public void PurgeRecordingData(Guid recordingId)
     {
         // All three statements bind the same named parameter to the recording id and run in this

@@ -10,7 +10,7 @@ internal sealed partial class RecordingFileFormatResolver : ServiceBase
 		RecordingFileFormat fileFormat = null;
 		if (recordingFileFormatId.HasValue)
 		{
-			fileFormat = new RecordingFileFormatLoader(this.Context).GetRecordingFileFormat(recordingFileFormatId.Value);
+			fileFormat = new RecordingFileFormatLoader(this.GetContext()).GetRecordingFileFormat(recordingFileFormatId.Value);
 		}
 		// An id with no stored format falls through to the configured defaults, the same as having
 		// no id.
@@ -24,12 +24,12 @@ internal sealed partial class RecordingFileFormatResolver : ServiceBase
 		// single setting and ignores the flag.
 		if (channelType == ChannelType.Television)
 		{
-			settingKey = useAlternateFormat ? StringLookup.GetString(-2013748971) : StringLookup.GetString(-2013748749);
+			settingKey = useAlternateFormat ? StringLookup.Get(-2013748971) : StringLookup.Get(-2013748749);
 		}
 		else
 		{
-			settingKey = StringLookup.GetString(-2013748940);
+			settingKey = StringLookup.Get(-2013748940);
 		}
-		return new StringSettingReader(this.Context).ReadStringSetting(StringLookup.GetString(-2013745896), settingKey, true);
+		return new StringSettingReader(this.GetContext()).ReadStringSetting(StringLookup.Get(-2013745896), settingKey, true);
 	}
 }

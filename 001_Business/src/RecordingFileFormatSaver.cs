@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.ServiceModel;
 using BelveNo.BusinessEntities;
@@ -7,6 +8,11 @@ using BelveNo.Common;
 
 internal sealed class RecordingFileFormatSaver : ServiceBase
 {
+    public RecordingFileFormatSaver(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public void SaveRecordingFileFormat(RecordingFileFormat recordingFileFormat)
     {
         // An empty id marks a new entry, so it gets a fresh Guid and is inserted; any other id is

@@ -48,7 +48,7 @@ internal sealed class RecordingFinalizer : ServiceBase
     // process-wide lock.
     lock (RecordingFinalizer.lockObject)
     {
-      recording = new RecordingFinder(this.GetSessionContext()).FindRecording(recordingName);
+      recording = new RecordingFinder(this.GetContext()).FindRecording(recordingName);
 
       // Missing, pending-delete or already stopped recordings return at once, so repeated calls
       // publish and log nothing.
@@ -73,8 +73,8 @@ internal sealed class RecordingFinalizer : ServiceBase
           recording.ChannelDisplayName, programTitle, recording.ProgramStartTime);
 
         Logger.Error(logMessage);
-        new RecordingDeleter(this.GetSessionContext()).DeleteRecording(recordingName, true);
-        new LogWriter(this.GetSessionContext()).SaveLogEntry(StringLookup.Get(-2013746661), LogSeverity.Error, logMessage);
+        new RecordingDeleter(this.GetContext()).DeleteRecording(recordingName, true);
+        new LogWriter(this.GetContext()).SaveLogEntry(StringLookup.Get(-2013746661), LogSeverity.Error, logMessage);
 
         return;
       }
@@ -89,7 +89,7 @@ internal sealed class RecordingFinalizer : ServiceBase
         recording.ChannelDisplayName, programTitle);
 
       Logger.Info(logPreMessage);
-      new LogWriter(this.GetSessionContext()).SaveLogEntry(StringLookup.Get(-2013746661), LogSeverity.Information, logPreMessage);
+      new LogWriter(this.GetContext()).SaveLogEntry(StringLookup.Get(-2013746661), LogSeverity.Information, logPreMessage);
 
       // A metadata write failure is only logged; finishing continues.
       if (!CreateRecordingXmlFile(recording, filePath))
@@ -97,38 +97,38 @@ internal sealed class RecordingFinalizer : ServiceBase
         string logPostMessage = String.Format(CultureInfo.CurrentCulture, "Unable to create recording xml, you will need a new guide next time I schedule recordings - {0}",
           Path.GetDirectoryName(filePath));
         Logger.Error(logPostMessage);
-        new LogWriter(this.GetSessionContext()).SaveLogEntry(StringLookup.Get(-2013746661), LogSeverity.Error, logPostMessage);
+        new LogWriter(this.GetContext()).SaveLogEntry(StringLookup.Get(-2013746661), LogSeverity.Error, logPostMessage);
       }
 
       // With auto-delete, a file that fails verification is flagged pending delete, and processing
       // commands are not run here.
       if (enableAutoDelete == true)
       {
-        if (new RecordingFileChecker(this.GetSessionContext()).VerifyRecordingFile(recording) == false)
+        if (new RecordingFileChecker(this.GetContext()).VerifyRecordingFile(recording) == false)
         {
-          new RecordingDeleter2(this.GetSessionContext()).SetPendingDelete(recording.RecordingId);
+          new RecordingDeleter2(this.GetContext()).SetPendingDelete(recording.RecordingId);
         }
       }
       else
       {
-        RunProcessingCommands(this.GetSessionContext(), recording);
+        RunProcessingCommands(this.GetContext(), recording);
       }
 
       // Schedule one-time schedule completed?
-      var schedule = new ScheduleRepository(this.GetSessionContext()).GetById(recording.ScheduleId);
+      var schedule = new ScheduleRepository(this.GetContext()).GetById(recording.ScheduleId);
       if (schedule != null)
       {
         scheduleId = schedule.ScheduleId;
         // Allow for 30 seconds leniency in case the show ended a bit early. Or the recorder stopped early.
         if (schedule.IsOneTime && (recordingStopTime.ToLocalTime() > recording.ProgramStopTime.AddSeconds(-30)))
         {
-          new DeleteScheduleCommand(this.GetSessionContext()).DeleteSchedule(schedule.ScheduleId);
+          new DeleteScheduleCommand(this.GetContext()).DeleteSchedule(schedule.ScheduleId);
           // Skips the flush and invalidation below.
           stop = true;
         }
         else if (!isPartialRecording)
         {
-          new RecordingUpdater(this.GetSessionContext()).UpdateRecording(recording);
+          new RecordingUpdater(this.GetContext()).UpdateRecording(recording);
         }
       }
     }
@@ -137,7 +137,7 @@ internal sealed class RecordingFinalizer : ServiceBase
     {
       this.GetSession().Flush();
       // scheduleId stays Guid.Empty when no schedule was found.
-      this.GetRecorderMaintenance().Invalidate(scheduleId, true);
+      this.GetCacheProvider().Invalidate(scheduleId, true);
     }
   }
 
@@ -152,7 +152,7 @@ internal sealed class RecordingFinalizer : ServiceBase
 
     if (File.Exists(recordingPath))
     {
-      var overWrite = new SettingsReader(this.GetSessionContext()).GetBooleanValue(StringLookup.Get(-2013745896),
+      var overWrite = new SettingsReader(this.GetContext()).GetBooleanValue(StringLookup.Get(-2013745896),
           StringLookup.Get(-2013748190), true).Value;
 
       // Always first write ADS stream

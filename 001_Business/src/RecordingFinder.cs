@@ -7,9 +7,9 @@ internal sealed partial class RecordingFinder : ServiceBase
 	{
 		// UniqueResult throws if more than one recording shares the file name and returns null if
 		// none does.
-		return this.NHibernateSession
+		return this.GetSession()
 			.CreateCriteria<Recording>()
-			.Add(Restrictions.Eq(StringLookup.GetString(-2013746329), recordingFileName))
+			.Add(Restrictions.Eq(StringLookup.Get(-2013746329), recordingFileName))
 			.UniqueResult<Recording>();
 	}
 }

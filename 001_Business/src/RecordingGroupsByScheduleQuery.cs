@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
@@ -8,10 +9,15 @@ using NHibernate.Transform;
 
 internal sealed class RecordingGroupsByScheduleQuery : ServiceBase
 {
+    public RecordingGroupsByScheduleQuery(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public List<RecordingGroup> GetRecordingGroupsBySchedule(ChannelType channelType)
     {
         // Select ScheduleId, ScheduleName, SchedulePriority, MAX(StartTime), Count(Id), Count(StopTime) from Recording where ChannelType = @channelType and IsDeleted = 'False' Group By ScheduleId, ScheduleName, SchedulePriority Order By Max(StartTime) Desc
-        var records = GetCurrentSession()
+        var records = GetSession()
             .CreateCriteria<Recording>()
             .Add(Restrictions.Eq("ChannelType", channelType))
             .Add(Restrictions.Eq("IsDeleted", false))

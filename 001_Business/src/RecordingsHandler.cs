@@ -11,6 +11,11 @@ using BelveNo.Business.Control.RecorderTuners;
 
 internal sealed class RecordingEditor: ServiceBase
 {
+  public RecordingEditor(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public bool UpdateRecording( string recordingId, string path, DateTime? startTime, DateTime? stopTime )
   {
     // The recording is looked up by the id string; returns false when none matches, and nothing is
@@ -42,6 +47,11 @@ internal sealed class RecordingEditor: ServiceBase
 
 internal sealed class RecordingCleanup: ServiceBase
 {
+  public RecordingCleanup(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void ClearForRecording( Guid userId )
   {
     // Raw SQL bypasses the session, so the flush and cache invalidation follow to keep cached
@@ -50,12 +60,17 @@ internal sealed class RecordingCleanup: ServiceBase
     query.SetGuid( "RecordingUserId", userId ).ExecuteUpdate();
     GetSession().Flush();
 
-    GetCacheInvalidator().Invalidate( userId, false );
+    GetCacheProvider().Invalidate( userId, false );
   }
 }
 
 internal sealed class ProgramLinkCleaner: ServiceBase
 {
+  public ProgramLinkCleaner(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void ClearProgramLinks( Guid userId )
   {
     ISQLQuery query = GetSession().CreateSQLQuery( BelveNoConstants.SchedulingQueryRunnerRemoveGuideProgramsWithMissingRecordings );
@@ -66,18 +81,28 @@ internal sealed class ProgramLinkCleaner: ServiceBase
 
 internal sealed class ScheduleCleanupById: ServiceBase
 {
+  public ScheduleCleanupById(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void ClearByIdInt( int daysToKeepDeletedRecording )
   {
     ISQLQuery query = GetSession().CreateSQLQuery( BelveNoConstants.SchedulingQueryRunnerRemoveOldRecordings );
     query.SetInt32( "DaysToKeepDeletedRecording", daysToKeepDeletedRecording ).ExecuteUpdate();
     GetSession().Flush();
     // Guid.Empty is passed because this purge is not tied to one user.
-    GetCacheInvalidator().Invalidate( Guid.Empty, false );
+    GetCacheProvider().Invalidate( Guid.Empty, false );
   }
 }
 
 internal sealed class RecordingDeleter: ServiceBase
 {
+  public RecordingDeleter(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public void DeleteRecording( string recordingFileName, bool deleteAllRelatedFiles )
   {
     Recording recording = new RecordingFinder(GetContext()).FindRecording( recordingFileName );

@@ -1,8 +1,14 @@
+using BelveNo.Business.Common;
 using System;
 using BelveNo.BusinessEntities;
 
 internal sealed class ScheduleCanceller : ServiceBase
 {
+    public ScheduleCanceller(ISessionContext context)
+      : base(context)
+    {
+    }
+
     /// <summary>
     /// Records a cancellation for one run of a schedule and makes the recorder scheduler rebuild
     /// that schedule.
@@ -25,6 +31,6 @@ internal sealed class ScheduleCanceller : ServiceBase
         // Pending writes are flushed before the scheduler is told, so a rebuild reads the stored
         // cancellation.
         this.GetSession().Flush();
-        this.GetRecorderScheduler().Invalidate(scheduleId, true);
+        this.GetCacheProvider().Invalidate(scheduleId, true);
     }
 }

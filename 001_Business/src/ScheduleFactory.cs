@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Net.Sockets;
 
@@ -8,6 +9,11 @@ using BelveNo.Common;
 
 internal sealed class ScheduleFactory : ServiceBase
 {
+    public ScheduleFactory(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public Schedule CreateSchedule(ChannelType channelType, ScheduleType scheduleType)
     {
         Schedule schedule = new Schedule();
@@ -19,7 +25,7 @@ internal sealed class ScheduleFactory : ServiceBase
         // with none.
         if (scheduleType == ScheduleType.Recording)
         {
-            var processingCommands = new ProcessingCommandLister(GetKernel()).GetAllProcessingCommands();
+            var processingCommands = new ProcessingCommandLister(GetContext()).GetAllProcessingCommands();
             foreach (var command in processingCommands)
             {
                 // A command is copied only when it is flagged as a default for this schedule's
@@ -36,14 +42,14 @@ internal sealed class ScheduleFactory : ServiceBase
             }
         }
 
-        string keepUntilString = new StringSettingReader(GetKernel()).ReadStringSetting(StringLookup.Get(-2013745896), "DefaultKeepUntilMode", false);
+        string keepUntilString = new StringSettingReader(GetContext()).ReadStringSetting(StringLookup.Get(-2013745896), "DefaultKeepUntilMode", false);
         // When no default keep-until mode is stored, the Schedule's own defaults stay; the value
         // is read only alongside a mode.
         if (!String.IsNullOrEmpty(keepUntilString))
         {
             // Enum.Parse throws if the stored text names no KeepUntilMode member.
             schedule.KeepUntilMode = (KeepUntilMode)Enum.Parse(typeof(KeepUntilMode), keepUntilString);
-            schedule.KeepUntilValue = new IntegerSettingReader(GetKernel()).ReadIntSetting(StringLookup.Get(-2013745896), "DefaultKeepUntilValue", false);
+            schedule.KeepUntilValue = new IntegerSettingReader(GetContext()).ReadIntSetting(StringLookup.Get(-2013745896), "DefaultKeepUntilValue", false);
         }
 
         return schedule;

@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
 using BelveNo.BusinessEntities;
@@ -6,9 +7,14 @@ using NHibernate.Criterion;
 
 internal sealed class SkippedRecordingQuery : ServiceBase
 {
+    public SkippedRecordingQuery(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public List<SkippedRecording> GetSkippedRecordings()
     {
-        var results = GetCurrentSession().CreateCriteria<SkippedRecording>()
+        var results = GetSession().CreateCriteria<SkippedRecording>()
             .List<SkippedRecording>() as List<SkippedRecording>;
 
         return results;

@@ -1,9 +1,15 @@
+using BelveNo.Business.Common;
 using System;
 using BelveNo.BusinessEntities;
 using NHibernate.Criterion;
 
 internal sealed class UpcomingOverrideFinder : ServiceBase
 {
+    public UpcomingOverrideFinder(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public UpcomingProgramOverrides FindUpcomingOverride(Guid channelId, DateTime mustStartTime)
     {
         // Open window from 12 hours before to 12 hours after; for 20:00 that is 08:00 to 08:00

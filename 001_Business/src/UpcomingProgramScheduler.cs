@@ -105,12 +105,12 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         // The Channels rule must be present, and only its first channel is used. A channel that is
         // not found gives an empty list.
         List<object> channelArguments = channelsRule.Arguments;
-        Channel channel = afm().Get<Channel>((Guid)channelArguments[0]);
+        Channel channel = GetSession().Get<Channel>((Guid)channelArguments[0]);
         if (channel != null)
         {
             int preRecordSeconds = GetPreRecordSeconds(schedule, channel);
             int postRecordSeconds = GetPostRecordSeconds(schedule, channel);
-            lock (ke().SyncLock)
+            lock (GetCacheProvider().SyncLock)
             {
                 if (daysOfWeekRule == null)
                 {
@@ -173,12 +173,12 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     {
         if (guideChannelId.HasValue)
         {
-            IList<GuideProgram> guidePrograms = afm().CreateCriteria<GuideProgram>()
-                .Add(Restrictions.Eq(StringLookup.qq(-2013742229), guideChannelId.Value))
-                .Add(Restrictions.Ge(StringLookup.qq(-2013743693), fromTime))
-                .Add(Restrictions.Le(StringLookup.qq(-2013743708), toTime))
-                .Add(Restrictions.Eq(StringLookup.qq(-2013743887), false))
-                .AddOrder(Order.Asc(StringLookup.qq(-2013743693)))
+            IList<GuideProgram> guidePrograms = GetSession().CreateCriteria<GuideProgram>()
+                .Add(Restrictions.Eq(StringLookup.Get(-2013742229), guideChannelId.Value))
+                .Add(Restrictions.Ge(StringLookup.Get(-2013743693), fromTime))
+                .Add(Restrictions.Le(StringLookup.Get(-2013743708), toTime))
+                .Add(Restrictions.Eq(StringLookup.Get(-2013743887), false))
+                .AddOrder(Order.Asc(StringLookup.Get(-2013743693)))
                 .SetMaxResults(2)
                 .SetTimeout(300)
                 .List<GuideProgram>();
@@ -209,9 +209,9 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         // which keeps aliases unique within the instance.
         ResetParameters();
         Criteria = new StringBuilder(1000);
-        Criteria.Append(StringLookup.qq(-2013755979));
+        Criteria.Append(StringLookup.Get(-2013755979));
         Where = new StringBuilder(4000);
-        Where.Append(StringLookup.qq(-2013755965));
+        Where.Append(StringLookup.Get(-2013755965));
 
         ScheduleDaysOfWeek daysOfWeek = ScheduleDaysOfWeek.None;
         // The around time is read before the loop because OnDate and DaysOfWeek widen their ranges
@@ -263,43 +263,43 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
                     requiredRuleCount++;
                     break;
                 case ScheduleRuleType.TitleEquals:
-                    AddEqualsCriteria(StringLookup.qq(-2013747670), rule.Arguments);
+                    AddEqualsCriteria(StringLookup.Get(-2013747670), rule.Arguments);
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.SubTitleEquals:
-                    AddEqualsCriteria(StringLookup.qq(-2013748778), rule.Arguments);
+                    AddEqualsCriteria(StringLookup.Get(-2013748778), rule.Arguments);
                     requiredRuleCount++;
                     break;
                 case ScheduleRuleType.SubTitleStartsWith:
-                    AddStartsWithCriteria(StringLookup.qq(-2013748778), rule.Arguments, true);
+                    AddStartsWithCriteria(StringLookup.Get(-2013748778), rule.Arguments, true);
                     requiredRuleCount++;
                     break;
                 case ScheduleRuleType.SubTitleContains:
-                    AddContainsCriteria(StringLookup.qq(-2013748778), rule.Arguments, true);
+                    AddContainsCriteria(StringLookup.Get(-2013748778), rule.Arguments, true);
                     requiredRuleCount++;
                     break;
                 case ScheduleRuleType.EpisodeNumberEquals:
-                    AddEqualsCriteria(StringLookup.qq(-2013747274), rule.Arguments);
+                    AddEqualsCriteria(StringLookup.Get(-2013747274), rule.Arguments);
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.EpisodeNumberStartsWith:
-                    AddStartsWithCriteria(StringLookup.qq(-2013747274), rule.Arguments, false);
+                    AddStartsWithCriteria(StringLookup.Get(-2013747274), rule.Arguments, false);
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.EpisodeNumberContains:
-                    AddContainsCriteria(StringLookup.qq(-2013747274), rule.Arguments, false);
+                    AddContainsCriteria(StringLookup.Get(-2013747274), rule.Arguments, false);
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.TitleStartsWith:
-                    AddStartsWithCriteria(StringLookup.qq(-2013747670), rule.Arguments, true);
+                    AddStartsWithCriteria(StringLookup.Get(-2013747670), rule.Arguments, true);
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.TitleContains:
-                    AddContainsCriteria(StringLookup.qq(-2013747670), rule.Arguments, true);
+                    AddContainsCriteria(StringLookup.Get(-2013747670), rule.Arguments, true);
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.DescriptionContains:
-                    AddContainsCriteria(StringLookup.qq(-2013755935), rule.Arguments, true);
+                    AddContainsCriteria(StringLookup.Get(-2013755935), rule.Arguments, true);
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.ProgramInfoContains:
@@ -307,23 +307,23 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.TitleDoesNotContain:
-                    AddDoesNotContainCriteria(StringLookup.qq(-2013747670), (string)rule.Arguments[0]);
+                    AddDoesNotContainCriteria(StringLookup.Get(-2013747670), (string)rule.Arguments[0]);
                     break;
                 case ScheduleRuleType.SubTitleDoesNotContain:
-                    AddDoesNotContainCriteria(StringLookup.qq(-2013748778), (string)rule.Arguments[0]);
+                    AddDoesNotContainCriteria(StringLookup.Get(-2013748778), (string)rule.Arguments[0]);
                     break;
                 case ScheduleRuleType.DescriptionDoesNotContain:
-                    AddDoesNotContainCriteria(StringLookup.qq(-2013755935), (string)rule.Arguments[0]);
+                    AddDoesNotContainCriteria(StringLookup.Get(-2013755935), (string)rule.Arguments[0]);
                     break;
                 case ScheduleRuleType.ProgramInfoDoesNotContain:
                     AddProgramInfoDoesNotContainCriteria((string)rule.Arguments[0]);
                     break;
                 case ScheduleRuleType.CategoryEquals:
-                    AddCategoryEqualsCriteria(StringLookup.qq(-2013747927), rule.Arguments);
+                    AddCategoryEqualsCriteria(StringLookup.Get(-2013747927), rule.Arguments);
                     requiredRuleCount += 2;
                     break;
                 case ScheduleRuleType.CategoryDoesNotEqual:
-                    AddCategoryDoesNotEqualCriteria(StringLookup.qq(-2013747927), rule.Arguments);
+                    AddCategoryDoesNotEqualCriteria(StringLookup.Get(-2013747927), rule.Arguments);
                     requiredRuleCount++;
                     break;
                 case ScheduleRuleType.DirectedBy:
@@ -337,7 +337,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
                 case ScheduleRuleType.NewEpisodesOnly:
                     if ((bool)rule.Arguments[0])
                     {
-                        Where.Append(StringLookup.qq(-2013756141));
+                        Where.Append(StringLookup.Get(-2013756141));
                     }
                     break;
                 case ScheduleRuleType.SkipRepeats:
@@ -363,14 +363,14 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
             }
             // Programs are queried from 1.5 hours before now (UTC), so ones already running are
             // still found. Ended ones are dropped afterwards.
-            Where.Append(StringLookup.qq(-2013756148))
+            Where.Append(StringLookup.Get(-2013756148))
                 .Append(AddParameter(DateTime.UtcNow.AddHours(-HoursLateEarly)))
-                .Append(StringLookup.qq(-2013756115));
+                .Append(StringLookup.Get(-2013756115));
 
             IList<GuideProgram> guidePrograms;
-            lock (ke().SyncLock)
+            lock (GetCacheProvider().SyncLock)
             {
-                IQuery query = afm().CreateQuery(Criteria.ToString() + Where.ToString());
+                IQuery query = GetSession().CreateQuery(Criteria.ToString() + Where.ToString());
                 AddCriteriaParams(query);
                 // At most 250 guide programs are returned, with a 300 second timeout.
                 guidePrograms = query.SetTimeout(300).SetMaxResults(250).List<GuideProgram>();
@@ -512,7 +512,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         int count = _paramsCount + 1;
         _paramsCount = count;
         // The third parameter of a query, for example, gets the prefix followed by 3.
-        return StringLookup.qq(-2013756083) + count.ToString();
+        return StringLookup.Get(-2013756083) + count.ToString();
     }
 
     private void ApplyCancellations(List<UpcomingProgram> upcomingPrograms, Guid scheduleId)
@@ -520,8 +520,8 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         // The cancellation query is skipped when there is nothing to mark.
         if (upcomingPrograms.Count > 0)
         {
-            IList<ScheduleCancellation> cancellations = afm().CreateCriteria<ScheduleCancellation>()
-                .Add(Restrictions.Eq(StringLookup.qq(-2013747626), scheduleId))
+            IList<ScheduleCancellation> cancellations = GetSession().CreateCriteria<ScheduleCancellation>()
+                .Add(Restrictions.Eq(StringLookup.Get(-2013747626), scheduleId))
                 .List<ScheduleCancellation>();
             foreach (ScheduleCancellation cancellation in cancellations)
             {
@@ -738,7 +738,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private HashSet<string> GetRecordedTitles(Schedule schedule, bool titleOnly)
     {
         HashSet<string> recordedTitles = new HashSet<string>();
-        List<ScheduleRecordedProgram> recordedPrograms = new ScheduledRecordingLister(kg()).GetRecordedProgramsForSchedule(schedule.ScheduleId);
+        List<ScheduleRecordedProgram> recordedPrograms = new ScheduledRecordingLister(GetContext()).GetRecordedProgramsForSchedule(schedule.ScheduleId);
         foreach (ScheduleRecordedProgram recordedProgram in recordedPrograms)
         {
             string key = titleOnly ? recordedProgram.Title : CreateEpisodeKey(recordedProgram.Title, recordedProgram.Episode, null);
@@ -767,11 +767,11 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         string key = null;
         if (!String.IsNullOrEmpty(episode))
         {
-            key = title + StringLookup.qq(-2013756043) + episode;
+            key = title + StringLookup.Get(-2013756043) + episode;
         }
         else if (!String.IsNullOrEmpty(descriptionChecksum))
         {
-            key = title + StringLookup.qq(-2013756043) + descriptionChecksum;
+            key = title + StringLookup.Get(-2013756043) + descriptionChecksum;
         }
         return key;
     }
@@ -781,7 +781,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         ArgumentFormatter formatter = new ArgumentFormatter();
         formatter.FunctionName = fieldName;
         formatter.Owner = this;
-        Where.Append(StringLookup.qq(-2013756035));
+        Where.Append(StringLookup.Get(-2013756035));
         // Expects at least one argument. The trim removes the last four characters, which must be
         // the separator left after the final argument.
         arguments.ForEach(formatter.rg);
@@ -798,7 +798,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         {
             AddWordIndexCriteria(arguments);
         }
-        Where.Append(StringLookup.qq(-2013756035));
+        Where.Append(StringLookup.Get(-2013756035));
         arguments.ForEach(formatter.rl);
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
@@ -824,12 +824,12 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
             // Each word-index join gets a fresh alias, so several text rules can each join the
             // index.
             _aliasCount++;
-            string alias = StringLookup.qq(-2013756056) + _aliasCount.ToString();
-            Criteria.Append(StringLookup.qq(-2013755755)).Append(StringLookup.qq(-2013755765)).Append(alias);
-            Where.Append(StringLookup.qq(-2013756035));
+            string alias = StringLookup.Get(-2013756056) + _aliasCount.ToString();
+            Criteria.Append(StringLookup.Get(-2013755755)).Append(StringLookup.Get(-2013755765)).Append(alias);
+            Where.Append(StringLookup.Get(-2013756035));
             foreach (string word in words)
             {
-                Where.Append(alias).Append(StringLookup.qq(-2013755714)).Append(AddParameter(word + StringLookup.qq(-2013756019))).Append(StringLookup.qq(-2013756352));
+                Where.Append(alias).Append(StringLookup.Get(-2013755714)).Append(AddParameter(word + StringLookup.Get(-2013756019))).Append(StringLookup.Get(-2013756352));
             }
             Where.Remove(Where.Length - 4, 4);
             Where.Append(')');
@@ -845,7 +845,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         {
             AddWordIndexCriteria(arguments);
         }
-        Where.Append(StringLookup.qq(-2013756035));
+        Where.Append(StringLookup.Get(-2013756035));
         arguments.ForEach(formatter.ro);
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
@@ -854,15 +854,15 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private void AddProgramInfoContainsCriteria(List<object> arguments)
     {
         AddWordIndexCriteria(arguments);
-        Where.Append(StringLookup.qq(-2013756035));
+        Where.Append(StringLookup.Get(-2013756035));
         foreach (string argument in arguments)
         {
             // One parameter, holding the text wrapped on both sides, is reused for three fields.
-            string paramName = AddParameter(StringLookup.qq(-2013756019) + argument + StringLookup.qq(-2013756019));
-            Where.Append(StringLookup.qq(-2013755689)).Append(paramName)
-                .Append(StringLookup.qq(-2013755699)).Append(paramName)
-                .Append(StringLookup.qq(-2013755672)).Append(paramName)
-                .Append(StringLookup.qq(-2013756352));
+            string paramName = AddParameter(StringLookup.Get(-2013756019) + argument + StringLookup.Get(-2013756019));
+            Where.Append(StringLookup.Get(-2013755689)).Append(paramName)
+                .Append(StringLookup.Get(-2013755699)).Append(paramName)
+                .Append(StringLookup.Get(-2013755672)).Append(paramName)
+                .Append(StringLookup.Get(-2013756352));
         }
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
@@ -870,29 +870,29 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
 
     private void AddProgramInfoDoesNotContainCriteria(string text)
     {
-        string paramName = AddParameter(StringLookup.qq(-2013756019) + text + StringLookup.qq(-2013756019));
-        AddNotLikeCriteria(StringLookup.qq(-2013747670), paramName);
-        AddNotLikeCriteria(StringLookup.qq(-2013748778), paramName);
-        AddNotLikeCriteria(StringLookup.qq(-2013755935), paramName);
+        string paramName = AddParameter(StringLookup.Get(-2013756019) + text + StringLookup.Get(-2013756019));
+        AddNotLikeCriteria(StringLookup.Get(-2013747670), paramName);
+        AddNotLikeCriteria(StringLookup.Get(-2013748778), paramName);
+        AddNotLikeCriteria(StringLookup.Get(-2013755935), paramName);
     }
 
     private void AddDoesNotContainCriteria(string fieldName, string text)
     {
-        AddNotLikeCriteria(fieldName, AddParameter(StringLookup.qq(-2013756019) + text + StringLookup.qq(-2013756019)));
+        AddNotLikeCriteria(fieldName, AddParameter(StringLookup.Get(-2013756019) + text + StringLookup.Get(-2013756019)));
     }
 
     private void AddNotLikeCriteria(string fieldName, string paramName)
     {
-        Where.Append(StringLookup.qq(-2013756339)).Append(fieldName)
-            .Append(StringLookup.qq(-2013756291)).Append(fieldName)
-            .Append(StringLookup.qq(-2013755896)).Append(paramName)
+        Where.Append(StringLookup.Get(-2013756339)).Append(fieldName)
+            .Append(StringLookup.Get(-2013756291)).Append(fieldName)
+            .Append(StringLookup.Get(-2013755896)).Append(paramName)
             .Append(')');
     }
 
     private void AddChannelsToWhere(bool notOnChannels, List<Guid> channelIds)
     {
-        Where.Append(StringLookup.qq(-2013755846))
-            .Append(notOnChannels ? StringLookup.qq(-2013755836) : StringLookup.qq(-2013755815))
+        Where.Append(StringLookup.Get(-2013755846))
+            .Append(notOnChannels ? StringLookup.Get(-2013755836) : StringLookup.Get(-2013755815))
             .Append(AddParameter(channelIds))
             .Append(')');
     }
@@ -902,7 +902,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         if (aroundTime == null)
         {
             // Without an around time only the calendar date counts, and the time part is dropped.
-            Where.Append(StringLookup.qq(-2013755785)).Append(AddParameter(date.Date));
+            Where.Append(StringLookup.Get(-2013755785)).Append(AddParameter(date.Date));
             return;
         }
         // Near midnight the around-time window spills into the adjacent day, so the date range
@@ -912,8 +912,8 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         DateTime startDate = date.Date.AddDays(aroundTime.Hours <= maxHoursLateEarly ? -1 : 0);
         DateTime endDate = date.Date.AddDays(aroundTime.Hours >= 24 - maxHoursLateEarly ? 2 : 1);
 
-        Where.Append(StringLookup.qq(-2013755491)).Append(AddParameter(startDate));
-        Where.Append(StringLookup.qq(-2013755464)).Append(AddParameter(endDate));
+        Where.Append(StringLookup.Get(-2013755491)).Append(AddParameter(startDate));
+        Where.Append(StringLookup.Get(-2013755464)).Append(AddParameter(endDate));
     }
 
     private void AddAroundTimeToWhere(ScheduleTime time)
@@ -938,20 +938,20 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
 
     private void AddFromTimeToTimeToWhere(ScheduleTime fromTime, ScheduleTime toTime)
     {
-        Where.Append(StringLookup.qq(-2013756035));
-        Where.Append(StringLookup.qq(-2013755436)).Append(StringLookup.qq(-2013755641)).Append(AddParameter(TimeToSeconds(fromTime)));
+        Where.Append(StringLookup.Get(-2013756035));
+        Where.Append(StringLookup.Get(-2013755436)).Append(StringLookup.Get(-2013755641)).Append(AddParameter(TimeToSeconds(fromTime)));
         // When from is later than to, the window crosses midnight (e.g. 23:00 to 02:00). No time
         // of day is both after from and before to, so the two bounds are joined with a different
         // connector.
         if (fromTime.Ticks > toTime.Ticks)
         {
-            Where.Append(StringLookup.qq(-2013756352));
+            Where.Append(StringLookup.Get(-2013756352));
         }
         else
         {
-            Where.Append(StringLookup.qq(-2013755597));
+            Where.Append(StringLookup.Get(-2013755597));
         }
-        Where.Append(StringLookup.qq(-2013755436)).Append(StringLookup.qq(-2013755585)).Append(AddParameter(TimeToSeconds(toTime)));
+        Where.Append(StringLookup.Get(-2013755436)).Append(StringLookup.Get(-2013755585)).Append(AddParameter(TimeToSeconds(toTime)));
         Where.Append(')');
     }
 
@@ -963,12 +963,12 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
 
     private void AddDaysOfWeekToWhere(ScheduleDaysOfWeek days, DateTime? untilDate, ScheduleTime aroundTime)
     {
-        Where.Append(StringLookup.qq(-2013755605));
+        Where.Append(StringLookup.Get(-2013755605));
         // A DaysOfWeek rule must name at least one day. Where is rebuilt on each call, so the
         // partly built text is not reused.
         if (days == ScheduleDaysOfWeek.None)
         {
-            throw new BelveNoException(StringLookup.qq(-2013755572));
+            throw new BelveNoException(StringLookup.Get(-2013755572));
         }
         if (aroundTime != null)
         {
@@ -1045,18 +1045,18 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         // character is trimmed before the list is closed.
         if (dayValues.Count == 1)
         {
-            Where.Append(StringLookup.qq(-2013757288)).Append(dayValues[0]);
+            Where.Append(StringLookup.Get(-2013757288)).Append(dayValues[0]);
         }
         else
         {
-            Where.Append(StringLookup.qq(-2013757310));
+            Where.Append(StringLookup.Get(-2013757310));
             dayValues.ForEach(AppendDayValue);
             Where.Remove(Where.Length - 1, 1);
             Where.Append(')');
         }
         if (untilDate.HasValue)
         {
-            Where.Append(StringLookup.qq(-2013755491)).Append(AddParameter(untilDate.Value));
+            Where.Append(StringLookup.Get(-2013755491)).Append(AddParameter(untilDate.Value));
         }
     }
 
@@ -1065,7 +1065,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         FunctionCallBuilder builder = new FunctionCallBuilder();
         builder.FunctionName = fieldName;
         builder.Owner = this;
-        Where.Append(StringLookup.qq(-2013756035));
+        Where.Append(StringLookup.Get(-2013756035));
         arguments.ForEach(builder.qy);
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
@@ -1081,13 +1081,13 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
 
     private void AddCreditsCriteria(List<object> names, bool directors)
     {
-        string alias = directors ? StringLookup.qq(-2013757252) : StringLookup.qq(-2013757298);
-        string column = directors ? StringLookup.qq(-2013757221) : StringLookup.qq(-2013757265);
-        Criteria.Append(StringLookup.qq(-2013757240)).Append(alias);
-        Criteria.Append(StringLookup.qq(-2013757422)).Append(alias).Append(StringLookup.qq(-2013757433)).Append(column);
-        Where.Append(StringLookup.qq(-2013755597)).Append(alias).Append(StringLookup.qq(-2013757388))
-            .Append(directors ? StringLookup.qq(-2013757345) : StringLookup.qq(-2013757353));
-        Where.Append(StringLookup.qq(-2013756035));
+        string alias = directors ? StringLookup.Get(-2013757252) : StringLookup.Get(-2013757298);
+        string column = directors ? StringLookup.Get(-2013757221) : StringLookup.Get(-2013757265);
+        Criteria.Append(StringLookup.Get(-2013757240)).Append(alias);
+        Criteria.Append(StringLookup.Get(-2013757422)).Append(alias).Append(StringLookup.Get(-2013757433)).Append(column);
+        Where.Append(StringLookup.Get(-2013755597)).Append(alias).Append(StringLookup.Get(-2013757388))
+            .Append(directors ? StringLookup.Get(-2013757345) : StringLookup.Get(-2013757353));
+        Where.Append(StringLookup.Get(-2013756035));
         foreach (string name in names)
         {
             Where.Append('(');
@@ -1095,20 +1095,20 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
             string[] nameParts = name.Split(new char[] { ' ' });
             foreach (string namePart in nameParts)
             {
-                string paramName = AddParameter(namePart + StringLookup.qq(-2013756019));
+                string paramName = AddParameter(namePart + StringLookup.Get(-2013756019));
                 Where.Append('(');
-                Where.Append(column).Append(StringLookup.qq(-2013757369)).Append(paramName).Append(StringLookup.qq(-2013756352));
-                Where.Append(column).Append(StringLookup.qq(-2013757317)).Append(paramName).Append(StringLookup.qq(-2013756352));
-                Where.Append(column).Append(StringLookup.qq(-2013757329)).Append(paramName).Append(StringLookup.qq(-2013756352));
-                Where.Append(column).Append(StringLookup.qq(-2013757053)).Append(paramName).Append(StringLookup.qq(-2013756352));
-                Where.Append(column).Append(StringLookup.qq(-2013757001)).Append(paramName).Append(StringLookup.qq(-2013756352));
-                Where.Append(column).Append(StringLookup.qq(-2013757001)).Append(AddParameter(StringLookup.qq(-2013756019) + namePart + StringLookup.qq(-2013756019)));
-                Where.Append(StringLookup.qq(-2013757012));
+                Where.Append(column).Append(StringLookup.Get(-2013757369)).Append(paramName).Append(StringLookup.Get(-2013756352));
+                Where.Append(column).Append(StringLookup.Get(-2013757317)).Append(paramName).Append(StringLookup.Get(-2013756352));
+                Where.Append(column).Append(StringLookup.Get(-2013757329)).Append(paramName).Append(StringLookup.Get(-2013756352));
+                Where.Append(column).Append(StringLookup.Get(-2013757053)).Append(paramName).Append(StringLookup.Get(-2013756352));
+                Where.Append(column).Append(StringLookup.Get(-2013757001)).Append(paramName).Append(StringLookup.Get(-2013756352));
+                Where.Append(column).Append(StringLookup.Get(-2013757001)).Append(AddParameter(StringLookup.Get(-2013756019) + namePart + StringLookup.Get(-2013756019)));
+                Where.Append(StringLookup.Get(-2013757012));
             }
             // Five trailing characters are trimmed after each name's parts, and four after the
             // whole list.
             Where.Remove(Where.Length - 5, 5);
-            Where.Append(StringLookup.qq(-2013756965));
+            Where.Append(StringLookup.Get(-2013756965));
         }
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
@@ -1119,7 +1119,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         // Overrides are fetched once per instance and reused for every later lookup.
         if (_upcomingOverrides == null)
         {
-            _upcomingOverrides = new UpcomingOverridesFetcher(kg()).GetUpcomingOverrides();
+            _upcomingOverrides = new UpcomingOverridesFetcher(GetContext()).GetUpcomingOverrides();
         }
         foreach (UpcomingProgramOverrides overrides in _upcomingOverrides)
         {
@@ -1153,7 +1153,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         }
         if (!_defaultPreRecordSeconds.HasValue)
         {
-            _defaultPreRecordSeconds = new IntegerSettingReader(kg()).ReadIntSetting(StringLookup.qq(-2013745896), StringLookup.qq(-2013745853), true).Value;
+            _defaultPreRecordSeconds = new IntegerSettingReader(GetContext()).ReadIntSetting(StringLookup.Get(-2013745896), StringLookup.Get(-2013745853), true).Value;
         }
         return _defaultPreRecordSeconds.Value;
     }
@@ -1170,14 +1170,14 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         }
         if (!_defaultPostRecordSeconds.HasValue)
         {
-            _defaultPostRecordSeconds = new IntegerSettingReader(kg()).ReadIntSetting(StringLookup.qq(-2013745896), StringLookup.qq(-2013745805), true).Value;
+            _defaultPostRecordSeconds = new IntegerSettingReader(GetContext()).ReadIntSetting(StringLookup.Get(-2013745896), StringLookup.Get(-2013745805), true).Value;
         }
         return _defaultPostRecordSeconds.Value;
     }
 
     private List<Channel> GetChannels(Schedule schedule, Guid guideChannelId, bool notOnChannels, List<object> channelArguments)
     {
-        List<Channel> channels = new GuideChannelQuery(kg()).xq(guideChannelId);
+        List<Channel> channels = new GuideChannelQuery(GetContext()).xq(guideChannelId);
         int index = channels.Count;
         // Walks backwards so RemoveAt does not shift entries not yet visited.
         while (--index >= 0)
@@ -1208,12 +1208,12 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private List<Guid> GetGuideChannelIds(List<object> arguments)
     {
         ChannelIdFilter filter = new ChannelIdFilter();
-        ICriteria channelCriteria = afm().CreateCriteria<Channel>();
+        ICriteria channelCriteria = GetSession().CreateCriteria<Channel>();
         filter.IdFilter = Restrictions.Disjunction();
         arguments.ForEach(filter.rd);
-        ICriteria criteria = channelCriteria.Add(filter.IdFilter).Add(Restrictions.IsNotNull(StringLookup.qq(-2013742229)));
+        ICriteria criteria = channelCriteria.Add(filter.IdFilter).Add(Restrictions.IsNotNull(StringLookup.Get(-2013742229)));
         IProjection[] projections = new IProjection[1];
-        projections[0] = Projections.Distinct(Projections.Property(StringLookup.qq(-2013742229)));
+        projections[0] = Projections.Distinct(Projections.Property(StringLookup.Get(-2013742229)));
         channelCriteria = criteria.SetProjection(projections);
         return channelCriteria.List<Guid>() as List<Guid>;
     }
@@ -1223,7 +1223,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     /// </summary>
     private void AppendDayValue(int dayValue)
     {
-        Where.Append('\'').Append(dayValue).Append(StringLookup.qq(-2013756985));
+        Where.Append('\'').Append(dayValue).Append(StringLookup.Get(-2013756985));
     }
 
     #endregion

@@ -1,8 +1,14 @@
+using BelveNo.Business.Common;
 using System;
 using BelveNo.BusinessEntities;
 
 internal sealed class ProcessingCommandQueueReader : ServiceBase
 {
+  public ProcessingCommandQueueReader(ISessionContext context)
+    : base(context)
+  {
+  }
+
   /// <summary>
   /// Returns the item with the earliest run time, or null when the queue is empty; its run time may
   /// still lie in the future.
@@ -18,6 +24,11 @@ internal sealed class ProcessingCommandQueueReader : ServiceBase
 
 internal sealed class ProcessingCommandGetter : ServiceBase
 {
+  public ProcessingCommandGetter(ISessionContext context)
+    : base(context)
+  {
+  }
+
   public ProcessingCommand GetProcessingCommand(Guid processingCommandId)
   {
     // Returns null when no command has this id.

@@ -1,3 +1,4 @@
+using BelveNo.Business.Common;
 using System;
 using System.Collections.Generic;
 using BelveNo.BusinessEntities;
@@ -5,6 +6,11 @@ using NHibernate.Criterion;
 
 internal sealed class RecordingFileFormatLister : ServiceBase
 {
+    public RecordingFileFormatLister(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public List<RecordingFileFormat> GetRecordingFileFormats()
     {
         // Sorted ascending on one property; the "as" cast yields null for another list type.
@@ -16,6 +22,11 @@ internal sealed class RecordingFileFormatLister : ServiceBase
 
 internal sealed class RecordingFileFormatLoader : ServiceBase
 {
+    public RecordingFileFormatLoader(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public RecordingFileFormat GetRecordingFileFormat(Guid id)
     {
         // Returns null when no row has this id.

@@ -1,7 +1,13 @@
+using BelveNo.Business.Common;
 using System;
 
 internal sealed class StartTimeShifter : ServiceBase
 {
+    public StartTimeShifter(ISessionContext context)
+      : base(context)
+    {
+    }
+
     public void ShiftStartTimesBack()
     {
         // The cutoff is twelve hours before local now; at 14:00 it is 02:00 that day.

@@ -7,6 +7,9 @@ namespace BelveNo.DataContracts
     public class Channel
     {
         [DataMember]
+        public int Id { get; set; }
+
+        [DataMember]
         public Guid ChannelId { get; set; }
 
         [DataMember]

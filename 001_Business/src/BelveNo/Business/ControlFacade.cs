@@ -8,6 +8,8 @@ using BelveNo.Business.Control.RecorderTuners;
 using BelveNo.BusinessEntities;
 using BelveNo.DataContracts;
 using BelveNo.DataContracts.Tuning;
+using Channel = BelveNo.DataContracts.Channel;
+using Recording = BelveNo.BusinessEntities.Recording;
 
 namespace BelveNo.Business
 {

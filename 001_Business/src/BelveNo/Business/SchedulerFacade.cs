@@ -5,7 +5,8 @@ using BelveNo.BusinessEntities;
 using BelveNo.Business.Cache;
 using BelveNo.Business.Common;
 using BelveNo.DataContracts;
-using BelveNo.DataAccess.CriteriaFluent;
+using Channel = BelveNo.BusinessEntities.Channel;
+using ChannelGroup = BelveNo.BusinessEntities.ChannelGroup;
 using NHibernate;
 
 namespace BelveNo.Business

@@ -25,7 +25,7 @@ namespace BelveNo.Business.Common {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public string ServiceTcpBaseUri {
             get {
-                return ((string)(this[StringLookup.qq(-2013746064)]));
+                return ((string)(this[StringLookup.Get(-2013746064)]));
             }
         }
         
@@ -40,7 +40,7 @@ namespace BelveNo.Business.Common {
             get {
                 // The stored value is cast straight to int, so a non-numeric entry fails when
                 // read.
-                return ((int)(this[StringLookup.qq(-2013746072)]));
+                return ((int)(this[StringLookup.Get(-2013746072)]));
             }
         }
     }

@@ -11,7 +11,7 @@ namespace BelveNo.Business.WorkerThreads
   {
     protected override void Run()
     {
-      Logger.Write(StringLookup.GetString(-2013756502));
+      Logger.Write(StringLookup.Get(-2013756502));
       // Waits 10 seconds before the first pass, and ends at once if a stop is signalled during
       // that wait.
       bool shouldStop = StopThreadEvent.WaitOne(10000, false);
@@ -26,7 +26,7 @@ namespace BelveNo.Business.WorkerThreads
             processingCommandQueue = SchedulerFacade.GetNextProcessingCommandQueue();
             if (processingCommandQueue == null)
             {
-              PowerManagement.ClearWakeupTime(StringLookup.GetString(-2013756489));
+              PowerManagement.ClearWakeupTime(StringLookup.Get(-2013756489));
               break;
             }
 
@@ -34,14 +34,14 @@ namespace BelveNo.Business.WorkerThreads
             // before it, and it is picked up on a later pass.
             if (processingCommandQueue.RunAtTime > DateTime.Now)
             {
-              var wakeupMinutesBefore = ConfigurationFacade.GetIntValue(StringLookup.GetString(-2013745896), StringLookup.GetString(-2013756431), true);
+              var wakeupMinutesBefore = ConfigurationFacade.GetIntValue(StringLookup.Get(-2013745896), StringLookup.Get(-2013756431), true);
               if (wakeupMinutesBefore == null)
               {
                 // The setting is nullable, so a missing value falls back to 2 minutes. A 14:00 run
                 // then sets a 13:58 local wake-up, given in UTC.
                 wakeupMinutesBefore = 2;
               }
-              PowerManagement.SetWakeupTime(StringLookup.GetString(-2013756489),
+              PowerManagement.SetWakeupTime(StringLookup.Get(-2013756489),
                                             processingCommandQueue.RunAtTime.AddMinutes(-wakeupMinutesBefore.Value).ToUniversalTime());
               break;
             }
@@ -63,13 +63,13 @@ namespace BelveNo.Business.WorkerThreads
         catch (Exception ex)
         {
           Logger.Error(ex.ToString());
-          LogFacade.LogMessage(StringLookup.GetString(-2013756489), LogSeverity.Error, ex.Message);
+          LogFacade.LogMessage(StringLookup.Get(-2013756489), LogSeverity.Error, ex.Message);
           // After an error, waits the same minute as after a normal pass, so a failing call is
           // retried once per minute.
           shouldStop = StopThreadEvent.WaitOne(sleepTime, false);
         }
       }
-      Logger.Write(StringLookup.GetString(-2013756434));
+      Logger.Write(StringLookup.Get(-2013756434));
     }
   }
 }

@@ -1,0 +1,9 @@
+using NHibernate;
+
+namespace BelveNo.Business.Common
+{
+  public interface ISessionContext
+  {
+    ISession Session { get; }
+  }
+}

@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+using BelveNo.BusinessEntities;
+using BelveNo.DataContracts;
+
+internal sealed class LiveStreamTuningDetailsReader : ProcessorBase
+{
+}

@@ -1,0 +1,6 @@
+internal enum SortDirection
+{
+  Ascending,
+  Descending,
+  DontSort
+}

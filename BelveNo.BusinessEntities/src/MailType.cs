@@ -1,0 +1,8 @@
+namespace BelveNo.BusinessEntities
+{
+    public enum MailType
+    {
+        LogEntry,
+        WarningOrError
+    }
+}

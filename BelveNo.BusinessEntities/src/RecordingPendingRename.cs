@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using BelveNo.DataContracts;
+
+namespace BelveNo.BusinessEntities
+{
+    public class RecordingPendingRename
+    {
+        public virtual Guid RecordingId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelveNo.DataAccess.Dialects
+{
+    public enum DbDialect
+    {
+        PostgreSql
+    }
+}

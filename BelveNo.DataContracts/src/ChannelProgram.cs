@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace BelveNo.DataContracts
+{
+    [DataContract(Namespace = "http://www.belveno.com")]
+    public class ChannelProgram
+    {
+        [DataMember]
+        public Channel Channel { get; set; }
+
+        [DataMember]
+        public Guid GuideProgramId { get; set; }
+
+        [DataMember]
+        public int GuideProgramIntId { get; set; }
+
+        [DataMember]
+        public string Title { get; set; }
+
+        [DataMember]
+        public string SubTitle { get; set; }
+
+        [DataMember]
+        public string Category { get; set; }
+
+        [DataMember]
+        public DateTime StartTime { get; set; }
+
+        [DataMember]
+        public DateTime StopTime { get; set; }
+
+        [DataMember]
+        public string EpisodeNumberDisplay { get; set; }
+
+        [DataMember]
+        public int? EpisodeNumber { get; set; }
+
+        [DataMember]
+        public int? EpisodeNumberTotal { get; set; }
+
+        [DataMember]
+        public int? EpisodePart { get; set; }
+
+        [DataMember]
+        public int? EpisodePartTotal { get; set; }
+
+        [DataMember]
+        public int? SeriesNumber { get; set; }
+
+        [DataMember]
+        public bool IsPremiere { get; set; }
+
+        [DataMember]
+        public bool IsRepeat { get; set; }
+
+        [DataMember]
+        public string Rating { get; set; }
+
+        [DataMember]
+        public double? StarRating { get; set; }
+
+        [DataMember]
+        public int Flags { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelveNo.DataContracts
+{
+    public enum EventGroup
+    {
+        ScheduleEvents
+    }
+}

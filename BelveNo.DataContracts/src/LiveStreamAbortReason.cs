@@ -1,0 +1,8 @@
+namespace BelveNo.DataContracts
+{
+    public enum LiveStreamAbortReason
+    {
+        Unknown,
+        Tuning
+    }
+}

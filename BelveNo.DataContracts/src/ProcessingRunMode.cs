@@ -1,0 +1,10 @@
+namespace BelveNo.DataContracts
+{
+    public enum ProcessingRunMode
+    {
+        Post,
+        Schedule,
+        AtGivenTime,
+        OnRecordingStop
+    }
+}

@@ -1,0 +1,35 @@
+namespace BelveNo.DataContracts
+{
+    public enum ScheduleRuleType
+    {
+        TitleEquals,
+        TitleStartsWith,
+        TitleContains,
+        TitleDoesNotContain,
+        SubTitleEquals,
+        SubTitleStartsWith,
+        SubTitleContains,
+        SubTitleDoesNotContain,
+        EpisodeNumberEquals,
+        EpisodeNumberStartsWith,
+        EpisodeNumberContains,
+        DescriptionContains,
+        DescriptionDoesNotContain,
+        ProgramInfoContains,
+        ProgramInfoDoesNotContain,
+        CategoryEquals,
+        CategoryDoesNotEqual,
+        DirectedBy,
+        WithActor,
+        Channels,
+        NotOnChannels,
+        OnDate,
+        DaysOfWeek,
+        AroundTime,
+        StartingBetween,
+        NewEpisodesOnly,
+        NewTitlesOnly,
+        SkipRepeats,
+        ManualSchedule
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BelveNo.EntityTranslators
+{
+  public static class GuideChannelTranslators
+  {
+  }
+}
