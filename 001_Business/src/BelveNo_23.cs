@@ -152,7 +152,7 @@ internal sealed partial class SettingUpdater : ServiceBase
     if (isKeyChanged)
     {
       CacheNotifier.NotifyChanged(this.GetSession(), module, key);
-      EventPublisher.Publish(EventKind.ConfigurationChanged, new object[] { module, key });
+      EventPublisher.DispatchEvent(EventKind.ConfigurationChanged, new object[] { module, key });
     }
   }
 }
@@ -190,7 +190,7 @@ internal sealed partial class CacheInvalidator : ServiceBase
     // Guid.Empty with false is passed to drop the cache as a whole rather than one entry.
     this.GetCacheProvider().Invalidate(Guid.Empty, false);
     // Published after every cache is cleared, so handlers rebuild from fresh data.
-    EventPublisher.Publish(EventKind.ProgramsChanged, new object[0]);
+    EventPublisher.DispatchEvent(EventKind.ProgramsChanged, new object[0]);
   }
 }
 
@@ -218,7 +218,7 @@ internal sealed partial class VersionChecker : ServiceBase
 
         // An alternate parent node is used only when it exists in the document and either the
         // setting enables it or the running product version string matches.
-        bool checkAlternateVersions = new SettingsReader(this.GetContext()).ReadBoolSetting(StringLookup.Get(-2013745896), StringLookup.Get(-2013742887), true).Value;
+        bool checkAlternateVersions = new SettingsReader(this.GetContext()).GetBooleanValue(StringLookup.Get(-2013745896), StringLookup.Get(-2013742887), true).Value;
         if (checkAlternateVersions
           || StringLookup.Get(-2013742850).Contains(StringLookup.Get(-2013742870))
           || StringLookup.Get(-2013742850).Contains(StringLookup.Get(-2013743081)))
@@ -281,7 +281,7 @@ internal sealed partial class GuideChannelSaver : ServiceBase
   {
     // The listing id is matched first and the name second. The channel type is updated only when
     // the name or the id changes.
-    BelveNo.BusinessEntities.GuideChannel channel = new GuideChannelByIdReader(this.GetContext()).GetByXmlTvId(xmlTvId);
+    BelveNo.BusinessEntities.GuideChannel channel = new GuideChannelByIdReader(this.GetContext()).FindGuideChannel(xmlTvId);
     if (channel != null)
     {
       if (channel.Name != name)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 
 using BelveNo.BusinessEntities;
+using Channel = BelveNo.BusinessEntities.Channel;
 using BelveNo.DataContracts;
 
 internal sealed partial class ChannelCreator : ServiceBase

@@ -1,6 +1,7 @@
 using System;
 
 using BelveNo.BusinessEntities;
+using Channel = BelveNo.BusinessEntities.Channel;
 using BelveNo.DataContracts;
 
 internal sealed partial class ChannelGuideAssigner : ServiceBase

@@ -56,7 +56,7 @@ internal sealed class GuideChannelFinder : ServiceBase
     ICriteria criteria = GetSession().CreateCriteria<GuideChannel>();
     // UniqueResult returns null when no row matches and throws when more than one row matches, so
     // the key must identify at most one channel.
-    return criteria.Add(Restrictions.Eq("SortOrder", channelId)).UniqueResult<GuideChannel>();
+    return criteria.Add(Restrictions.Eq("Name", channelId)).UniqueResult<GuideChannel>();
   }
 }
 

@@ -1,6 +1,7 @@
 using System;
 
 using BelveNo.BusinessEntities;
+using LogEntry = BelveNo.BusinessEntities.LogEntry;
 using BelveNo.DataContracts;
 using BelveNo.Business.WorkerThreads;
 

@@ -202,7 +202,7 @@ internal sealed class RecordingFinalizer : ServiceBase
   {
     ThumbnailCreatorThread.RecordingAdded(recording);
 
-    var commands = new ProcessingCommandQuery(context).GetByRecordingId(recording.RecordingId);
+    var commands = new ProcessingCommandQuery(context).GetForRecording(recording.RecordingId);
     foreach (var command in commands)
     {
       if (command.RunMode == ProcessingRunMode.Post)

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
 using BelveNo.BusinessEntities;
+using Recording = BelveNo.BusinessEntities.Recording;
 using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.Transform;

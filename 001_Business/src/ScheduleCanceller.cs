@@ -15,7 +15,7 @@ internal sealed class ScheduleCanceller : ServiceBase
     /// </summary>
     public void CancelSchedule(Guid scheduleId, Guid? guideProgramId, Guid channelId, DateTime startTime)
     {
-        Schedule schedule = new ScheduleRepository(this.GetContext()).GetSchedule(scheduleId);
+        Schedule schedule = new ScheduleRepository(this.GetContext()).GetById(scheduleId);
         // An unknown schedule id returns quietly, with nothing stored and no invalidation.
         if (schedule == null)
         {

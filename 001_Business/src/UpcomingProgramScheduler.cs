@@ -1177,7 +1177,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
 
     private List<Channel> GetChannels(Schedule schedule, Guid guideChannelId, bool notOnChannels, List<object> channelArguments)
     {
-        List<Channel> channels = new GuideChannelQuery(GetContext()).xq(guideChannelId);
+        List<Channel> channels = new GuideChannelQuery(GetContext()).GetSchedulableChannelsForGuideChannel(guideChannelId);
         int index = channels.Count;
         // Walks backwards so RemoveAt does not shift entries not yet visited.
         while (--index >= 0)

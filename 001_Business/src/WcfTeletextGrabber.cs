@@ -11,7 +11,7 @@ internal sealed class TeletextPageService : ProcessorBase
 {
   public TeletextPage GetTeletextPage(LiveStream liveStream, int pageNumber, int subPageNumber, int teletextImageWidth, int teletextImageHeight, bool transparentMode, bool hiddenMode)
   {
-    TeletextPage page = new TeletextPageGetter().GetTeletextPage(liveStream, pageNumber, subPageNumber);
+    TeletextPage page = new TeletextPageProvider().GetTeletextPage(liveStream, pageNumber, subPageNumber);
     return RenderTeletextPage(page, teletextImageWidth, teletextImageHeight, transparentMode, hiddenMode);
   }
 

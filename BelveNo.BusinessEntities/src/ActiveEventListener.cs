@@ -7,6 +7,6 @@ namespace BelveNo.BusinessEntities
     public class ActiveEventListener
     {
         public virtual string ServiceBaseUrl { get; set; }
-        public virtual string EventGroups { get; set; }
+        public virtual EventGroup EventGroups { get; set; }
     }
 }

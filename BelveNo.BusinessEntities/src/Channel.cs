@@ -14,5 +14,7 @@ namespace BelveNo.BusinessEntities
         public virtual int Sequence { get; set; }
         public virtual int? DefaultPreRecordSeconds { get; set; }
         public virtual int? DefaultPostRecordSeconds { get; set; }
+        public virtual byte[] LogoImage { get; set; }
+        public virtual DateTime LogoModifiedTime { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace BelveNo.BusinessEntities
         public virtual Guid ChannelGroupId { get; set; }
         public virtual string GroupName { get; set; }
         public virtual ChannelType ChannelType { get; set; }
+        public virtual bool VisibleInGuide { get; set; }
+        public virtual int Sequence { get; set; }
     }
 }

@@ -23,5 +23,13 @@ namespace BelveNo.BusinessEntities
         public virtual bool IsPartialRecording { get; set; }
         public virtual bool PendingDelete { get; set; }
         public virtual int? LastWatchedPosition { get; set; }
+        public virtual Guid ChannelId { get; set; }
+        public virtual ChannelType ChannelType { get; set; }
+        public virtual string Category { get; set; }
+        public virtual string ScheduleName { get; set; }
+        public virtual KeepUntilMode KeepUntilMode { get; set; }
+        public virtual int? KeepUntilValue { get; set; }
+        public virtual int FullyWatchedCount { get; set; }
+        public virtual DateTime? LastWatchedTime { get; set; }
     }
 }

@@ -16,6 +16,9 @@ namespace BelveNo.BusinessEntities
         public virtual int? KeepUntilValue { get; set; }
         public virtual DateTime LastModifiedTime { get; set; }
         public virtual bool IsOneTime { get; set; }
-        public virtual ICollection<ProcessingCommand> ProcessingCommands { get; set; }
+        public virtual ICollection<ScheduleProcessingCommand> ProcessingCommands { get; set; }
+        public virtual string Name { get; set; }
+        public virtual bool IsActive { get; set; }
+        public virtual SchedulePriority SchedulePriority { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace BelveNo.BusinessEntities
     {
         public virtual string Title { get; set; }
         public virtual string Episode { get; set; }
+        public virtual int ScheduleRecordedProgramId { get; set; }
+        public virtual Guid ScheduleId { get; set; }
+        public virtual DateTime RecordedOn { get; set; }
     }
 }

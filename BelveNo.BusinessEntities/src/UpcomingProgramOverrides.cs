@@ -8,5 +8,8 @@ namespace BelveNo.BusinessEntities
     {
         public virtual Guid UpcomingProgramId { get; set; }
         public virtual DateTime StartTime { get; set; }
+        public virtual UpcomingProgramPriority? Priority { get; set; }
+        public virtual int? PreRecordSeconds { get; set; }
+        public virtual int? PostRecordSeconds { get; set; }
     }
 }

@@ -18,5 +18,17 @@ namespace BelveNo.DataContracts
 
         [DataMember]
         public byte[] Content { get; set; }
+
+        [DataMember]
+        public int RedPageNumber { get; set; }
+
+        [DataMember]
+        public int GreenPageNumber { get; set; }
+
+        [DataMember]
+        public int YellowPageNumber { get; set; }
+
+        [DataMember]
+        public int BluePageNumber { get; set; }
     }
 }

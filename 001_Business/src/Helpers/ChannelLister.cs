@@ -1,13 +1,36 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BelveNo.Business.Common;
 using BelveNo.BusinessEntities;
 using BelveNo.DataContracts;
+using NHibernate;
+using NHibernate.Criterion;
+using Channel = BelveNo.BusinessEntities.Channel;
+using ChannelGroup = BelveNo.BusinessEntities.ChannelGroup;
 
 internal sealed class ChannelLister : ServiceBase
 {
   public ChannelLister(ISessionContext context)
     : base(context)
   {
+  }
+
+  public List<Channel> GetChannelsInGroup(Guid channelGroupId, bool visibleOnly)
+  {
+    var members = GetSession().CreateCriteria<ChannelGroupMember>()
+      .Add(Restrictions.Eq("ChannelGroupId", channelGroupId))
+      .AddOrder(Order.Asc("Sequence"))
+      .List<ChannelGroupMember>();
+    var channels = new List<Channel>();
+    foreach (var member in members)
+    {
+      Channel channel = GetSession().Get<Channel>(member.ChannelId);
+      if (channel != null && (!visibleOnly || channel.VisibleInGuide))
+      {
+        channels.Add(channel);
+      }
+    }
+    return channels;
   }
 }

@@ -1,13 +1,28 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using BelveNo.Business.Common;
 using BelveNo.BusinessEntities;
 using BelveNo.DataContracts;
+using NHibernate;
+using NHibernate.Criterion;
+using Recording = BelveNo.BusinessEntities.Recording;
 
 internal sealed class LastWatchedWriter : ServiceBase
 {
   public LastWatchedWriter(ISessionContext context)
     : base(context)
   {
+  }
+
+  public void SetLastWatched(string recordingFileName)
+  {
+    Recording recording = new RecordingFinder(GetContext()).FindRecording(recordingFileName);
+    if (recording != null)
+    {
+      recording.LastWatchedTime = DateTime.Now;
+      GetSession().Update(recording);
+    }
   }
 }

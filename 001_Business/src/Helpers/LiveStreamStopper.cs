@@ -1,8 +1,22 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using BelveNo.Business.Common;
+using BelveNo.Business.Control.RecorderTuners;
 using BelveNo.BusinessEntities;
 using BelveNo.DataContracts;
+using NHibernate;
+using NHibernate.Criterion;
 
 internal sealed class LiveStreamStopper : ProcessorBase
 {
+  public void StopLiveStream(LiveStream liveStream)
+  {
+    RecorderTuner recorderTuner = RecorderTunerManager.GetRecorderTuner(liveStream.RecorderTunerId);
+    if (recorderTuner != null)
+    {
+      recorderTuner.ServiceAgent.StopLiveStream(liveStream);
+      EventPublisher.DispatchEvent(EventKind.Live, new object[] { liveStream });
+    }
+  }
 }

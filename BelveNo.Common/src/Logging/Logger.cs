@@ -25,6 +25,14 @@ namespace BelveNo.Common.Logging
             set { _source.Switch.Level = value; }
         }
 
+        /// <summary>
+        /// NHibernate writes to no log until a logger factory is given to it, and none is: its
+        /// messages stay out of this log, whatever the level.
+        /// </summary>
+        public static void ConfigureNHibernateLoggers()
+        {
+        }
+
         public static void Write(string format, params object[] args)
         {
             Write(TraceEventType.Information, format, args);

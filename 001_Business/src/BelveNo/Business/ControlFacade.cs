@@ -1031,7 +1031,7 @@ namespace BelveNo.Business
       ChannelLiveStateProvider liveStateProvider = new ChannelLiveStateProvider();
       // The provider's result is turned into a new array. Its order and length are whatever the
       // provider returned.
-      return liveStateProvider.GetChannelsLiveState(channels, liveStream).ToArray();
+      return liveStateProvider.GetLiveStates(channels, liveStream).ToArray();
     }
 
     #endregion

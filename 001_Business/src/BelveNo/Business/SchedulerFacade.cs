@@ -247,7 +247,7 @@ namespace BelveNo.Business
     {
       using (var t = new UpdateSession(false))
       {
-        return new ScheduleRepository(t).GetSchedule(scheduleId);
+        return new ScheduleRepository(t).GetById(scheduleId);
       }
     }
 

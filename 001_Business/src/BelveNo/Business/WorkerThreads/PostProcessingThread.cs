@@ -2,6 +2,7 @@ using System;
 using BelveNo.Business.Common;
 using BelveNo.ServiceContracts;
 using BelveNo.BusinessEntities;
+using Recording = BelveNo.BusinessEntities.Recording;
 using BelveNo.Common.Logging;
 using BelveNo.DataContracts;
 
@@ -9,6 +10,11 @@ namespace BelveNo.Business.WorkerThreads
 {
   public class PostProcessingThread : BelveNo.Common.Threading.WorkerThread
   {
+    public PostProcessingThread()
+      : base("PostProcessing")
+    {
+    }
+
     protected override void Run()
     {
       Logger.Write(StringLookup.Get(-2013756502));
@@ -23,7 +29,7 @@ namespace BelveNo.Business.WorkerThreads
           ProcessingCommandQueue processingCommandQueue;
           do
           {
-            processingCommandQueue = SchedulerFacade.GetNextProcessingCommandQueue();
+            processingCommandQueue = SchedulerFacade.GetProcessingCommandQueue();
             if (processingCommandQueue == null)
             {
               PowerManagement.ClearWakeupTime(StringLookup.Get(-2013756489));

@@ -1,8 +1,0 @@
-using System;
-using System.Collections.Generic;
-using BelveNo.BusinessEntities;
-using BelveNo.DataContracts;
-
-internal sealed class TeletextPageGetter : ProcessorBase
-{
-}
