@@ -4,10 +4,8 @@ using System.Linq;
 using System.ServiceModel;
 using BelveNo.DataContracts;
 using BelveNo.Business;
-using BelveNo.BusinessEntities.Recording;
 using BelveNo.EntityTranslators;
 using BelveNo.ServiceContracts;
-using BelveNo.BusinessEntities.Security;
 
 namespace BelveNo.ServiceImplementation
 {

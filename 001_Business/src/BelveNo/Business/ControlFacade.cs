@@ -10,6 +10,7 @@ using BelveNo.DataContracts;
 using BelveNo.DataContracts.Tuning;
 using Channel = BelveNo.DataContracts.Channel;
 using Recording = BelveNo.BusinessEntities.Recording;
+using ScheduleRecordedProgram = BelveNo.BusinessEntities.ScheduleRecordedProgram;
 
 namespace BelveNo.Business
 {

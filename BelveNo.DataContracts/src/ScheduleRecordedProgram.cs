@@ -1,0 +1,21 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace BelveNo.DataContracts
+{
+    [DataContract(Namespace = "http://www.belveno.com")]
+    public class ScheduleRecordedProgram
+    {
+        [DataMember]
+        public int ScheduleRecordedProgramId { get; set; }
+
+        [DataMember]
+        public Guid ScheduleId { get; set; }
+
+        [DataMember]
+        public string Title { get; set; }
+
+        [DataMember]
+        public string Episode { get; set; }
+    }
+}
