@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceModel;
+using System.Threading;
+using BelveNo.DataContracts;
+using BelveNo.ServiceContracts;
+using BelveNo.ServiceImplementation;
+using BelveNo.StreamingServer.DataContracts;
+using BelveNo.StreamingServer.ServiceContracts;
+using BelveNo.StreamingServer.ServiceImplementation;
+
+namespace BelveNo.CoreServices
+{
+    /// <summary>
+    /// The guide, log and streaming services as one service object. Mono's net.tcp transport gives
+    /// each service host a listener of its own, so services can share the port only in one host.
+    /// </summary>
+    [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, Namespace = "http://www.belveno.com", InstanceContextMode = InstanceContextMode.Single)]
+    public class CoreService : GuideService, ILogService, IStreamingService
+    {
+        private readonly LogService _logService = new LogService();
+        private readonly StreamingService _streamingService;
+
+        public CoreService(ManualResetEvent quitEvent)
+        {
+            _streamingService = new StreamingService(quitEvent);
+        }
+
+        public void LogMessage(string module, LogSeverity logSeverity, string message) { _logService.LogMessage(module, logSeverity, message); }
+        public LogEntry[] GetLogEntriesByModule(string module, DateTime lowerDate, DateTime upperDate, int maxEntries, out bool maxEntriesReached) { return _logService.GetLogEntriesByModule(module, lowerDate, upperDate, maxEntries, out maxEntriesReached); }
+        public LogEntry[] GetLogEntriesBySeverity(LogSeverity severity, DateTime lowerDate, DateTime upperDate, int maxEntries, out bool maxEntriesReached) { return _logService.GetLogEntriesBySeverity(severity, lowerDate, upperDate, maxEntries, out maxEntriesReached); }
+        public LogEntry[] GetLogEntriesByModuleAndSeverity(string module, LogSeverity severity, DateTime lowerDate, DateTime upperDate, int maxEntries, out bool maxEntriesReached) { return _logService.GetLogEntriesByModuleAndSeverity(module, severity, lowerDate, upperDate, maxEntries, out maxEntriesReached); }
+        public string[] GetAllModules() { return _logService.GetAllModules(); }
+        public void SendTestMail() { _logService.SendTestMail(); }
+
+        public int Ping(int requestedApiVersion) { return _streamingService.Ping(requestedApiVersion); }
+        public int GetProcessId() { return _streamingService.GetProcessId(); }
+        public void RegisterApplication(string applicationName) { _streamingService.RegisterApplication(applicationName); }
+        public void UnregisterApplication(string applicationName) { _streamingService.UnregisterApplication(applicationName); }
+        public void Quit() { _streamingService.Quit(); }
+        public void Start() { _streamingService.Start(); }
+        public void Stop() { _streamingService.Stop(); }
+        public bool IsReadyForStreaming() { return _streamingService.IsReadyForStreaming(); }
+        public string AddStream(string filePath, string rtspUrlSuffix) { return _streamingService.AddStream(filePath, rtspUrlSuffix); }
+        public void RemoveStream(string rtspUrl) { _streamingService.RemoveStream(rtspUrl); }
+        public IList<ActiveStreamInfo> GetActiveStreams() { return _streamingService.GetActiveStreams(); }
+    }
+}
