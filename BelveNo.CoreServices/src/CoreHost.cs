@@ -78,6 +78,7 @@ namespace BelveNo.CoreServices
             cfg.Configure();
             cfg.AddAssembly(typeof(TableName).Assembly);
             new SchemaUpdate(cfg).Execute(false, true);
+            Npgsql.NpgsqlConnection.ClearAllPools();
         }
 
         private static NetTcpBinding CreateBinding()

@@ -14,7 +14,6 @@ namespace BelveNo.CoreServices
         /// </summary>
         public static void Main(string[] args)
         {
-            AppDomain.CurrentDomain.UnhandledException += (s, e) => Logger.Error("{0}", e.ExceptionObject);
             var host = new CoreHost();
             host.Start(CoreHost.ConfiguredPort);
             Logger.Info("Core services started on port {0}; press Enter to stop.", CoreHost.ConfiguredPort);

@@ -1,4 +1,6 @@
+using System;
 using System.Threading;
+using BelveNo.Common.Logging;
 
 namespace BelveNo.Common.Threading
 {
@@ -38,7 +40,7 @@ namespace BelveNo.Common.Threading
         public virtual void Start()
         {
             _stopThreadEvent.Reset();
-            _thread = new Thread(Run) { Name = _name, Priority = _priority, IsBackground = true };
+            _thread = new Thread(RunLogged) { Name = _name, Priority = _priority, IsBackground = true };
             _thread.SetApartmentState(_apartmentState);
             _thread.Start();
         }
@@ -53,5 +55,20 @@ namespace BelveNo.Common.Threading
         }
 
         protected abstract void Run();
+
+        /// <summary>
+        /// A failing Run ends its thread with the failure logged, not the process.
+        /// </summary>
+        private void RunLogged()
+        {
+            try
+            {
+                Run();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error("Thread {0} ended: {1}", _name, ex);
+            }
+        }
     }
 }

@@ -1,0 +1,44 @@
+using System;
+using System.ServiceModel;
+using BelveNo.CoreServices;
+using Npgsql;
+using Xunit;
+
+namespace BelveNo.Core.Tests
+{
+    /// <summary>
+    /// Runs the core host on a new database, and hands out WCF clients of its services.
+    /// </summary>
+    public sealed class CoreHostFixture : IDisposable
+    {
+        private const int Port = 49952;
+        private readonly CoreHost _host = new CoreHost();
+
+        public CoreHostFixture()
+        {
+            using (var connection = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Database=postgres;Username=belveno"))
+            {
+                connection.Open();
+                new NpgsqlCommand("DROP DATABASE IF EXISTS belveno_tests", connection).ExecuteNonQuery();
+                new NpgsqlCommand("CREATE DATABASE belveno_tests", connection).ExecuteNonQuery();
+            }
+            _host.Start(Port);
+        }
+
+        public T Client<T>(string serviceName)
+        {
+            var binding = new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = Int32.MaxValue };
+            return new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://localhost:" + Port + "/BelveNo/" + serviceName)).CreateChannel();
+        }
+
+        public void Dispose()
+        {
+            _host.Stop();
+        }
+    }
+
+    [CollectionDefinition("core host")]
+    public class CoreHostCollection : ICollectionFixture<CoreHostFixture>
+    {
+    }
+}
