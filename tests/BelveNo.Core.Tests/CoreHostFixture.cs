@@ -25,6 +25,20 @@ namespace BelveNo.Core.Tests
             _host.Start(Port);
         }
 
+        /// <summary>
+        /// Runs SQL on the test database, for what no service sets or shows. Mono's WCF leaves an
+        /// ambient transaction on the threads that open a host or call a client, so the connection
+        /// must not enlist in it.
+        /// </summary>
+        public object Sql(string sql)
+        {
+            using (var connection = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Database=belveno_tests;Username=belveno;Enlist=false"))
+            {
+                connection.Open();
+                return new NpgsqlCommand(sql, connection).ExecuteScalar();
+            }
+        }
+
         public T Client<T>(string serviceName)
         {
             var binding = new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = Int32.MaxValue };

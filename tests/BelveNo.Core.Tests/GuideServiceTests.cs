@@ -59,6 +59,21 @@ namespace BelveNo.Core.Tests
         }
 
         [Fact]
+        public void GuideImportDeletesOnlyProgramsThatEndedBeforeToday()
+        {
+            Guid channelId = _guide.AddChannel("six.example", "Six", ChannelType.Television);
+            _guide.StartGuideImport();
+            Guid oldId = _guide.ImportProgram(Program(channelId, DateTime.Today.AddDays(-2), "Old", null), GuideSource.XmlTv);
+            Guid newId = _guide.ImportProgram(Program(channelId, DateTime.Today.AddHours(1), "New", null), GuideSource.XmlTv);
+            _guide.EndGuideImport();
+
+            _guide.DeleteOldPrograms();
+
+            Assert.Null(_guide.GetProgramById(oldId));
+            Assert.Equal("New", _guide.GetProgramById(newId).Title);
+        }
+
+        [Fact]
         public void DeletedChannelTakesItsProgramsAlong()
         {
             Guid channelId = _guide.AddChannel("four.example", "Four", ChannelType.Television);

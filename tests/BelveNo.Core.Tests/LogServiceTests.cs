@@ -10,9 +10,11 @@ namespace BelveNo.Core.Tests
     public class LogServiceTests : IDisposable
     {
         private readonly ILogService _log;
+        private readonly CoreHostFixture _host;
 
         public LogServiceTests(CoreHostFixture host)
         {
+            _host = host;
             _log = host.Client<ILogService>("LogService");
         }
 
@@ -36,6 +38,21 @@ namespace BelveNo.Core.Tests
             LogEntry[] errors = _log.GetLogEntriesByModuleAndSeverity("Scheduler", LogSeverity.Error, DateTime.Today, DateTime.Now.AddMinutes(1), 10, out reached);
             Assert.Equal("no card", Assert.Single(errors).Message);
             Assert.Contains("Importer", _log.GetAllModules());
+        }
+
+        [Fact]
+        public void ErrorsAreMailedOnceRecipientAndSenderAreSet()
+        {
+            _log.LogMessage("Mailer", LogSeverity.Error, "disk full before");
+            foreach (string key in new[] { "LogAlarmRecipient", "LogAlarmSender" })
+            {
+                _host.Sql("INSERT INTO configurations (module, configkey, value, lastmodifiedtime) VALUES ('BelveNo', '" + key + "', 'admin@example.org', now())");
+            }
+            _log.LogMessage("Mailer", LogSeverity.Information, "disk almost full");
+            _log.LogMessage("Mailer", LogSeverity.Error, "disk full");
+
+            Assert.Equal(1L, _host.Sql("SELECT count(*) FROM mailoutbox WHERE body LIKE '%disk%'"));
+            Assert.Contains("Module:    Mailer", (string)_host.Sql("SELECT body FROM mailoutbox WHERE body LIKE '%disk full%'"));
         }
 
         [Fact]
