@@ -23,11 +23,6 @@ namespace BelveNo.CoreServices
         private ServiceHost _host;
         private PostProcessingThread _postProcessingThread;
 
-        /// <summary>
-        /// Set when a client asks the streaming server to quit.
-        /// </summary>
-        public ManualResetEvent QuitEvent { get; } = new ManualResetEvent(false);
-
         public static int ConfiguredPort
         {
             get { return Int32.Parse(ConfigurationManager.AppSettings["CoreServicesPort"] ?? "49942"); }
@@ -46,7 +41,7 @@ namespace BelveNo.CoreServices
             RecorderTunerManager.TcpPort = port;
 
             string baseUrl = "net.tcp://localhost:" + port + "/BelveNo/";
-            _host = new ServiceHost(new CoreService(QuitEvent));
+            _host = new ServiceHost(new CoreService(new ManualResetEvent(false)));
             AddEndpoint(typeof(IGuideService), baseUrl, "GuideService");
             AddEndpoint(typeof(ILogService), baseUrl, "LogService");
             AddEndpoint(typeof(IStreamingService), baseUrl, "StreamingService");

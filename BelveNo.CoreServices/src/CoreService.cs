@@ -14,6 +14,8 @@ namespace BelveNo.CoreServices
     /// <summary>
     /// The guide, log and streaming services as one service object. Mono's net.tcp transport gives
     /// each service host a listener of its own, so services can share the port only in one host.
+    /// The streaming server runs inside the core: its quit event (set when the last application
+    /// unregisters) stops streaming, not the host.
     /// </summary>
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, Namespace = "http://www.belveno.com", InstanceContextMode = InstanceContextMode.Single)]
     public class CoreService : GuideService, ILogService, IStreamingService

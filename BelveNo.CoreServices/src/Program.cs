@@ -9,8 +9,7 @@ namespace BelveNo.CoreServices
     public static class Program
     {
         /// <summary>
-        /// Runs the core services until Enter, Ctrl+C or SIGTERM, or until the streaming server is
-        /// asked to quit.
+        /// Runs the core services until Enter, Ctrl+C or SIGTERM.
         /// </summary>
         public static void Main(string[] args)
         {
@@ -22,7 +21,7 @@ namespace BelveNo.CoreServices
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             new Thread(() => { if (Console.ReadLine() != null) stop.Set(); }) { IsBackground = true }.Start();
             new Thread(() => { new UnixSignal(Signum.SIGTERM).WaitOne(); stop.Set(); }) { IsBackground = true }.Start();
-            WaitHandle.WaitAny(new WaitHandle[] { stop, host.QuitEvent });
+            stop.WaitOne();
 
             host.Stop();
             Logger.Info("Core services stopped.");
