@@ -7,6 +7,7 @@ using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Constants;
 using BelveNo.Aspects;
 using BelveNo.DataContracts;
+using BelveNo.ServiceAgents;
 
 namespace BelveNo.Recorder.ServiceAgents
 {

@@ -1,0 +1,53 @@
+using System;
+using System.ServiceModel;
+
+namespace BelveNo.ServiceAgents
+{
+    /// <summary>
+    /// Base of the agents of a service on the server that ServiceChannelFactories points at.
+    /// </summary>
+    public abstract class ServiceAgentBase<T> : IDisposable
+        where T : class
+    {
+        private readonly string _serviceName;
+        private T _proxy;
+
+        protected ServiceAgentBase(string serviceName)
+        {
+            _serviceName = serviceName;
+        }
+
+        protected T Proxy
+        {
+            get
+            {
+                if (_proxy != null && ((ICommunicationObject)_proxy).State == CommunicationState.Faulted)
+                {
+                    ((ICommunicationObject)_proxy).Abort();
+                    _proxy = null;
+                }
+                if (_proxy == null)
+                {
+                    _proxy = ServiceChannelFactories.GetFactory<T>(_serviceName).CreateChannel();
+                }
+                return _proxy;
+            }
+        }
+
+        public void SetOperationTimeout(int timeoutSeconds)
+        {
+            ((IContextChannel)this.Proxy).OperationTimeout = TimeSpan.FromSeconds(timeoutSeconds);
+        }
+
+        public void Dispose()
+        {
+            if (_proxy != null)
+            {
+                ICommunicationObject channel = (ICommunicationObject)_proxy;
+                _proxy = null;
+                try { channel.Close(); }
+                catch { channel.Abort(); }
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelveNo.ServiceAgents
+{
+    public enum ServiceTransport
+    {
+        Tcp,
+        HttpSoap,
+        HttpsSoap
+    }
+}
