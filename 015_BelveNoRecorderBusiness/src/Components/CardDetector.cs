@@ -5,11 +5,12 @@ using System.Linq;
 using DirectShowLib.BDA;
 
 using BelveNo.Recorder.Bda;
-using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.BusinessEntities;
+using BelveNo.Recorder.Constants;
+using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Business.Configuration;
 using BelveNo.Recorder.Business.Cards;
 using BelveNo.Recorder.Business.Common;
-using BelveNo.Recorder.DataContracts.Tuning;
 
 namespace BelveNo.Recorder.Business.Components
 {

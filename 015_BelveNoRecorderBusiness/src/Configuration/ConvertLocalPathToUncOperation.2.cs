@@ -1,6 +1,6 @@
 using System.Data.Linq.SqlClient;
 
-using BelveNo.Recorders.Common;
+using BelveNo.Common;
 namespace BelveNo.Recorder.Business.Configuration
 {
   internal class ConvertLocalPathToUncOperation : Common.Operation

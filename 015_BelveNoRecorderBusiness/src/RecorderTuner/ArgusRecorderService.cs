@@ -507,7 +507,7 @@ namespace BelveNo.Recorder.Business.RecorderTuner
     {
       string tsBufferUnc = null;
       string dirPath = Path.GetDirectoryName(cardLiveStream.TimeshiftFile);
-      string dirUnc = BelveNo.Recorders.Common.ShareExplorer.GetUncPathForLocalPath(dirPath);
+      string dirUnc = BelveNo.Common.ShareExplorer.GetUncPathForLocalPath(dirPath);
       if (!String.IsNullOrEmpty(dirUnc))
       {
         tsBufferUnc = Path.Combine(dirUnc, Path.GetFileName(cardLiveStream.TimeshiftFile));

@@ -4,7 +4,6 @@ using System.Linq;
 
 using BelveNo.Recorder.BusinessEntities;
 using BelveNo.Recorder.InternalContracts;
-using BelveNo.Common.Definitions;
 using BelveNo.Recorder.Business.Common;
 using BelveNo.Recorder.Business.RecorderTuner;
 using BelveNo.DataContracts;

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using BelveNo.Recorder.Business.Common;
-using BelveNo.Recorder.DataContracts;
+using System.Data.Linq;
+using BelveNo.Recorder.BusinessEntities;
+using BelveNo.Recorder.Constants;
 
 namespace BelveNo.Recorder.Business.Services
 {
@@ -9,89 +11,69 @@ namespace BelveNo.Recorder.Business.Services
   /// DB operation class.
   /// </summary>
   /// <remarks>
-  /// Load DVB-S(2), DVB-C, DVB-T and ATSC channel list from the database.
+  /// Load DVB-S(2), DVB-C, DVB-T and ATSC channel list from the database (ported to LINQ to SQL).
   /// </remarks>
   class GetServicesToGrabByCardTypeOperation : DbOperation
   {
     public List<Service> Execute(CardType cardType)
     {
-      using (var db = new Data.RecorderDatabase())
+      using (var db = new RecorderTunerEntities())
       {
         List<Service> vr = null;
         string tuningTable = null;
-        string[] additionalSortColumns = null;
 
         if (cardType == CardType.DvbC)
         {
           tuningTable = "DvbCTuning";
-          additionalSortColumns = new string[] { "DvbCTuning.Frequency" };
         }
         else if (cardType == CardType.DvbS)
         {
           tuningTable = "DvbSTuning";
-          additionalSortColumns = new string[] { "DvbSTuning.OrbitalPosition", "DvbSTuning.SignalPolarisation", "DvbSTuning.Frequency" };
         }
         else if (cardType == CardType.DvbT)
         {
           tuningTable = "DvbTTuning";
-          additionalSortColumns = new string[] { "DvbTTuning.Frequency" };
         }
         else if (cardType == CardType.Atsc)
         {
           tuningTable = "AtscTuning";
-          additionalSortColumns = new string[] { "AtscTuning.Frequency", "AtscTuning.PhysicalChannel" };
         }
         // tuningTable stays null for any other card type. Then no query runs and the caller gets
         // an empty list.
         if (tuningTable != null)
         {
-          // The table name is concatenated into the SQL, so it must only ever be one of the four
-          // literals set above. The inner joins drop services that lack a ServiceChannelLink row
-          // or a row in the tuning table.
-          var sql = NPoco.Sql.Builder
-            .Select("ServiceChannelLink.*,Service.*," + tuningTable + ".*")
-            .From("ServiceChannelLink")
-            .InnerJoin("Service").On("ServiceChannelLink.ServiceId = Service.ServiceId")
-            .InnerJoin(tuningTable).On("Service.ServiceId = " + tuningTable + ".ServiceId")
-            .Where(tuningTable + ".GrabEpg = 1")
-            .GroupBy(additionalSortColumns);
+          // Only linked services whose tuning grabs EPG; one service per transponder (the groups
+          // of the sort columns), each returned with its tuning attached.
+          var loadOptions = new DataLoadOptions();
+          loadOptions.LoadWith<Service>(s => s.DvbCTuning);
+          loadOptions.LoadWith<Service>(s => s.DvbSTuning);
+          loadOptions.LoadWith<Service>(s => s.DvbTTuning);
+          loadOptions.LoadWith<Service>(s => s.AtscTuning);
+          db.LoadOptions = loadOptions;
+          var linked = from s in db.Services
+                       where db.ServiceChannelLinks.Any(l => l.ServiceId == s.ServiceId)
+                       select s;
           if (cardType == CardType.DvbC)
           {
-            // Each row maps to link, service and tuning objects. The link is dropped, and the
-            // service is returned with its tuning attached.
-            vr = db.Context.Fetch<ServiceChannelLink, Service, DvbCTuning, Service>((scl, s, t) =>
-            {
-              s.DvbCTuning = t;
-              return s;
-            },
-              sql);
+            vr = linked.Where(s => s.DvbCTuning != null && s.DvbCTuning.GrabEpg).AsEnumerable()
+              .GroupBy(s => s.DvbCTuning.Frequency).OrderBy(g => g.Key).Select(g => g.First()).ToList();
           }
           else if (cardType == CardType.DvbS)
           {
-            vr = db.Context.Fetch<ServiceChannelLink, Service, DvbSTuning, Service>((scl, s, t) =>
-            {
-              s.DvbSTuning = t;
-              return s;
-            },
-              sql);
+            vr = linked.Where(s => s.DvbSTuning != null && s.DvbSTuning.GrabEpg).AsEnumerable()
+              .GroupBy(s => new { s.DvbSTuning.OrbitalPosition, s.DvbSTuning.SignalPolarisation, s.DvbSTuning.Frequency })
+              .OrderBy(g => g.Key.OrbitalPosition).ThenBy(g => g.Key.SignalPolarisation).ThenBy(g => g.Key.Frequency).Select(g => g.First()).ToList();
           }
           else if (cardType == CardType.DvbT)
           {
-            vr = db.Context.Fetch<ServiceChannelLink, Service, DvbTTuning, Service>((scl, s, t) =>
-            {
-              s.DvbTTuning = t;
-              return s;
-            },
-              sql);
+            vr = linked.Where(s => s.DvbTTuning != null && s.DvbTTuning.GrabEpg).AsEnumerable()
+              .GroupBy(s => s.DvbTTuning.Frequency).OrderBy(g => g.Key).Select(g => g.First()).ToList();
           }
           else if (cardType == CardType.Atsc)
           {
-            vr = db.Context.Fetch<ServiceChannelLink, Service, AtscTuning, Service>((scl, s, t) =>
-            {
-              s.AtscTuning = t;
-              return s;
-            },
-              sql);
+            vr = linked.Where(s => s.AtscTuning != null && s.AtscTuning.GrabEpg).AsEnumerable()
+              .GroupBy(s => new { s.AtscTuning.Frequency, s.AtscTuning.PhysicalChannel })
+              .OrderBy(g => g.Key.Frequency).ThenBy(g => g.Key.PhysicalChannel).Select(g => g.First()).ToList();
           }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using BelveNo.Common.Definitions;
 using BelveNo.Recorder.BusinessEntities;
 using BelveNo.Recorder.InternalContracts;
 using BelveNo.Recorder.Business.Common;

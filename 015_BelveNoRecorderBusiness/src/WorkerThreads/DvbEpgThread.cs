@@ -10,6 +10,7 @@ using BelveNo.DataContracts;
 using BelveNo.Common.Logging;
 using BelveNo.Recorder.InternalContracts;
 using BelveNo.Recorders.Common;
+using BelveNo.Common.Threading;
 
 namespace BelveNo.Recorder.Business.WorkerThreads
 {

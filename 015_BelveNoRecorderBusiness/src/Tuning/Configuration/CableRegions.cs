@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using BelveNo.Common.Logging;
 using BelveNo.DataContracts;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Constants;
+using BelveNo.Recorder.Entities;
 using System.Xml.XPath;
 using System;
 using System.Xml;

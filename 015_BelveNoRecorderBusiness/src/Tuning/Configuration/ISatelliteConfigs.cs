@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using BelveNo.Common;
 using BelveNo.Recorder.Constants;
-using BelveNo.Recorder.Common;
 using BelveNo.Recorder.BusinessEntities;
 using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Business.Components;
