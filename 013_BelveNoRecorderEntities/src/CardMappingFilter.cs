@@ -14,6 +14,11 @@ namespace BelveNo.Recorder.Entities
     public int? MaxResults { get; set; }
 
     /// <summary>
+    /// The page of MaxResults services to return, from 0.
+    /// </summary>
+    public int CurrentPageIndex { get; set; }
+
+    /// <summary>
     /// Only the two text fields count. Null and "" are both empty, and CardId, Mapped, ServiceType
     /// and MaxResults are ignored.
     /// </summary>

@@ -20,5 +20,8 @@ namespace BelveNo.DataContracts
         /// </summary>
         [DataMember]
         public Guid? GuideChannelId { get; set; }
+
+        [DataMember]
+        public int? LogicalChannelNumber { get; set; }
     }
 }

@@ -112,7 +112,8 @@ namespace BelveNo.Recorder.Constants
         EncryptedOnly = Encrypted,
         OnlyScrambled = Encrypted,
         FreeToAirOnly = 2,
-        OnlyFta = FreeToAirOnly
+        OnlyFta = FreeToAirOnly,
+        FreeToAir = FreeToAirOnly
     }
 
     public enum VisibilityFilter

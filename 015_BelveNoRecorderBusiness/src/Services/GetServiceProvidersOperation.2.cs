@@ -5,6 +5,8 @@ using BelveNo.Recorder.Constants;
 using BelveNo.DataContracts;
 using BelveNo.Recorder.Business.Common;
 using BelveNo.Recorder.Entities;
+using ServiceEncryptionFilter = BelveNo.Recorder.Constants.EncryptionFilter;
+using ServiceVisibilityFilter = BelveNo.Recorder.Constants.VisibilityFilter;
 
 namespace BelveNo.Recorder.Business.Services
 {
