@@ -8,6 +8,7 @@ using System.Net;
 using System.Net.Security;
 
 using Funq;
+using Container = Funq.Container;
 using Microsoft.Win32;
 
 using BelveNo.Common.Logging;
@@ -15,7 +16,6 @@ using BelveNo.Common.Threading;
 using BelveNo.Recorder.Business;
 using BelveNo.Recorder.Business.Components;
 using BelveNo.Recorder.Business.RecorderTuner;
-using BelveNo.Recorders.Common.Components;
 using BelveNo.Recorder.Business.WorkerThreads;
 using BelveNo.Aspects;
 using System.Runtime.InteropServices;
@@ -38,9 +38,14 @@ namespace BelveNo.Recorder
     {
         #region Externals
 
-        [DllImport("shell32.dll", EntryPoint = "SHGetSpecialFolderPath")]
-        private static extern bool SHGetSpecialFolderPath(IntPtr hwndOwner,
-            [Out] StringBuilder lpszPath, int nFolder, bool fCreate);
+        // Managed replacement for shell32's SHGetSpecialFolderPath (CSIDL_COMMON_VIDEO only), which Mono lacks; Mono has no common videos folder, so the user's is taken.
+        private static bool SHGetSpecialFolderPath(IntPtr hwndOwner,
+            [Out] StringBuilder lpszPath, int nFolder, bool fCreate)
+        {
+            string path = Environment.GetFolderPath(Environment.SpecialFolder.CommonVideos);
+            lpszPath.Append(path.Length > 0 ? path : Environment.GetFolderPath(Environment.SpecialFolder.MyVideos));
+            return true;
+        }
 
         #endregion
 
@@ -227,7 +232,7 @@ namespace BelveNo.Recorder
                     }
                     if (_cardHostCallbackServiceHost == null)
                     {
-                        _cardHostCallbackServiceHost = OpenNamedPipeServiceHost(typeof(CardHostCallbackService), typeof(ICardHostCallbackService), "net.pipe://localhost/BelveNo.Recorder.CardCallback");
+                        _cardHostCallbackServiceHost = OpenNamedPipeServiceHost(typeof(CardHostCallbackService), typeof(ICardHostCallbackService), InternalServiceUrl.CardCallback);
                     }
                     break;
                 }
@@ -399,7 +404,8 @@ namespace BelveNo.Recorder
             xmlDictionaryReaderQuotas.MaxNameTableCharCount = Int32.MaxValue;
             xmlDictionaryReaderQuotas.MaxBytesPerRead = Int32.MaxValue;
 
-            NetNamedPipeBinding namedPipeBinding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
+            // Named pipes do not work under Mono: net.tcp on localhost in their place.
+            NetTcpBinding namedPipeBinding = new NetTcpBinding(SecurityMode.None);
             namedPipeBinding.ReceiveTimeout = new TimeSpan(0, 30, 0);
             namedPipeBinding.SendTimeout = new TimeSpan(0, 30, 0);
             namedPipeBinding.MaxReceivedMessageSize = 256 * 1048576; // 256MB
@@ -428,6 +434,11 @@ namespace BelveNo.Recorder
 
         static void RegisterStreamProcessor()
         {
+            // Mono has no COM (creating the CLSID aborts the runtime) and no regsvr32; the stream processor stand-in needs no registration.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                return;
+            }
             bool registered = false;
             try
             {

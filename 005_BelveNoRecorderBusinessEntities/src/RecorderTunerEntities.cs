@@ -15,6 +15,7 @@ namespace BelveNo.Recorder.BusinessEntities
     {
         private static readonly MappingSource _mappingSource = new AttributeMappingSource();
         private static bool _schemaChecked;
+        private readonly System.Data.Common.DbConnection _connection;
 
         public RecorderTunerEntities()
             : this(false)
@@ -24,6 +25,7 @@ namespace BelveNo.Recorder.BusinessEntities
         public RecorderTunerEntities(bool useTransaction)
             : base(OpenConnection(), _mappingSource)
         {
+            _connection = this.Connection;
             if (useTransaction)
             {
                 this.Transaction = this.Connection.BeginTransaction();
@@ -85,11 +87,10 @@ namespace BelveNo.Recorder.BusinessEntities
 
         protected override void Dispose(bool disposing)
         {
-            var connection = this.Connection;
             base.Dispose(disposing);
             if (disposing)
             {
-                connection.Dispose();
+                _connection.Dispose();
             }
         }
     }

@@ -3,8 +3,8 @@ namespace BelveNo.Recorder.InternalContracts
   public static class InternalServiceUrl
   {
     /// <summary>
-    /// Named pipes accept callers on the same machine only.
+    /// Named pipes do not work under Mono, so the callback listens on net.tcp on localhost.
     /// </summary>
-    public const string CardCallback = "net.pipe://localhost/BelveNo.Recorder.CardCallback";
+    public const string CardCallback = "net.tcp://localhost:49945/BelveNo.Recorder.CardCallback";
   }
 }

@@ -45,6 +45,12 @@ namespace SqlServer
             this.Inner.Close();
         }
 
+        // SQLite takes part in no distributed transaction: an ambient one (which Mono reports even
+        // outside any TransactionScope) is not joined; the code's own transactions are local ones.
+        public override void EnlistTransaction(System.Transactions.Transaction transaction)
+        {
+        }
+
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
             return new SqlServerTransaction(this, this.Inner.BeginTransaction());
