@@ -165,7 +165,8 @@ namespace BelveNo.Recorder
 
         void Initialize(bool systemResuming)
         {
-            string belveNoRecorderExePath = Process.GetCurrentProcess().MainModule.FileName;
+            // Under Mono the process's main module is the runtime, so the exe path comes from the assembly.
+            string belveNoRecorderExePath = typeof(MainThread).Assembly.Location;
             Directory.SetCurrentDirectory(Path.GetDirectoryName(belveNoRecorderExePath));
 
             string tuningDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"BELVENO\Tuning");
@@ -381,6 +382,7 @@ namespace BelveNo.Recorder
         void AddServiceEndpoint(ServiceHost host, Type implementedContract, System.ServiceModel.Channels.Binding binding, string address)
         {
             ServiceEndpoint serviceEndpoint = host.AddServiceEndpoint(implementedContract, binding, address);
+            BelveNo.ServiceAgents.KnownTypesSerializerOperationBehavior.Apply(serviceEndpoint);
 
             DataContractSerializerOperationBehavior dataContractBehavior;
             foreach (OperationDescription opDescription in serviceEndpoint.Contract.Operations)

@@ -28,7 +28,7 @@ namespace BelveNo.Recorder.CardProxy
           
             // The address is fixed here. Update does not rebuild it, so a changed device path
             // after construction keeps the old pipe.
-            this.ServiceUrl = BuildCardServiceUrl(card.DevicePath);
+            this.ServiceUrl = BuildCardServiceUrl(card.DevicePath, card.CardNumber);
 
             // Both times start at construction, so a new proxy looks freshly alive and freshly
             // scanned rather than dating from DateTime.MinValue.
@@ -51,6 +51,11 @@ namespace BelveNo.Recorder.CardProxy
             this.Settings = settings;
         }
 
+        /// <summary>
+        /// The card host of card number n listens on this port + n.
+        /// </summary>
+        public const int CardServiceBasePort = 49950;
+
         public BEC.Card Card { get; private set; }
 
         public List<BEC.CardSetting> Settings { get; private set; }
@@ -65,12 +70,13 @@ namespace BelveNo.Recorder.CardProxy
 
         public DateTime LastScanTimeUtc { get; set; }
 
-        private static string BuildCardServiceUrl(string devicePath)
+        private static string BuildCardServiceUrl(string devicePath, int cardNumber)
         {
             // Hashing gives a fixed-format path segment whatever characters the device path holds,
-            // and the same device path always yields the same address.
+            // and the same device path always yields the same address. Named pipes do not work
+            // under Mono: each card host listens on net.tcp on localhost, on a port of its own.
             var hash = Utility.StringToMD5(devicePath);
-            return "net.pipe://localhost/BelveNo.Recorder.Card/" + hash;
+            return "net.tcp://localhost:" + (CardServiceBasePort + cardNumber) + "/BelveNo.Recorder.Card/" + hash;
         }
 
         public void Initialize(BEC.Card card, List<BEC.CardSetting> settings, List<BdaDeviceInfo> allDevices)

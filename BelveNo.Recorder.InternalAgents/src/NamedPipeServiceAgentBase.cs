@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using System.Xml;
+using BelveNo.ServiceAgents;
 
 namespace BelveNo.Recorder.InternalAgents
 {
@@ -30,6 +31,7 @@ namespace BelveNo.Recorder.InternalAgents
             binding.ReaderQuotas = readerQuotas;
 
             _channelFactory = new ChannelFactory<T>(binding, new EndpointAddress(serviceUrl));
+            KnownTypesSerializerOperationBehavior.Apply(_channelFactory.Endpoint);
         }
 
         protected T Proxy

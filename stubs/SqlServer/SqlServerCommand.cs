@@ -52,7 +52,12 @@ namespace SqlServer
         protected override DbTransaction DbTransaction
         {
             get { return _transaction; }
-            set { _transaction = (SqlServerTransaction)value; _inner.Transaction = _transaction == null ? null : (SqliteTransaction)_transaction.Inner; }
+            set
+            {
+                // A committed transaction is no longer bound to the connection: later commands run without one.
+                _transaction = (SqlServerTransaction)value;
+                _inner.Transaction = _transaction == null || _transaction.Inner.Connection == null ? null : (SqliteTransaction)_transaction.Inner;
+            }
         }
 
         public override void Cancel()

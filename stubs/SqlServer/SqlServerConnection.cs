@@ -12,7 +12,9 @@ namespace SqlServer
 
         public SqlServerConnection(string connectionString)
         {
-            this.Inner = new SqliteConnection(connectionString);
+            // Enlist=N: SQLite would otherwise join the ambient transaction (which Mono's WCF leaves
+            // open) and commit nothing until it completes.
+            this.Inner = new SqliteConnection(connectionString + ";Enlist=N");
         }
 
         public override string ConnectionString
@@ -45,8 +47,8 @@ namespace SqlServer
             this.Inner.Close();
         }
 
-        // SQLite takes part in no distributed transaction: an ambient one (which Mono reports even
-        // outside any TransactionScope) is not joined; the code's own transactions are local ones.
+        // SQLite takes part in no distributed transaction: an ambient one is not joined; the code's
+        // own transactions are local ones.
         public override void EnlistTransaction(System.Transactions.Transaction transaction)
         {
         }

@@ -21,6 +21,7 @@ namespace BelveNo.Recorder.ServiceImplementation
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, Namespace = "http://www.belveno.com", InstanceContextMode = InstanceContextMode.Single)]
     public class RecorderAdminService : IRecorderAdminService
     {
+
         private const int _apiVersion = 8;
 
         /// <summary>

@@ -28,9 +28,9 @@ namespace BelveNo.Recorder.Business.Components
     {
       List<Card> allDetectedCards = new List<Card>();
 
-      // Only Windows probes BDA devices. Elsewhere the first configured card is simply marked
-      // present.
-      if (Environment.OSVersion.Platform == PlatformID.Win32NT || Environment.OSVersion.Platform == PlatformID.Win32Windows)
+      // Only Windows, and Unix through the DirectShow stand-in's devices, probes BDA devices.
+      // Elsewhere the first configured card is simply marked present.
+      if (Environment.OSVersion.Platform == PlatformID.Win32NT || Environment.OSVersion.Platform == PlatformID.Win32Windows || Environment.OSVersion.Platform == PlatformID.Unix)
       {
         DetectAndProcessCards(configuredCards, allDetectedCards, newlyDetectedCards, allDetectedDevices, CardType.DvbS, DVBSystemType.Satellite);
         DetectAndProcessCards(configuredCards, allDetectedCards, newlyDetectedCards, allDetectedDevices, CardType.DvbC, DVBSystemType.Cable);
@@ -91,6 +91,9 @@ namespace BelveNo.Recorder.Business.Components
             card.LnbSwitchFrequency = 11700000;
           }
           card.IsEnabled = true;
+          // Marks the empty settings as loaded, so saving the card binds no deferred loader of the
+          // save's (then disposed) context to them.
+          card.CardSettings.Assign(new CardSetting[0]);
           card.InputType = cardType == CardType.Atsc ? CardInputType.Antenna : CardInputType.Unknown;
           newlyDetectedCards.Add(card);
         }

@@ -183,11 +183,12 @@ namespace BelveNo.Recorder.Business.Services
         {
           if (mergedService == null)
           {
-            mergedService = new GetServiceByIdOperation().Execute(db, serviceId);
+            // Read attached (GetServiceByIdOperation detaches), so the merge's changes are submitted.
+            mergedService = db.Services.Single(s => s.ServiceId == serviceId);
           }
           else
           {
-            var service = new GetServiceByIdOperation().Execute(db, serviceId);
+            var service = db.Services.Single(s => s.ServiceId == serviceId);
             if ((mergedService.AtscTuning == null) && (service.AtscTuning != null))
             {
               service.AtscTuning.Service = mergedService;
