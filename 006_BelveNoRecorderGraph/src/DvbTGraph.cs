@@ -62,12 +62,12 @@ namespace BelveNo.Recorder.Graph
             IDVBTLocator dvbLocator = (IDVBTLocator)locator;
             dvbLocator.put_Bandwidth(dvbTTransponder.Bandwidth);
             dvbLocator.put_CarrierFrequency(dvbTTransponder.Frequency);
-            dvbLocator.put_Guard(dvbTTransponder.GuardInterval);
-            dvbLocator.put_HAlpha(dvbTTransponder.HierarchyAlpha);
-            dvbLocator.put_InnerFECRate(dvbTTransponder.InnerFecRate);
-            dvbLocator.put_LPInnerFECRate(dvbTTransponder.LPInnerFecRate);
-            dvbLocator.put_Mode(dvbTTransponder.TransmissionMode);
-            dvbLocator.put_Modulation(dvbTTransponder.Modulation);
+            dvbLocator.put_Guard((GuardInterval)dvbTTransponder.GuardInterval);
+            dvbLocator.put_HAlpha((HierarchyAlpha)dvbTTransponder.HierarchyAlpha);
+            dvbLocator.put_InnerFECRate((BinaryConvolutionCodeRate)dvbTTransponder.InnerFecRate);
+            dvbLocator.put_LPInnerFECRate((BinaryConvolutionCodeRate)dvbTTransponder.LPInnerFecRate);
+            dvbLocator.put_Mode((TransmissionMode)dvbTTransponder.TransmissionMode);
+            dvbLocator.put_Modulation((ModulationType)dvbTTransponder.Modulation);
             SetDvbTuneRequest(locator, tuning);
             Logger.Verbose("Tuning to {0} {1}MHz {2} {3}", dvbTTransponder.Frequency, dvbTTransponder.Bandwidth, dvbTTransponder.InnerFecRate, dvbTTransponder.Modulation);
             return SubmitTuneRequest(satellite, transponder, tuning);

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using DirectShowLib.BDA;
+using GuardInterval = DirectShowLib.BDA.GuardInterval;
+using TransmissionMode = DirectShowLib.BDA.TransmissionMode;
 using BelveNo.Recorder.Constants;
 
 namespace BelveNo.Recorder.Graph.TransportStream

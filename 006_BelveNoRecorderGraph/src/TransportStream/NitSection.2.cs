@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Text;
 using BelveNo.Recorder.Constants;
 using DirectShowLib.BDA;
+using GuardInterval = DirectShowLib.BDA.GuardInterval;
+using TransmissionMode = DirectShowLib.BDA.TransmissionMode;
 
 namespace BelveNo.Recorder.Graph.TransportStream
 {

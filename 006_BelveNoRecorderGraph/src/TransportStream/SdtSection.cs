@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using BelveNo.Recorder.DataContracts;
 
 namespace BelveNo.Recorder.Graph.TransportStream
 {

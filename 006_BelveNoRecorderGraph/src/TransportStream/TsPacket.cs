@@ -3,6 +3,7 @@ namespace BelveNo.Recorder.Graph.TransportStream
     public static class TsPacket
     {
         public const int Length = 188;
+        public const int HeaderLength = 4;
         public const byte SyncByte = 0x47;
 
         public static unsafe void Reset(byte* data)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Graph.TransportStream.Processors;
 
 namespace BelveNo.Recorder.Graph.TransportStream

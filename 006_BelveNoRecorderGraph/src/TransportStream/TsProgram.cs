@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 
 namespace BelveNo.Recorder.Graph.TransportStream
 {
@@ -68,11 +68,11 @@ namespace BelveNo.Recorder.Graph.TransportStream
       }
     }
 
-    public void ProcessTuningAsSdt(BelveNo.Recorder.DataContracts.ServiceType serviceType, ITuning channelTuning)
+    public void ProcessTuningAsSdt(BelveNo.Recorder.Constants.ServiceType serviceType, ITuning channelTuning)
     {
       NetworkId = channelTuning.ONID;
-      // Every service type other than Audio maps to 0x1.
-      ServiceType = (serviceType == BelveNo.Recorder.DataContracts.ServiceType.Audio ? 0x2 : 0x1);
+      // Every service type other than Radio maps to 0x1.
+      ServiceType = (serviceType == BelveNo.Recorder.Constants.ServiceType.Radio ? 0x2 : 0x1);
       ServiceName = channelTuning.Name;
       ProviderName = channelTuning.ProviderName;
       FreeToAir = channelTuning.IsFreeToAir;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelveNo.Recorder.DataContracts;
 
 namespace BelveNo.Recorder.Graph.TransportStream
 {

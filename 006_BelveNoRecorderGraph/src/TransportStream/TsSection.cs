@@ -11,6 +11,8 @@ namespace BelveNo.Recorder.Graph.TransportStream
   /// </summary>
   public class TsSection
   {
+    public const int PacketSize = TsPacket.Length;
+
     private byte[] _data;
     private int _offset;
     private int _nextContinuityCounter;

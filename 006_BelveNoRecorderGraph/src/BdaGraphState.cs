@@ -1,0 +1,9 @@
+namespace BelveNo.Recorder.Graph
+{
+    public enum BdaGraphState
+    {
+        Idle,
+        Running,
+        Tuned
+    }
+}

@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace BelveNo.Recorder.Graph.Diagnostics
+{
+    public interface IPerformanceCountersProvider
+    {
+        PerformanceCounter GetPacketsPerSecondCounter(string instanceName);
+    }
+}
