@@ -3,8 +3,8 @@ namespace BelveNo.Recorder.InternalContracts
   public static class InternalServiceUrl
   {
     /// <summary>
-    /// Named pipes accept callers on the same machine only.
+    /// Reached on localhost only; net.tcp stands in for the named pipe, which Mono lacks.
     /// </summary>
-    public const string CardCallback = "net.pipe://localhost/BelveNo.Recorder.CardCallback";
+    public const string CardCallback = "net.tcp://localhost:49950/BelveNo.Recorder.CardCallback";
   }
 }

@@ -85,7 +85,8 @@ namespace BelveNo.Recorder.CardHost
       readerQuotas.MaxNameTableCharCount = int.MaxValue;
       readerQuotas.MaxBytesPerRead = int.MaxValue;
 
-      var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
+      // Named pipes do not work under Mono; net.tcp on localhost stands in for them.
+      var binding = new NetTcpBinding(SecurityMode.None);
       binding.ReceiveTimeout = new TimeSpan(0, 30, 0);
       binding.SendTimeout = new TimeSpan(0, 30, 0);
       // 268435456 bytes is 256 MB. The status binding keeps the default limit.
@@ -114,7 +115,7 @@ namespace BelveNo.Recorder.CardHost
       readerQuotas.MaxNameTableCharCount = int.MaxValue;
       readerQuotas.MaxBytesPerRead = int.MaxValue;
 
-      var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
+      var binding = new NetTcpBinding(SecurityMode.None);
       binding.ReceiveTimeout = new TimeSpan(0, 30, 0);
       binding.SendTimeout = new TimeSpan(0, 30, 0);
       binding.ReaderQuotas = readerQuotas;

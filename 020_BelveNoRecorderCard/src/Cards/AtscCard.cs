@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Graph;
 using BelveNo.Recorder.Graph.TransportStream;
 

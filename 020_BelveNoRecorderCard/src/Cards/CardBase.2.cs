@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Graph;
 
 namespace BelveNo.Recorder.Card.Cards
@@ -9,7 +10,7 @@ namespace BelveNo.Recorder.Card.Cards
   {
     #region ctor
 
-    internal CardBase(BelveNo.Recorder.DataContracts.Card card, List<BelveNo.Recorder.DataContracts.CardSetting> settings, List<BelveNo.Recorder.DataContracts.BdaDeviceInfo> allDevices, bool useVirtualGraph)
+    internal CardBase(BelveNo.Recorder.DataContracts.Card card, List<BelveNo.Recorder.DataContracts.CardSetting> settings, List<BdaDeviceInfo> allDevices, bool useVirtualGraph)
       : base(card, settings)
     {
       // With useVirtualGraph set, every card type gets a VirtualDvbSGraph instead of its own

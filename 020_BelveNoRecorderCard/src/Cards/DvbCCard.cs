@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Graph;
 using BelveNo.Recorder.Graph.TransportStream;
 
@@ -41,8 +43,8 @@ namespace BelveNo.Recorder.Card.Cards
       if (dvbcTuning != null)
       {
         dvbcTuning.Frequency = nitDeliverySystem.Frequency;
-        dvbcTuning.InnerFecRate = nitDeliverySystem.InnerFec;
-        dvbcTuning.Modulation = nitDeliverySystem.Modulation;
+        dvbcTuning.InnerFecRate = (FecCodeRate)nitDeliverySystem.InnerFec;
+        dvbcTuning.Modulation = (Modulation)nitDeliverySystem.Modulation;
         // The outer FEC is not taken from the NIT. It is reset to NotSet rather than keeping the
         // scanned value.
         dvbcTuning.OuterFecRate = FecCodeRate.NotSet;

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Threading;
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Graph;
 using BelveNo.Recorder.Graph.TransportStream;
 
@@ -44,10 +46,10 @@ namespace BelveNo.Recorder.Card.Cards
         dvbsTuning.Frequency = nitDeliverySystem.Frequency;
         dvbsTuning.RollOff = nitDeliverySystem.RollOff;
         dvbsTuning.SymbolRate = nitDeliverySystem.SymbolRate;
-        dvbsTuning.SignalPolarisation = nitDeliverySystem.Polarisation;
-        dvbsTuning.InnerFecRate = nitDeliverySystem.InnerFec;
+        dvbsTuning.SignalPolarisation = (SignalPolarisation)nitDeliverySystem.Polarisation;
+        dvbsTuning.InnerFecRate = (FecCodeRate)nitDeliverySystem.InnerFec;
         dvbsTuning.IsDvbS2 = nitDeliverySystem.IsDvbS2;
-        dvbsTuning.Modulation = nitDeliverySystem.Modulation;
+        dvbsTuning.Modulation = (Modulation)nitDeliverySystem.Modulation;
         dvbsTuning.OrbitalPosition = nitDeliverySystem.OrbitalPosition;
         // Pilot is not part of the NIT copy above. For DVB-S2 it is reset to NotSet, while for
         // DVB-S the scanned pilot value is kept.

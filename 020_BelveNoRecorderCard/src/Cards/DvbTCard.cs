@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Graph;
 using BelveNo.Recorder.Graph.TransportStream;
 
@@ -49,12 +51,12 @@ namespace BelveNo.Recorder.Card.Cards
       {
         dvbtTuning.Bandwidth = nitDeliverySystem.Bandwidth;
         dvbtTuning.Frequency = nitDeliverySystem.Frequency;
-        dvbtTuning.GuardInterval = nitDeliverySystem.GuardInterval;
-        dvbtTuning.HierarchyAlpha = nitDeliverySystem.HAlpha;
-        dvbtTuning.InnerFecRate = nitDeliverySystem.InnerFec;
-        dvbtTuning.LPInnerFecRate = nitDeliverySystem.LPInnerFec;
-        dvbtTuning.Modulation = nitDeliverySystem.Modulation;
-        dvbtTuning.TransmissionMode = nitDeliverySystem.TransmissionMode;
+        dvbtTuning.GuardInterval = (GuardInterval)nitDeliverySystem.GuardInterval;
+        dvbtTuning.HierarchyAlpha = (HAlpha)nitDeliverySystem.HAlpha;
+        dvbtTuning.InnerFecRate = (FecCodeRate)nitDeliverySystem.InnerFec;
+        dvbtTuning.LPInnerFecRate = (FecCodeRate)nitDeliverySystem.LPInnerFec;
+        dvbtTuning.Modulation = (Modulation)nitDeliverySystem.Modulation;
+        dvbtTuning.TransmissionMode = (TransmissionMode)nitDeliverySystem.TransmissionMode;
       }
     }
 

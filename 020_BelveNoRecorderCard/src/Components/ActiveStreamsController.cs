@@ -166,7 +166,7 @@ namespace BelveNo.Recorder.Card.Components
                     var count = 0;
                     foreach (var stream in _cardStreams.Values)
                     {
-                        if (stream.CardStream.Type != DataContracts.CardStreamType.Epg)
+                        if (stream.CardStream.Type != Constants.CardStreamType.Epg)
                         {
                             count++;
                         }

@@ -9,7 +9,7 @@ namespace BelveNo.Recorder.Card.Components
         void Add(Graph.ActiveCardStream stream);
         void Remove(Guid streamId);
         Graph.ActiveCardStream Get(Guid streamId);
-        Graph.ActiveCardStream FindAndUpdateTsProgram(TransportStream.TsProgram tsProgram);
+        Graph.ActiveCardStream FindAndUpdateTsProgram(Graph.TransportStream.TsProgram tsProgram);
         bool Contains(Guid streamId);
         int GetFreeStreamNumber();
         Graph.ActiveCardStream GetFirstStream();
