@@ -6,7 +6,7 @@ using System.Text;
 
 namespace BelveNo.Card.Tests
 {
-    internal class TestService
+    public class TestService
     {
         public int Sid, PmtPid, VideoPid, AudioPid, PcrPid;
         public string Name, Provider = "Test Provider", EventTitle = "News";
@@ -17,7 +17,7 @@ namespace BelveNo.Card.Tests
     /// and EIT sections with their CRC, then per frame one PCR, one video and one audio PES packet
     /// with PTS for each service.
     /// </summary>
-    internal class TsTestStream
+    public class TsTestStream
     {
         public int Tsid = 1, Onid = 0x22, Frequency = 11362000, SymbolRate = 27500, OrbitalPosition = 192;
         public DateTime EventStart = new DateTime(2026, 12, 14, 20, 0, 0, DateTimeKind.Utc);
