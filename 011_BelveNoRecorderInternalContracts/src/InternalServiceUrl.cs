@@ -3,8 +3,8 @@ namespace BelveNo.Recorder.InternalContracts
   public static class InternalServiceUrl
   {
     /// <summary>
-    /// Reached on localhost only; net.tcp stands in for the named pipe, which Mono lacks.
+    /// Named pipes do not work under Mono, so the callback listens on net.tcp on localhost.
     /// </summary>
-    public const string CardCallback = "net.tcp://localhost:49950/BelveNo.Recorder.CardCallback";
+    public const string CardCallback = "net.tcp://localhost:49945/BelveNo.Recorder.CardCallback";
   }
 }
