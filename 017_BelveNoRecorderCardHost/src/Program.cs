@@ -7,6 +7,7 @@ using System.Xml;
 using BelveNo.Common.Logging;
 using BelveNo.Recorder.Card;
 using BelveNo.Recorder.CardContract;
+using BelveNo.Recorder.InternalAgents;
 
 namespace BelveNo.Recorder.CardHost
 {
@@ -94,7 +95,7 @@ namespace BelveNo.Recorder.CardHost
       binding.ReaderQuotas = readerQuotas;
       binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
       // An empty address puts the endpoint at the base URL itself.
-      sh.AddServiceEndpoint(typeof(ICardService), binding, String.Empty);
+      KnownTypesSerializerBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardService), binding, String.Empty));
 
       return sh;
     }
@@ -107,7 +108,10 @@ namespace BelveNo.Recorder.CardHost
     /// <param name="serviceUrl">The service URL - an absolute path</param>
     private static ServiceHost CreateCardStatusServiceHost(ICardStatusService cardStatusService, string serviceUrl)
     {
-      ServiceHost sh = new ServiceHost(cardStatusService, new Uri(serviceUrl + "/status"));
+      // Mono's net.tcp cannot serve two hosts on one port, so the status service takes the next one.
+      UriBuilder statusUrl = new UriBuilder(serviceUrl + "/status");
+      statusUrl.Port++;
+      ServiceHost sh = new ServiceHost(cardStatusService, statusUrl.Uri);
       XmlDictionaryReaderQuotas readerQuotas = new XmlDictionaryReaderQuotas();
       readerQuotas.MaxStringContentLength = int.MaxValue;
       readerQuotas.MaxDepth = int.MaxValue;
@@ -120,7 +124,7 @@ namespace BelveNo.Recorder.CardHost
       binding.SendTimeout = new TimeSpan(0, 30, 0);
       binding.ReaderQuotas = readerQuotas;
       binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
-      sh.AddServiceEndpoint(typeof(ICardStatusService), binding, String.Empty);
+      KnownTypesSerializerBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardStatusService), binding, String.Empty));
 
       return sh;
     }

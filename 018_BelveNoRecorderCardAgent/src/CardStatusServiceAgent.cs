@@ -18,8 +18,16 @@ namespace BelveNo.Recorder.CardAgent
         /// this agent always talks to its status endpoint beneath it.
         /// </summary>
         public CardStatusServiceAgent(string serviceUrl)
-            : base(serviceUrl + "/status")
+            : base(StatusUrl(serviceUrl))
         {
+        }
+
+        // Mono's net.tcp cannot serve two hosts on one port, so the status service is on the next one.
+        private static string StatusUrl(string serviceUrl)
+        {
+            UriBuilder statusUrl = new UriBuilder(serviceUrl + "/status");
+            statusUrl.Port++;
+            return statusUrl.Uri.ToString();
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using BelveNo.Recorder.DataContracts;
 using BelveNo.Recorder.Entities;
 
 namespace BelveNo.Recorder.CardContract
@@ -10,6 +11,10 @@ namespace BelveNo.Recorder.CardContract
     [ServiceKnownType(typeof(CardRecordingStream))]
     [ServiceKnownType(typeof(CardLiveStream))]
     [ServiceKnownType(typeof(CardEpgStream))]
+    [ServiceKnownType(typeof(DvbSTuning))]
+    [ServiceKnownType(typeof(DvbCTuning))]
+    [ServiceKnownType(typeof(DvbTTuning))]
+    [ServiceKnownType(typeof(AtscTuning))]
     public interface ICardStatusService
     {
         [OperationContract]

@@ -30,6 +30,7 @@ namespace BelveNo.Recorder.InternalAgents
             binding.ReaderQuotas = readerQuotas;
 
             _channelFactory = new ChannelFactory<T>(binding, new EndpointAddress(serviceUrl));
+            KnownTypesSerializerBehavior.Apply(_channelFactory.Endpoint);
         }
 
         protected T Proxy

@@ -20,6 +20,7 @@ namespace BelveNo.Card.Tests
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class FakeRecorderCallback : ICardHostCallbackService
     {
+        public const string Url = "net.tcp://localhost:49959/BelveNo.Recorder.CardCallback";
         private static FakeRecorderCallback _instance;
         public readonly ConcurrentBag<Guid> Heartbeats = new ConcurrentBag<Guid>();
         public readonly ConcurrentDictionary<Guid, List<EpgChannel>> Epg = new ConcurrentDictionary<Guid, List<EpgChannel>>();
@@ -32,7 +33,7 @@ namespace BelveNo.Card.Tests
                 if (_instance == null)
                 {
                     _instance = new FakeRecorderCallback();
-                    var host = new ServiceHost(_instance, new Uri(InternalServiceUrl.CardCallback));
+                    var host = new ServiceHost(_instance, new Uri(Url));
                     host.AddServiceEndpoint(typeof(ICardHostCallbackService), new NetTcpBinding(SecurityMode.None), string.Empty);
                     host.Open();
                 }
@@ -75,7 +76,7 @@ namespace BelveNo.Card.Tests
         {
             string tunerFolder = Stream.WriteTunerFolder(Path.Combine(Folder, "tuners"), "Test Tuner.dvbs", 250);
             Card = new BelveNo.Recorder.DataContracts.Card() { CardId = Guid.NewGuid(), CardNumber = 1, CardType = CardType.DvbS, Name = "Test Tuner", DevicePath = tunerFolder, IsEnabled = true };
-            Url = "net.tcp://localhost:" + Interlocked.Increment(ref _nextPort) + "/BelveNo.Recorder.Card/" + Card.CardId.ToString("N");
+            Url = "net.tcp://localhost:" + Interlocked.Add(ref _nextPort, 2) + "/BelveNo.Recorder.Card/" + Card.CardId.ToString("N");
             FakeRecorderCallback callback = FakeRecorderCallback.Instance;
             if (beforeInitialize != null)
             {
@@ -86,12 +87,13 @@ namespace BelveNo.Card.Tests
             var start = new ProcessStartInfo("mono", "\"" + exe + "\" " + Card.CardNumber + " " + Url) { UseShellExecute = false };
             start.EnvironmentVariables["VirtualTunerFolder"] = Path.Combine(Folder, "tuners");
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["CardCallbackUrl"] = FakeRecorderCallback.Url;
             _process = Process.Start(start);
             for (int attempt = 0; ; attempt++)
             {
                 try
                 {
-                    using (var status = new CardStatusServiceAgent(Url + "/status"))
+                    using (var status = new CardStatusServiceAgent(Url))
                     {
                         Assert.Equal(_process.Id, status.Ping());
                     }
@@ -144,13 +146,15 @@ namespace BelveNo.Card.Tests
         public CardServiceAgent Agent()
         {
             var agent = new CardServiceAgent(Url);
-            agent.SetOperationTimeout(120);
+            agent.SetOperationTimeout(60);
             return agent;
         }
 
         public CardStatusServiceAgent Status()
         {
-            return new CardStatusServiceAgent(Url + "/status");
+            var status = new CardStatusServiceAgent(Url);
+            status.SetOperationTimeout(60);
+            return status;
         }
 
         public void Dispose()

@@ -1,17 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using BelveNo.Recorder.DataContracts;
 using BelveNo.Recorder.InternalContracts;
 
 namespace BelveNo.Recorder.InternalAgents
 {
     /// <summary>
-    /// The card host's client of the recorder's ICardHostCallbackService.
+    /// The card host's client of the recorder's ICardHostCallbackService, at the URL of the
+    /// "CardCallbackUrl" app setting (or environment variable) when one is given.
     /// </summary>
     public class CardHostCallbackServiceAgent : NamedPipeServiceAgentBase<ICardHostCallbackService>
     {
         public CardHostCallbackServiceAgent()
-            : base(InternalServiceUrl.CardCallback)
+            : base(ConfigurationManager.AppSettings["CardCallbackUrl"] ?? Environment.GetEnvironmentVariable("CardCallbackUrl") ?? InternalServiceUrl.CardCallback)
         {
         }
 
