@@ -28,7 +28,7 @@ namespace BelveNo.Recorder.CardProxy
           
             // The address is fixed here. Update does not rebuild it, so a changed device path
             // after construction keeps the old pipe.
-            this.ServiceUrl = BuildCardServiceUrl(card.DevicePath);
+            this.ServiceUrl = BuildCardServiceUrl(card.DevicePath, card.CardNumber);
 
             // Both times start at construction, so a new proxy looks freshly alive and freshly
             // scanned rather than dating from DateTime.MinValue.
@@ -65,13 +65,16 @@ namespace BelveNo.Recorder.CardProxy
 
         public DateTime LastScanTimeUtc { get; set; }
 
-        private static string BuildCardServiceUrl(string devicePath)
+        private static string BuildCardServiceUrl(string devicePath, int cardNumber)
         {
             // Hashing gives a fixed-format path segment whatever characters the device path holds,
-            // and the same device path always yields the same address.
+            // and the same device path always yields the same address. Named pipes do not work under
+            // Mono: each card host listens on net.tcp, on two ports of its own (service, status).
             var hash = Utility.StringToMD5(devicePath);
-            return "net.pipe://localhost/BelveNo.Recorder.Card/" + hash;
+            return "net.tcp://localhost:" + (CardServiceBasePort + 2 * cardNumber) + "/BelveNo.Recorder.Card/" + hash;
         }
+
+        private const int CardServiceBasePort = 49960;
 
         public void Initialize(BEC.Card card, List<BEC.CardSetting> settings, List<BdaDeviceInfo> allDevices)
         {

@@ -26,30 +26,30 @@ namespace DirectShowLib.BDA
     }
 
     [Guid("216C62DF-6D7F-4e9a-8571-05F14EDB766A")]
-    public class DVBTNetworkProvider : NetworkProvider { public DVBTNetworkProvider() : base(DVBSystemType.Terrestrial) { } }
+    public class DVBTNetworkProvider : NetworkProvider { public DVBTNetworkProvider() : base(".dvbt") { } }
 
     [Guid("FA4B375A-45B4-4d45-8440-263957B11623")]
-    public class DVBSNetworkProvider : NetworkProvider { public DVBSNetworkProvider() : base(DVBSystemType.Satellite) { } }
+    public class DVBSNetworkProvider : NetworkProvider { public DVBSNetworkProvider() : base(".dvbs") { } }
 
     [Guid("DC0C0FE7-0485-4266-B93F-68FBF80ED834")]
-    public class DVBCNetworkProvider : NetworkProvider { public DVBCNetworkProvider() : base(DVBSystemType.Cable) { } }
+    public class DVBCNetworkProvider : NetworkProvider { public DVBCNetworkProvider() : base(".dvbc") { } }
 
     [Guid("0DAD2FDD-5FD7-11D3-8F50-00C04F7971E2")]
-    public class ATSCNetworkProvider : NetworkProvider { public ATSCNetworkProvider() : base(null) { } }
+    public class ATSCNetworkProvider : NetworkProvider { public ATSCNetworkProvider() : base(".atsc") { } }
 
     public abstract class NetworkProvider : GraphFilter, ITuner
     {
-        private readonly DVBSystemType? _systemType;
+        private readonly string _network;
 
-        protected NetworkProvider(DVBSystemType? systemType)
+        protected NetworkProvider(string network)
         {
-            _systemType = systemType;
+            _network = network;
         }
 
         internal override bool CanConnectTo(GraphFilter downstream)
         {
             var tuner = downstream as VirtualTuner;
-            return tuner != null && tuner.SystemType == _systemType;
+            return tuner != null && tuner.Network == _network;
         }
 
         public int put_TuningSpace(ITuningSpace tuningSpace)
@@ -84,17 +84,12 @@ namespace DirectShowLib.BDA
         internal VirtualTuner(string devicePath)
         {
             this.DevicePath = devicePath;
-            switch (Path.GetExtension(devicePath).ToLowerInvariant())
-            {
-                case ".dvbs": this.SystemType = DVBSystemType.Satellite; break;
-                case ".dvbc": this.SystemType = DVBSystemType.Cable; break;
-                case ".dvbt": this.SystemType = DVBSystemType.Terrestrial; break;
-            }
+            this.Network = Path.GetExtension(devicePath).ToLowerInvariant();
         }
 
         public string DevicePath { get; private set; }
 
-        internal DVBSystemType? SystemType { get; private set; }
+        internal string Network { get; private set; }
 
         internal int Tune(int frequency)
         {

@@ -28,9 +28,9 @@ namespace BelveNo.Recorder.Business.Components
     {
       List<Card> allDetectedCards = new List<Card>();
 
-      // Only Windows probes BDA devices. Elsewhere the first configured card is simply marked
-      // present.
-      if (Environment.OSVersion.Platform == PlatformID.Win32NT || Environment.OSVersion.Platform == PlatformID.Win32Windows)
+      // Windows, and Unix through the DirectShowLib stand-in's tuners, probe BDA devices.
+      // Elsewhere the first configured card is simply marked present.
+      if (Environment.OSVersion.Platform == PlatformID.Win32NT || Environment.OSVersion.Platform == PlatformID.Win32Windows || Environment.OSVersion.Platform == PlatformID.Unix)
       {
         DetectAndProcessCards(configuredCards, allDetectedCards, newlyDetectedCards, allDetectedDevices, CardType.DvbS, DVBSystemType.Satellite);
         DetectAndProcessCards(configuredCards, allDetectedCards, newlyDetectedCards, allDetectedDevices, CardType.DvbC, DVBSystemType.Cable);
