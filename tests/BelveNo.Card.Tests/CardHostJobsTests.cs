@@ -67,6 +67,23 @@ namespace BelveNo.Card.Tests
         }
 
         [Fact]
+        public void RecordingStopsAtItsMaximumDuration()
+        {
+            using (var agent = _host.Agent())
+            using (var status = _host.Status())
+            {
+                CardRecordingStream stream;
+                Assert.Equal(CardError.Succes, agent.StartRecording(_host.NewService(_host.Stream.Services[0]), _host.Satellite, Path.Combine(_host.Folder, "short.ts"), 1, false, out stream));
+                Assert.True(status.IsStreamActive(stream.CardStreamId));
+                for (int i = 0; i < 50 && status.IsStreamActive(stream.CardStreamId); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.False(status.IsStreamActive(stream.CardStreamId));
+            }
+        }
+
+        [Fact]
         public void LiveStreamWritesTimeshiftBufferAndIsKeptAliveUntilStopped()
         {
             string folder = Path.Combine(_host.Folder, "timeshift");
