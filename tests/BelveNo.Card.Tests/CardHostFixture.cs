@@ -20,7 +20,7 @@ namespace BelveNo.Card.Tests
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class FakeRecorderCallback : ICardHostCallbackService
     {
-        public const string Url = "net.tcp://localhost:49959/BelveNo.Recorder.CardCallback";
+        public const string Url = "net.tcp://localhost:49989/BelveNo.Recorder.CardCallback";
         private static FakeRecorderCallback _instance;
         public readonly ConcurrentBag<Guid> Heartbeats = new ConcurrentBag<Guid>();
         public readonly ConcurrentDictionary<Guid, List<EpgChannel>> Epg = new ConcurrentDictionary<Guid, List<EpgChannel>>();
@@ -62,7 +62,7 @@ namespace BelveNo.Card.Tests
     /// </summary>
     public class CardHostFixture : IDisposable
     {
-        private static int _nextPort = 49961;
+        private static int _nextPort = 49989;
         private readonly Process _process;
         public readonly TsTestStream Stream = new TsTestStream();
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "cardhost-" + Guid.NewGuid().ToString("N"));

@@ -102,6 +102,8 @@ namespace BelveNo.Card.Tests
                 Assert.Equal(new[] { 100, 100 }, new[] { quality, strength });
                 Assert.True(File.Exists(stream.TimeshiftFile));
                 Assert.NotEmpty(Directory.GetFiles(folder, "*.ts"));
+                Assert.Equal(CardError.Succes, agent.TuneLiveStream(ref stream, _host.NewService(_host.Stream.Services[0]), _host.Satellite));
+                Assert.Equal(101, status.GetActiveStreams().Single().Tuning.SID);
 
                 Assert.Equal(CardError.Succes, agent.StopStream(stream.CardStreamId));
                 Assert.False(status.IsStreamActive(stream.CardStreamId));
