@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 
 
 namespace BelveNo.Recorder.UI.Process

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelveNo.DataContracts;
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
-using BelveNo.Recorder.ServiceProxy.Proxies;
+using BelveNo.Recorder.Entities;
+using BelveNo.Recorder.ServiceContracts;
 
 namespace BelveNo.Recorder.UI.Process.CardMapping
 {
@@ -40,10 +41,10 @@ namespace BelveNo.Recorder.UI.Process.CardMapping
         /// <summary>
         /// Initializes all variables needed by the views.
         /// </summary>
-        public void Initialize()
+        public void Initialize(IRecorderAdminService recorderTunerAdminServiceAgent)
         {
             // load initial model values
-            _model.Cards = new List<Card>(RecorderAdminService.GetConfiguredCards(true).Result);
+            _model.Cards = new List<Card>(recorderTunerAdminServiceAgent.GetConfiguredCards(true));
 
             // Pending edits are keyed by service id, so marking one service twice keeps a single
             // entry; calling Initialize again discards any unsaved edits.
@@ -55,19 +56,17 @@ namespace BelveNo.Recorder.UI.Process.CardMapping
         /// Obtains the available servicesSummary list based on the provided filter
         /// </summary>
         /// <param name="serviceType">The service type.</param>
-        /// <param name="encryptionFilter">The encryption filter.</param>
         /// <param name="providerName">Provider name to look up.</param>
         /// <param name="maxResultsCount">The maximum number of results.</param>
-        public void GetUnmappedChannelsByCardMappingFilter(Guid cardId, bool mapped, ServiceType? serviceType,
-                                                            EncryptionFilter encryptionFilter, string providerName,
+        public void GetUnmappedChannelsByCardMappingFilter(IRecorderAdminService recorderTunerAdminServiceAgent, Guid cardId, bool mapped, ServiceType? serviceType,
+                                                            string providerName,
                                                             string serviceName, int? maxResultsCount)
         {
-            // Result blocks until the service call finishes, and a failure surfaces as an
-            // AggregateException. The total count is stored apart from the returned list, so the
-            // two can differ.
-            var result = RecorderAdminService.GetServicesByCardMappingFilter(cardId, mapped, serviceType, encryptionFilter, providerName, serviceName, maxResultsCount).Result;
-            _model.UnmappedChannels = result.Services;
-            _model.NumberOfUnmappedChannelsInCurrentFilter = result.TotalResultsCount;
+            // The total count is stored apart from the returned list, so the two can differ.
+            int totalResultsCount;
+            _model.UnmappedChannels = new List<ServiceSummary>(recorderTunerAdminServiceAgent.GetServicesByCardMappingFilter(
+                CreateFilter(cardId, mapped, serviceType, providerName, serviceName, maxResultsCount), out totalResultsCount));
+            _model.NumberOfUnmappedChannelsInCurrentFilter = totalResultsCount;
         }
 
         
@@ -75,16 +74,23 @@ namespace BelveNo.Recorder.UI.Process.CardMapping
         /// Obtains the available servicesSummary list based on the provided filter
         /// </summary>
         /// <param name="serviceType">The service type.</param>
-        /// <param name="encryptionFilter">The encryption filter.</param>
         /// <param name="providerName">Provider name to look up.</param>
         /// <param name="maxResultsCount">The maximum number of results.</param>
-        public void GetMappedChannelsByCardMappingFilter(Guid cardId, bool mapped, ServiceType? serviceType,
-                                                            EncryptionFilter encryptionFilter, string providerName,
+        public void GetMappedChannelsByCardMappingFilter(IRecorderAdminService recorderTunerAdminServiceAgent, Guid cardId, bool mapped, ServiceType? serviceType,
+                                                            string providerName,
                                                             string serviceName, int? maxResultsCount) 
         {
-            var result = RecorderAdminService.GetServicesByCardMappingFilter(cardId, mapped, serviceType, encryptionFilter, providerName, serviceName, maxResultsCount).Result;
-            _model.MappedChannels = result.Services;
-            _model.NumberOfMappedChannelsInCurrentFilter = result.TotalResultsCount;
+            int totalResultsCount;
+            _model.MappedChannels = new List<ServiceSummary>(recorderTunerAdminServiceAgent.GetServicesByCardMappingFilter(
+                CreateFilter(cardId, mapped, serviceType, providerName, serviceName, maxResultsCount), out totalResultsCount));
+            _model.NumberOfMappedChannelsInCurrentFilter = totalResultsCount;
+        }
+
+        private static CardMappingFilter CreateFilter(Guid cardId, bool mapped, ServiceType? serviceType,
+                                                      string providerName, string serviceName, int? maxResultsCount)
+        {
+            return new CardMappingFilter() { CardId = cardId, Mapped = mapped, ServiceType = serviceType,
+                ProviderName = providerName, ServiceDisplayName = serviceName, MaxResults = maxResultsCount };
         }
 
         /// <summary>
@@ -92,17 +98,17 @@ namespace BelveNo.Recorder.UI.Process.CardMapping
         /// </summary>
         /// <param name="cardId">The card id.</param>
         /// <param name="mapped">Determines whether to obtain that channel providers mapped or unmappeed.</param>
-        public void GetChannelProvidersForMapping( Guid cardId, bool mapped)
+        public void GetChannelProvidersForMapping(IRecorderAdminService recorderTunerAdminServiceAgent, Guid cardId, bool mapped)
         {
             // Each direction fills its own provider list, so loading one leaves the other list as
             // it was.
             if (mapped)
             {
-                _model.MappedChannelProviders = new List<string>(RecorderAdminService.GetServiceProvidersForMapping(cardId, mapped).Result);
+                _model.MappedChannelProviders = new List<string>(recorderTunerAdminServiceAgent.GetServiceProvidersForMapping(cardId, mapped));
             }
             else
             {
-                _model.UnMappedChannelProviders = new List<string>(RecorderAdminService.GetServiceProvidersForMapping(cardId, mapped).Result);
+                _model.UnMappedChannelProviders = new List<string>(recorderTunerAdminServiceAgent.GetServiceProvidersForMapping(cardId, mapped));
             }
         }
 
@@ -112,11 +118,11 @@ namespace BelveNo.Recorder.UI.Process.CardMapping
         /// <param name="serviceId">The service id.</param>
         /// <param name="cardType">The card type.</param>
         /// <returns></returns>
-        public ITuning GetTuningForChannel(Guid serviceId, CardType cardType)
+        public ITuning GetTuningForChannel(IRecorderAdminService recorderTunerAdminServiceAgent, Guid serviceId, CardType cardType)
         {
             // Stays null when no service has this id or when the card type matches no case below.
             ITuning tuning = null;
-            var service = RecorderAdminService.GetServiceById(serviceId).Result;
+            var service = recorderTunerAdminServiceAgent.GetServiceById(serviceId);
 
             if (service != null)
             {
@@ -146,14 +152,15 @@ namespace BelveNo.Recorder.UI.Process.CardMapping
         /// <summary>
         /// Saves the card mappings the user has changed for the current card.
         /// </summary>
-        public void SaveCardMappings(Guid? filterCardId, bool filterMapped, ServiceType? filterServiceType,
-                                                            EncryptionFilter filterEncryptionFilter, string filterProviderName, string filterServiceName)
+        public void SaveCardMappings(IRecorderAdminService recorderTunerAdminServiceAgent, Guid? filterCardId, bool filterMapped, ServiceType? filterServiceType,
+                                                            string filterProviderName, string filterServiceName)
         {
-            // Only the ids of the pending edits are sent, together with the current filter values.
-            // Wait rethrows a failed call, which skips the clearing below, so the edits stay
-            // pending and can be saved again.
-            RecorderAdminService.SaveCardMappings(_model.CurrentCard.CardId, filterCardId, filterMapped, filterServiceType, filterEncryptionFilter, filterProviderName, filterServiceName, 
-                                                    _model.UserChannelsToMap.Keys.ToArray(), _model.UserChannelsToUnmap.Keys.ToArray()).Wait();
+            // Only the ids of the pending edits are sent, together with the current filter values
+            // (no filter without a filter card). A failed call throws, which skips the clearing
+            // below, so the edits stay pending and can be saved again.
+            recorderTunerAdminServiceAgent.SaveCardMappings(_model.CurrentCard.CardId, filterCardId.HasValue ?
+                CreateFilter(filterCardId.Value, filterMapped, filterServiceType, filterProviderName, filterServiceName, null) : null,
+                _model.UserChannelsToMap.Keys.ToArray(), _model.UserChannelsToUnmap.Keys.ToArray());
 
             // Runs only after a successful save, leaving HasChanges false.
             _model.UserChannelsToMap.Clear();

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 
 namespace BelveNo.Recorder.UI.Process.CardMapping
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
 using BelveNo.Recorder.DataContracts;
-using BelveNo.Recorder.ServiceProxy.Proxies;
+using BelveNo.Recorder.ServiceContracts;
 
 namespace BelveNo.Recorder.UI.Process.Cards
 {
@@ -35,10 +35,9 @@ namespace BelveNo.Recorder.UI.Process.Cards
         /// <summary>
         /// Initializes all variables needed by the views.
         /// </summary>
-        public void Initialize()
+        public void Initialize(IRecorderAdminService recorderTunerAdminServiceAgent)
         {
-            // The model holds the list exactly as the service returned it; no copy is made here.
-            _model.Cards = RecorderAdminService.GetConfiguredCards(true).Result;
+            _model.Cards = new List<Card>(recorderTunerAdminServiceAgent.GetConfiguredCards(true));
             _model.DeletedCardIds = new List<Guid>();
         }
 

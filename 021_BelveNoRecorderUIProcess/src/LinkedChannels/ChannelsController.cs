@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelveNo.DataContracts;
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
-using BelveNo.Recorder.ServiceProxy.Proxies;
+using BelveNo.Recorder.Entities;
+using BelveNo.Recorder.ServiceContracts;
 
 namespace BelveNo.Recorder.UI.Process.LinkedChannels
 {
@@ -36,30 +38,30 @@ namespace BelveNo.Recorder.UI.Process.LinkedChannels
         /// <summary>
         /// This screen needs no initial data; channel links are loaded per group.
         /// </summary>
-        public void Initialize()
+        public void Initialize(IRecorderAdminService recorderTunerAdminServiceAgent)
         {
         }
 
-        public void LoadLinkedChannelInfos(Guid coreChannelGroupId)
+        public void LoadLinkedChannelInfos(IRecorderAdminService recorderTunerAdminServiceAgent, Guid coreChannelGroupId)
         {
-            _model.ChannelLinkInfos = new List<ChannelLinkInfo>(RecorderAdminService.GetChannelLinkInfos(coreChannelGroupId, true).Result);
+            _model.ChannelLinkInfos = new List<ChannelLinkInfo>(recorderTunerAdminServiceAgent.GetChannelLinkInfos(coreChannelGroupId, true));
         }
 
-        public IList<ServiceChannelLink> SaveChannelLinks(List<ServiceChannelLink> channelLinksToSave,
+        public IList<ServiceChannelLink> SaveChannelLinks(IRecorderAdminService recorderTunerAdminServiceAgent, List<ServiceChannelLink> channelLinksToSave,
                                                           List<ServiceChannelLink> channelLinksToDelete)
         {
-            return RecorderAdminService.SaveServiceChannelLinks(channelLinksToSave, channelLinksToDelete).Result;
+            return recorderTunerAdminServiceAgent.SaveServiceChannelLinks(channelLinksToSave, channelLinksToDelete);
         }
 
-        public void SaveChannelsGrabEpg(IList<Guid> servicesToGrabEpg, IList<Guid> servicesNotToGrabEpg,
+        public void SaveChannelsGrabEpg(IRecorderAdminService recorderTunerAdminServiceAgent, IList<Guid> servicesToGrabEpg, IList<Guid> servicesNotToGrabEpg,
             IList<Guid> servicesToIncludeEpg, IList<Guid> servicesNotToIncludeEpg)
         {
-            // All four lists go to the service in one call, which blocks until it finishes.
-            RecorderAdminService.SaveServicesGrabEpg(servicesToGrabEpg, servicesNotToGrabEpg, 
-                servicesToIncludeEpg, servicesNotToIncludeEpg).Wait();
+            // All four lists go to the service in one call.
+            recorderTunerAdminServiceAgent.SaveServicesGrabEpg(servicesToGrabEpg, servicesNotToGrabEpg, 
+                servicesToIncludeEpg, servicesNotToIncludeEpg);
         }
 
-        public void LoadAllServiceProviders(ServiceType serviceType, bool forceReload)
+        public void LoadAllServiceProviders(IRecorderAdminService recorderTunerAdminServiceAgent, ServiceType serviceType, bool forceReload)
         {
             // Providers are fetched again only if none are cached, the type differs from
             // SelectedServiceType, or a reload is forced. This method does not change
@@ -69,13 +71,11 @@ namespace BelveNo.Recorder.UI.Process.LinkedChannels
                 forceReload)
             {
                 ServiceFilter serviceFilter = GetServiceFilter(serviceType);
-                // Value cannot throw here, because GetServiceFilter always sets CardType.
-                _model.ServiceProviders = RecorderAdminService.GetServiceProviders(serviceFilter.ServiceType, serviceFilter.CardType.Value,
-                                                        serviceFilter.EncryptionFilter, serviceFilter.VisibilityFilter).Result;
+                _model.ServiceProviders = new List<string>(recorderTunerAdminServiceAgent.GetServiceProviders(serviceFilter));
             }
         }
 
-        public void EnsureServices(string providerName, ServiceType serviceType)
+        public void EnsureServices(IRecorderAdminService recorderTunerAdminServiceAgent, string providerName, ServiceType serviceType)
         {
             // Services are fetched only while ReloadServices is set. Assigning Services clears the
             // flag, so later calls reuse the list until the selected type or provider changes. The
@@ -83,15 +83,14 @@ namespace BelveNo.Recorder.UI.Process.LinkedChannels
             if (_model.ReloadServices)
             {
                 ServiceFilter serviceFilter = GetServiceFilter(_model.SelectedServiceType);
-                _model.Services = new List<Service>(RecorderAdminService.GetServicesByFilterProviderAndScanDate(
-                        serviceFilter.ServiceType, serviceFilter.CardType, serviceFilter.EncryptionFilter, serviceFilter.VisibilityFilter,
-                        _model.SelectedServiceProvider, null, null, false).Result);
+                _model.Services = new List<Service>(recorderTunerAdminServiceAgent.GetServicesByFilterProviderAndScanDate(
+                        serviceFilter, _model.SelectedServiceProvider, null, null, false));
             }
         }
 
-        public Service GetServiceById(Guid serviceId)
+        public Service GetServiceById(IRecorderAdminService recorderTunerAdminServiceAgent, Guid serviceId)
         {
-            return RecorderAdminService.GetServiceById(serviceId).Result;
+            return recorderTunerAdminServiceAgent.GetServiceById(serviceId);
         }
 
         private ServiceFilter GetServiceFilter(ServiceType serviceType)
@@ -109,9 +108,9 @@ namespace BelveNo.Recorder.UI.Process.LinkedChannels
 
         #region Core Channel Groups
 
-        public List<ChannelGroup> GetAllCoreChannelGroups(ChannelType channelType, bool visibleOnly)
+        public List<ChannelGroup> GetAllCoreChannelGroups(IRecorderAdminService recorderTunerAdminServiceAgent, ChannelType channelType, bool visibleOnly)
         {
-            return RecorderAdminService.GetAllCoreChannelGroups(channelType, visibleOnly).Result;
+            return new List<ChannelGroup>(recorderTunerAdminServiceAgent.GetAllCoreChannelGroups(channelType, visibleOnly));
         }
         #endregion
 

@@ -1,4 +1,6 @@
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.Entities;
 
 namespace BelveNo.Recorder.UI.Process.Services
 {

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using BelveNo.DataContracts;
+using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
-using BelveNo.Recorder.ServiceProxy.Proxies;
+using BelveNo.Recorder.Entities;
+using BelveNo.Recorder.ServiceContracts;
 
 namespace BelveNo.Recorder.UI.Process.Services
 {
@@ -35,11 +37,11 @@ namespace BelveNo.Recorder.UI.Process.Services
         /// <summary>
         /// Initializes all variables needed by the views.
         /// </summary>
-        public void Initialize()
+        public void Initialize(IRecorderAdminService recorderTunerAdminServiceAgent)
         {
             _model.CreateChannelOptions = new CreateChannelOptions();
             // The cards are copied into a new list owned by the model.
-            _model.Cards = new List<Card>(RecorderAdminService.GetCards().Result);
+            _model.Cards = new List<Card>(recorderTunerAdminServiceAgent.GetCards());
         }
 
         /// <summary>
@@ -49,20 +51,24 @@ namespace BelveNo.Recorder.UI.Process.Services
         /// <param name="serviceType">Type of the service.</param>
         /// <param name="encryptionFilter">The encryption filter.</param>
         /// <param name="visibilityFilter">The visibility filter.</param>
-        public void LoadServiceProviders(CardType cardType, ServiceType serviceType, EncryptionFilter encryptionFilter, VisibilityFilter visibilityFilter)
+        public void LoadServiceProviders(IRecorderAdminService recorderTunerAdminServiceAgent, CardType cardType, ServiceType serviceType, EncryptionFilter encryptionFilter, VisibilityFilter visibilityFilter)
         {
-            // Result blocks the caller until the service replies and rethrows any failure as an
-            // AggregateException; the other calls in this class behave the same way.
-            _model.ServiceProviders = RecorderAdminService.GetServiceProviders(serviceType, cardType, encryptionFilter, visibilityFilter).Result;
+            _model.ServiceProviders = new List<string>(recorderTunerAdminServiceAgent.GetServiceProviders(new ServiceFilter()
+            {
+                CardType = cardType,
+                ServiceType = serviceType,
+                EncryptionFilter = encryptionFilter,
+                VisibilityFilter = visibilityFilter
+            }));
         }
 
         /// <summary>
         /// Loads the scan dates.
         /// </summary>
         /// <param name="cardType">Type of the card.</param>
-        public void LoadScanDates(CardType cardType)
+        public void LoadScanDates(IRecorderAdminService recorderTunerAdminServiceAgent, CardType cardType)
         {
-            _model.ScanDates = RecorderAdminService.GetServiceScanDatesByCardType(cardType).Result;
+            _model.ScanDates = recorderTunerAdminServiceAgent.GetServiceScanDatesByCardType(cardType);
         }
 
         /// <summary>
@@ -74,77 +80,73 @@ namespace BelveNo.Recorder.UI.Process.Services
         /// <param name="scanDate">The scan date.</param>
         /// <param name="includeTunings">if set to <c>true</c> include tunings.</param>
         public void LoadServices(
+            IRecorderAdminService recorderTunerAdminServiceAgent,
             ServiceFilter serviceFilter,
             string providerName,
             string serviceName,
             DateTime? scanDate,
             bool includeTunings)
         {
-            // serviceFilter must not be null. Its CardType is passed on unchanged, null included.
-            _model.Services = RecorderAdminService.GetServicesByFilterProviderAndScanDate(
-                serviceFilter.ServiceType,
-                serviceFilter.CardType,
-                serviceFilter.EncryptionFilter,
-                serviceFilter.VisibilityFilter,
+            _model.Services = new List<Service>(recorderTunerAdminServiceAgent.GetServicesByFilterProviderAndScanDate(
+                serviceFilter,
                 providerName,
                 serviceName,
                 scanDate,
-                includeTunings).Result;
+                includeTunings));
         }
 
-        public Service GetServiceById(Guid serviceId)
+        public Service GetServiceById(IRecorderAdminService recorderTunerAdminServiceAgent, Guid serviceId)
         {
-            return RecorderAdminService.GetServiceById(serviceId).Result;
+            return recorderTunerAdminServiceAgent.GetServiceById(serviceId);
         }
 
-        public void UnlinkCoreChannels(List<Guid> linkedCoreChannelIds)
+        public void UnlinkCoreChannels(IRecorderAdminService recorderTunerAdminServiceAgent, List<Guid> linkedCoreChannelIds)
         {
-            // Wait blocks until the unlink finishes; nothing is returned on success.
-            RecorderAdminService.UnlinkCoreChannels(linkedCoreChannelIds).Wait();
+            recorderTunerAdminServiceAgent.UnlinkCoreChannels(linkedCoreChannelIds);
         }
 
-        public void UpdateModifiedServices(List<Service> services)
+        public void UpdateModifiedServices(IRecorderAdminService recorderTunerAdminServiceAgent, List<Service> services)
         {
-            RecorderAdminService.UpdateServices(services).Wait();
+            recorderTunerAdminServiceAgent.UpdateServices(services);
         }
 
-        public IList<ServiceChannelLink> SaveChannelLinks(List<ServiceChannelLink> channelLinksToSave,
+        public IList<ServiceChannelLink> SaveChannelLinks(IRecorderAdminService recorderTunerAdminServiceAgent, List<ServiceChannelLink> channelLinksToSave,
                                                           List<ServiceChannelLink> channelLinksToDelete)
         {
             // Saves and deletions go to the service in a single call, which returns the resulting
             // links.
-            return RecorderAdminService.SaveServiceChannelLinks(channelLinksToSave, channelLinksToDelete).Result;
+            return recorderTunerAdminServiceAgent.SaveServiceChannelLinks(channelLinksToSave, channelLinksToDelete);
         }
 
-        public void MergeServices(IList<Guid> serviceIds)
+        public void MergeServices(IRecorderAdminService recorderTunerAdminServiceAgent, IList<Guid> serviceIds)
         {
             // All ids are merged in one service call.
-            RecorderAdminService.MergeServices(serviceIds).Wait();
+            recorderTunerAdminServiceAgent.MergeServices(serviceIds);
         }
 
-        public void UndoMergeService(Guid serviceId)
+        public void UndoMergeService(IRecorderAdminService recorderTunerAdminServiceAgent, Guid serviceId)
         {
-            RecorderAdminService.UndoMergeService(serviceId).Wait();
+            recorderTunerAdminServiceAgent.UndoMergeService(serviceId);
         }
 
         #endregion
 
         #region Core Channel Links
 
-        public IList<ChannelGroup> GetAllCoreChannelGroups(ChannelType channelType, bool visibleOnly)
+        public IList<ChannelGroup> GetAllCoreChannelGroups(IRecorderAdminService recorderTunerAdminServiceAgent, ServiceType channelType, bool visibleOnly)
         {
-            return RecorderAdminService.GetAllCoreChannelGroups(channelType, visibleOnly).Result;
+            return recorderTunerAdminServiceAgent.GetAllCoreChannelGroups((ChannelType)channelType, visibleOnly);
         }
 
-        public IList<Channel> GetCoreChannelsInGroup(Guid channelGroupId, bool visibleOnly)
+        public IList<Channel> GetCoreChannelsInGroup(IRecorderAdminService recorderTunerAdminServiceAgent, Guid channelGroupId, bool visibleOnly)
         {
-            return RecorderAdminService.GetCoreChannelsInGroup(channelGroupId, visibleOnly).Result;
+            return recorderTunerAdminServiceAgent.GetCoreChannelsInGroup(channelGroupId, visibleOnly);
         }
 
-        public Guid EnsureCoreChannel(ChannelType channelType, string displayName, string channelGroupName)
+        public Guid EnsureCoreChannel(IRecorderAdminService recorderTunerAdminServiceAgent, ServiceType channelType, string displayName, string channelGroupName)
         {
             // Returns the core channel id reported by the service for this name and group.
-            return RecorderAdminService.EnsureCoreChannel(channelType, displayName, channelGroupName).Result;
+            return recorderTunerAdminServiceAgent.EnsureCoreChannel((ChannelType)channelType, displayName, channelGroupName);
         }
 
         #endregion

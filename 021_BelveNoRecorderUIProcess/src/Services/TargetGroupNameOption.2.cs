@@ -9,6 +9,12 @@ namespace BelveNo.Recorder.UI.Process.Services
 
     AllChannels,
 
-    Specific
+    Specific,
+
+    // The screens name the same choices these ways; None gives no group name.
+    ProviderName = ServiceProviderName,
+    None = AllChannels,
+    NamedGroup = Specific,
+    Custom = Specific
   }
 }
