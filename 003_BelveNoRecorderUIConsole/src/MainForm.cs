@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BelveNo.Recorder.ServiceAgents;
+using BelveNo.ServiceAgents;
 using BelveNo.Recorder.UI.Console.Controls;
 using BelveNo.Recorder.UI.Console.Dialogs;
 using BelveNo.Recorder.UI.Console.Panels;

@@ -164,7 +164,7 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
             _groups.Add(new ChannelGroup()
             {
                 ChannelGroupId = GetAllChannelsGroupId(),
-                ChannelType = _channelType,
+                ChannelType = (ChannelType)_channelType,
                 GroupName = "All Channels",
                 VisibleInGuide = true
             });

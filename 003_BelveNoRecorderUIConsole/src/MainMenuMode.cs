@@ -1,0 +1,9 @@
+namespace BelveNo.Recorder.UI.Console
+{
+  public enum MainMenuMode
+  {
+    Normal,
+    SaveCancel,
+    SaveApplyCancel
+  }
+}
