@@ -82,6 +82,7 @@ namespace BelveNo.ServiceAgents
 
                     string address = String.Format("net.tcp://{0}:{1}/BelveNo/{2}", _serverSettings.ServerName, _serverSettings.Port, serviceName);
                     factory = new ChannelFactory<T>(binding, new EndpointAddress(address));
+                    KnownTypesOperationBehavior.Apply(factory.Endpoint.Contract);
                     _factories[serviceName] = factory;
                 }
                 return (ChannelFactory<T>)factory;
