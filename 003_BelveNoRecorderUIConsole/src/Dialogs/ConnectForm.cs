@@ -12,7 +12,7 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
     private ServerSettings _serverSettings;
     private TextBox _profileNameTextBox = new TextBox() { Width = 200 };
     private TextBox _serverNameTextBox = new TextBox() { Width = 200 };
-    private NumericUpDown _portUpDown = new NumericUpDown() { Minimum = 1, Maximum = 65535, Value = 49941 };
+    private NumericUpDown _portUpDown = new NumericUpDown() { Minimum = 1, Maximum = 65535, Value = 49944 };
     private ComboBox _transportComboBox = new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList, DataSource = Enum.GetValues(typeof(ServiceTransport)) };
     private TextBox _userNameTextBox = new TextBox() { Width = 200 };
     private TextBox _passwordTextBox = new TextBox() { Width = 200, UseSystemPasswordChar = true };
