@@ -7,7 +7,7 @@ using System.Xml;
 using BelveNo.Common.Logging;
 using BelveNo.Recorder.Card;
 using BelveNo.Recorder.CardContract;
-using BelveNo.Recorder.InternalAgents;
+using BelveNo.ServiceAgents;
 
 namespace BelveNo.Recorder.CardHost
 {
@@ -95,7 +95,7 @@ namespace BelveNo.Recorder.CardHost
       binding.ReaderQuotas = readerQuotas;
       binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
       // An empty address puts the endpoint at the base URL itself.
-      KnownTypesSerializerBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardService), binding, String.Empty));
+      KnownTypesOperationBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardService), binding, String.Empty).Contract);
 
       return sh;
     }
@@ -124,7 +124,7 @@ namespace BelveNo.Recorder.CardHost
       binding.SendTimeout = new TimeSpan(0, 30, 0);
       binding.ReaderQuotas = readerQuotas;
       binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
-      KnownTypesSerializerBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardStatusService), binding, String.Empty));
+      KnownTypesOperationBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardStatusService), binding, String.Empty).Contract);
 
       return sh;
     }
