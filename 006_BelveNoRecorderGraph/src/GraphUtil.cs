@@ -2,11 +2,6 @@ namespace BelveNo.Recorder.Graph
 {
     public static class GraphUtil
     {
-        public static unsafe void CopyMemory(byte* destination, byte* source, int length)
-        {
-            Win32Invoke.CopyMemory(destination, source, length);
-        }
-
         /// <summary>Two nulls are equal; otherwise lengths and bytes must match.</summary>
         public static bool ByteArrayCompare(byte[] array1, byte[] array2)
         {

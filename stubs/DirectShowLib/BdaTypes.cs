@@ -25,6 +25,4 @@ namespace DirectShowLib.BDA
     public enum TransmissionMode { ModeNotSet = -1, ModeNotDefined = 0, Mode2K = 1, Mode8K = 2, Mode4K = 3 }
 
     public enum HierarchyAlpha { HAlphaNotSet = -1, HAlphaNotDefined = 0, HAlpha1 = 1, HAlpha2 = 2, HAlpha4 = 3 }
-
-    public enum SpectralInversion { NotSet = -1, NotDefined = 0, Automatic = 1, Normal = 2, Inverted = 3 }
 }

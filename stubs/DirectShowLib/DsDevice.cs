@@ -13,7 +13,6 @@ namespace DirectShowLib
     public static class FilterCategory
     {
         public static readonly Guid BDASourceFiltersCategory = new Guid("71985F48-1CA1-11d3-9CC8-00C04F7971E0");
-        public static readonly Guid BDAReceiverComponentsCategory = new Guid("FD0A5AF4-B41D-11d2-9C95-00C04F7971E0");
     }
 
     public class DsDevice : IDisposable

@@ -87,13 +87,7 @@ namespace DirectShowLib.BDA
         int put_SID(int sid);
     }
 
-    public interface IATSCChannelTuneRequest : ITuneRequest
-    {
-        int put_Channel(int channel);
-        int put_MinorChannel(int channel);
-    }
-
-    public class TuneRequest : IDVBTuneRequest, IATSCChannelTuneRequest
+    public class TuneRequest : IDVBTuneRequest
     {
         private ILocator _locator;
 
@@ -102,8 +96,6 @@ namespace DirectShowLib.BDA
         public int put_ONID(int onid) { return 0; }
         public int put_TSID(int tsid) { return 0; }
         public int put_SID(int sid) { return 0; }
-        public int put_Channel(int channel) { return 0; }
-        public int put_MinorChannel(int channel) { return 0; }
     }
 
     public interface ITuningSpace
