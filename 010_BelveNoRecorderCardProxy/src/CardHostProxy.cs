@@ -51,11 +51,6 @@ namespace BelveNo.Recorder.CardProxy
             this.Settings = settings;
         }
 
-        /// <summary>
-        /// The card host of card number n listens on this port + n.
-        /// </summary>
-        public const int CardServiceBasePort = 49950;
-
         public BEC.Card Card { get; private set; }
 
         public List<BEC.CardSetting> Settings { get; private set; }
@@ -73,11 +68,13 @@ namespace BelveNo.Recorder.CardProxy
         private static string BuildCardServiceUrl(string devicePath, int cardNumber)
         {
             // Hashing gives a fixed-format path segment whatever characters the device path holds,
-            // and the same device path always yields the same address. Named pipes do not work
-            // under Mono: each card host listens on net.tcp on localhost, on a port of its own.
+            // and the same device path always yields the same address. Named pipes do not work under
+            // Mono: each card host listens on net.tcp, on two ports of its own (service, status).
             var hash = Utility.StringToMD5(devicePath);
-            return "net.tcp://localhost:" + (CardServiceBasePort + cardNumber) + "/BelveNo.Recorder.Card/" + hash;
+            return "net.tcp://localhost:" + (CardServiceBasePort + 2 * cardNumber) + "/BelveNo.Recorder.Card/" + hash;
         }
+
+        private const int CardServiceBasePort = 49960;
 
         public void Initialize(BEC.Card card, List<BEC.CardSetting> settings, List<BdaDeviceInfo> allDevices)
         {

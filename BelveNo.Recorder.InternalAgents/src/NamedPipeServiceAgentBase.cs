@@ -31,7 +31,7 @@ namespace BelveNo.Recorder.InternalAgents
             binding.ReaderQuotas = readerQuotas;
 
             _channelFactory = new ChannelFactory<T>(binding, new EndpointAddress(serviceUrl));
-            KnownTypesSerializerOperationBehavior.Apply(_channelFactory.Endpoint);
+            KnownTypesOperationBehavior.Apply(_channelFactory.Endpoint.Contract);
         }
 
         protected T Proxy

@@ -28,7 +28,7 @@ namespace BelveNo.Recorder.Business.Components
     {
       List<Card> allDetectedCards = new List<Card>();
 
-      // Only Windows, and Unix through the DirectShow stand-in's devices, probes BDA devices.
+      // Windows, and Unix through the DirectShowLib stand-in's tuners, probe BDA devices.
       // Elsewhere the first configured card is simply marked present.
       if (Environment.OSVersion.Platform == PlatformID.Win32NT || Environment.OSVersion.Platform == PlatformID.Win32Windows || Environment.OSVersion.Platform == PlatformID.Unix)
       {
