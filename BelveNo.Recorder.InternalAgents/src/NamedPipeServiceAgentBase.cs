@@ -1,4 +1,7 @@
 using System;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.ServiceModel;
 using System.Xml;
 using BelveNo.ServiceAgents;
@@ -14,6 +17,7 @@ namespace BelveNo.Recorder.InternalAgents
     {
         private ChannelFactory<T> _channelFactory;
         private T _proxy;
+        private TimeSpan? _operationTimeout;
 
         protected NamedPipeServiceAgentBase(string serviceUrl)
         {
@@ -34,18 +38,17 @@ namespace BelveNo.Recorder.InternalAgents
             KnownTypesOperationBehavior.Apply(_channelFactory.Endpoint.Contract);
         }
 
+        /// <summary>
+        /// Each call goes over a channel of its own: Mono's net.tcp keeps a channel whose
+        /// connection broke (the other process restarted) Opened, and every later call on it fails.
+        /// </summary>
         protected T Proxy
         {
             get
             {
-                if (_proxy != null && ((ICommunicationObject)_proxy).State == CommunicationState.Faulted)
-                {
-                    ((ICommunicationObject)_proxy).Abort();
-                    _proxy = null;
-                }
                 if (_proxy == null)
                 {
-                    _proxy = _channelFactory.CreateChannel();
+                    _proxy = (T)new ChannelPerCallProxy(this).GetTransparentProxy();
                 }
                 return _proxy;
             }
@@ -53,26 +56,53 @@ namespace BelveNo.Recorder.InternalAgents
 
         public void SetOperationTimeout(int timeoutSeconds)
         {
-            ((IContextChannel)this.Proxy).OperationTimeout = TimeSpan.FromSeconds(timeoutSeconds);
+            _operationTimeout = TimeSpan.FromSeconds(timeoutSeconds);
         }
 
         public void Dispose()
         {
-            if (_proxy != null)
+            _channelFactory.Abort();
+        }
+
+        private sealed class ChannelPerCallProxy : RealProxy
+        {
+            private readonly NamedPipeServiceAgentBase<T> _agent;
+
+            public ChannelPerCallProxy(NamedPipeServiceAgentBase<T> agent)
+                : base(typeof(T))
             {
-                ICommunicationObject channel = (ICommunicationObject)_proxy;
-                _proxy = null;
-                if (channel.State == CommunicationState.Faulted)
+                _agent = agent;
+            }
+
+            public override IMessage Invoke(IMessage message)
+            {
+                IMethodCallMessage call = (IMethodCallMessage)message;
+                T channel = _agent._channelFactory.CreateChannel();
+                ICommunicationObject communicationObject = (ICommunicationObject)channel;
+                if (_agent._operationTimeout.HasValue)
                 {
-                    channel.Abort();
+                    ((IContextChannel)channel).OperationTimeout = _agent._operationTimeout.Value;
                 }
-                else
+                try
                 {
-                    try { channel.Close(); }
-                    catch { channel.Abort(); }
+                    object[] args = call.Args;
+                    object result = call.MethodBase.Invoke(channel, args);
+                    try
+                    {
+                        communicationObject.Close();
+                    }
+                    catch
+                    {
+                        communicationObject.Abort();
+                    }
+                    return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    communicationObject.Abort();
+                    return new ReturnMessage(ex.InnerException, call);
                 }
             }
-            _channelFactory.Abort();
         }
     }
 }
