@@ -7,6 +7,7 @@ using System.Xml;
 using BelveNo.Common.Logging;
 using BelveNo.Recorder.Card;
 using BelveNo.Recorder.CardContract;
+using BelveNo.ServiceAgents;
 
 namespace BelveNo.Recorder.CardHost
 {
@@ -85,7 +86,8 @@ namespace BelveNo.Recorder.CardHost
       readerQuotas.MaxNameTableCharCount = int.MaxValue;
       readerQuotas.MaxBytesPerRead = int.MaxValue;
 
-      var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
+      // Named pipes do not work under Mono; net.tcp on localhost stands in for them.
+      var binding = new NetTcpBinding(SecurityMode.None);
       binding.ReceiveTimeout = new TimeSpan(0, 30, 0);
       binding.SendTimeout = new TimeSpan(0, 30, 0);
       // 268435456 bytes is 256 MB. The status binding keeps the default limit.
@@ -93,7 +95,7 @@ namespace BelveNo.Recorder.CardHost
       binding.ReaderQuotas = readerQuotas;
       binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
       // An empty address puts the endpoint at the base URL itself.
-      sh.AddServiceEndpoint(typeof(ICardService), binding, String.Empty);
+      KnownTypesOperationBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardService), binding, String.Empty).Contract);
 
       return sh;
     }
@@ -106,7 +108,10 @@ namespace BelveNo.Recorder.CardHost
     /// <param name="serviceUrl">The service URL - an absolute path</param>
     private static ServiceHost CreateCardStatusServiceHost(ICardStatusService cardStatusService, string serviceUrl)
     {
-      ServiceHost sh = new ServiceHost(cardStatusService, new Uri(serviceUrl + "/status"));
+      // Mono's net.tcp cannot serve two hosts on one port, so the status service takes the next one.
+      UriBuilder statusUrl = new UriBuilder(serviceUrl + "/status");
+      statusUrl.Port++;
+      ServiceHost sh = new ServiceHost(cardStatusService, statusUrl.Uri);
       XmlDictionaryReaderQuotas readerQuotas = new XmlDictionaryReaderQuotas();
       readerQuotas.MaxStringContentLength = int.MaxValue;
       readerQuotas.MaxDepth = int.MaxValue;
@@ -114,12 +119,12 @@ namespace BelveNo.Recorder.CardHost
       readerQuotas.MaxNameTableCharCount = int.MaxValue;
       readerQuotas.MaxBytesPerRead = int.MaxValue;
 
-      var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
+      var binding = new NetTcpBinding(SecurityMode.None);
       binding.ReceiveTimeout = new TimeSpan(0, 30, 0);
       binding.SendTimeout = new TimeSpan(0, 30, 0);
       binding.ReaderQuotas = readerQuotas;
       binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
-      sh.AddServiceEndpoint(typeof(ICardStatusService), binding, String.Empty);
+      KnownTypesOperationBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardStatusService), binding, String.Empty).Contract);
 
       return sh;
     }

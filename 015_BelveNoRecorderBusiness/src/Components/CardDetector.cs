@@ -5,11 +5,12 @@ using System.Linq;
 using DirectShowLib.BDA;
 
 using BelveNo.Recorder.Bda;
-using BelveNo.Recorder.DataContracts;
+using BelveNo.Recorder.BusinessEntities;
+using BelveNo.Recorder.Constants;
+using BelveNo.Recorder.Entities;
 using BelveNo.Recorder.Business.Configuration;
 using BelveNo.Recorder.Business.Cards;
 using BelveNo.Recorder.Business.Common;
-using BelveNo.Recorder.DataContracts.Tuning;
 
 namespace BelveNo.Recorder.Business.Components
 {
@@ -27,9 +28,9 @@ namespace BelveNo.Recorder.Business.Components
     {
       List<Card> allDetectedCards = new List<Card>();
 
-      // Only Windows probes BDA devices. Elsewhere the first configured card is simply marked
-      // present.
-      if (Environment.OSVersion.Platform == PlatformID.Win32NT || Environment.OSVersion.Platform == PlatformID.Win32Windows)
+      // Windows, and Unix through the DirectShowLib stand-in's tuners, probe BDA devices.
+      // Elsewhere the first configured card is simply marked present.
+      if (Environment.OSVersion.Platform == PlatformID.Win32NT || Environment.OSVersion.Platform == PlatformID.Win32Windows || Environment.OSVersion.Platform == PlatformID.Unix)
       {
         DetectAndProcessCards(configuredCards, allDetectedCards, newlyDetectedCards, allDetectedDevices, CardType.DvbS, DVBSystemType.Satellite);
         DetectAndProcessCards(configuredCards, allDetectedCards, newlyDetectedCards, allDetectedDevices, CardType.DvbC, DVBSystemType.Cable);
@@ -90,6 +91,9 @@ namespace BelveNo.Recorder.Business.Components
             card.LnbSwitchFrequency = 11700000;
           }
           card.IsEnabled = true;
+          // Marks the empty settings as loaded, so saving the card binds no deferred loader of the
+          // save's (then disposed) context to them.
+          card.CardSettings.Assign(new CardSetting[0]);
           card.InputType = cardType == CardType.Atsc ? CardInputType.Antenna : CardInputType.Unknown;
           newlyDetectedCards.Add(card);
         }

@@ -1,0 +1,7 @@
+namespace BelveNo.Recorder.Graph.TransportStream
+{
+    public enum Pid
+    {
+        ProgramAssociation = 0x0000
+    }
+}
