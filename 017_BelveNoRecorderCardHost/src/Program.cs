@@ -95,7 +95,7 @@ namespace BelveNo.Recorder.CardHost
       binding.ReaderQuotas = readerQuotas;
       binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
       // An empty address puts the endpoint at the base URL itself.
-      KnownTypesOperationBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardService), binding, String.Empty).Contract);
+      KnownTypesSerializerOperationBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardService), binding, String.Empty));
 
       return sh;
     }
@@ -124,7 +124,7 @@ namespace BelveNo.Recorder.CardHost
       binding.SendTimeout = new TimeSpan(0, 30, 0);
       binding.ReaderQuotas = readerQuotas;
       binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
-      KnownTypesOperationBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardStatusService), binding, String.Empty).Contract);
+      KnownTypesSerializerOperationBehavior.Apply(sh.AddServiceEndpoint(typeof(ICardStatusService), binding, String.Empty));
 
       return sh;
     }

@@ -31,7 +31,7 @@ namespace BelveNo.Recorder.InternalAgents
             binding.ReaderQuotas = readerQuotas;
 
             _channelFactory = new ChannelFactory<T>(binding, new EndpointAddress(serviceUrl));
-            KnownTypesOperationBehavior.Apply(_channelFactory.Endpoint.Contract);
+            KnownTypesSerializerOperationBehavior.Apply(_channelFactory.Endpoint);
         }
 
         protected T Proxy
