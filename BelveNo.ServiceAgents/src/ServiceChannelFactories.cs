@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Xml;
+using BelveNo.Recorder.InternalAgents;
 
 namespace BelveNo.ServiceAgents
 {
@@ -82,7 +83,7 @@ namespace BelveNo.ServiceAgents
 
                     string address = String.Format("net.tcp://{0}:{1}/BelveNo/{2}", _serverSettings.ServerName, _serverSettings.Port, serviceName);
                     factory = new ChannelFactory<T>(binding, new EndpointAddress(address));
-                    KnownTypesOperationBehavior.Apply(factory.Endpoint.Contract);
+                    KnownTypesSerializerBehavior.Apply(factory.Endpoint);
                     _factories[serviceName] = factory;
                 }
                 return (ChannelFactory<T>)factory;

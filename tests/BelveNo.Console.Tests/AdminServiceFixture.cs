@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using BelveNo.Recorder.InternalAgents;
 using BelveNo.Recorder.ServiceAgents;
 using BelveNo.Recorder.ServiceContracts;
 using BelveNo.ServiceAgents;
@@ -25,8 +26,8 @@ namespace BelveNo.Console.Tests
             Service = new RecordingAdminService();
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None) { Namespace = "http://www.belveno.com", MaxReceivedMessageSize = 256 * 1048576 };
             _host = new ServiceHost(Service);
-            KnownTypesOperationBehavior.Apply(_host.AddServiceEndpoint(typeof(IRecorderAdminService), binding,
-                "net.tcp://localhost:" + port + "/BelveNo/RecorderAdminService").Contract);
+            KnownTypesSerializerBehavior.Apply(_host.AddServiceEndpoint(typeof(IRecorderAdminService), binding,
+                "net.tcp://localhost:" + port + "/BelveNo/RecorderAdminService"));
             _host.Open();
             ServiceChannelFactories.Initialize(new ServerSettings() { ServerName = "localhost", Port = port }, true);
             Agent = new RecorderAdminServiceAgent();
