@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using System.Xml;
+using BelveNo.ServiceAgents;
 
 namespace BelveNo.Recorder.InternalAgents
 {
@@ -30,7 +31,7 @@ namespace BelveNo.Recorder.InternalAgents
             binding.ReaderQuotas = readerQuotas;
 
             _channelFactory = new ChannelFactory<T>(binding, new EndpointAddress(serviceUrl));
-            KnownTypesSerializerBehavior.Apply(_channelFactory.Endpoint);
+            KnownTypesOperationBehavior.Apply(_channelFactory.Endpoint.Contract);
         }
 
         protected T Proxy
