@@ -12,7 +12,7 @@ namespace BelveNo.Recorder.UI.Console.Panels
   /// </summary>
   public class SettingsPanel : ContentPanel
   {
-    private TableLayoutPanel _table = new TableLayoutPanel() { ColumnCount = 2, Dock = DockStyle.Fill, AutoScroll = true, Padding = new Padding(8) };
+    private TableLayoutPanel _table = new TableLayoutPanel() { ColumnCount = 2, Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(8) };
     private Dictionary<string, Control> _controls = new Dictionary<string, Control>();
     private Dictionary<string, object> _loadedValues = new Dictionary<string, object>();
 
@@ -32,6 +32,7 @@ namespace BelveNo.Recorder.UI.Console.Panels
       AddSetting(ConfigurationKey.EpgCountry, "Guide country (e.g. NL):", new TextBox() { Width = 200 });
       AddSetting(ConfigurationKey.DefaultTSTextEncoding, "Default text code page:", new TextBox() { Width = 200 });
       AddSetting(ConfigurationKey.DelayAfterResumeSeconds, "Delay after resume (seconds):", new NumericUpDown() { Minimum = 0, Maximum = 600 });
+      this.AutoScroll = true;
       this.Controls.Add(_table);
       this.Load += SettingsPanel_Load;
     }
