@@ -40,7 +40,7 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
       set
       {
         _serverSettings = value;
-        _serverNameTextBox.Text = value.ServerName ?? "localhost";
+        _serverNameTextBox.Text = value.ServerName ?? Environment.MachineName;
         if (value.Port > 0)
         {
           _portUpDown.Value = value.Port;
