@@ -64,7 +64,7 @@ namespace BelveNo.Recorder.Tests
             using (RecorderAdminServiceAgent agent = _recorder.Agent())
             {
                 Guid cardId = ScannedServices.AddCard(agent, CardType.DvbS, tunerPath);
-                Card configured = agent.GetConfiguredCards(true).Single(c => c.CardId == cardId);
+                DataContracts.Card configured = agent.GetConfiguredCards(true).Single(c => c.CardId == cardId);
                 Assert.Contains(configured.CardSettings, s => s.Name == "RecordingFolder");
                 // The stand-in tuner is found; GetCards lists only the enabled cards.
                 Assert.True(agent.GetInstalledCards().Single(c => c.CardId == cardId).IsPresent);
@@ -74,7 +74,7 @@ namespace BelveNo.Recorder.Tests
                 Directory.Delete(tunerPath);
                 configured.Name = "Renamed";
                 agent.SaveCard(configured);
-                Card renamed = agent.GetConfiguredCards(false).Single(c => c.CardId == cardId);
+                DataContracts.Card renamed = agent.GetConfiguredCards(false).Single(c => c.CardId == cardId);
                 Assert.Equal("Renamed", renamed.Name);
                 Assert.False(renamed.IsPresent);
 

@@ -75,6 +75,8 @@ namespace BelveNo.Recorder.Business.Services
                         db.SubmitChanges();
                     }
                     db.CommitTransaction();
+                    // Detached while the context is open, so the caller can read them after it is disposed.
+                    newServices.Concat(updatedServices).ToList().ForEach(s => s.Detach());
                 }
                 // Invalidated only after the commit, so a reload sees the links just written.
                 RecorderTuner.LinkedServicesCache.Invalidate();

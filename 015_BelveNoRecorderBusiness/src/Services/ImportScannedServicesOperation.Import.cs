@@ -45,7 +45,7 @@ namespace BelveNo.Recorder.Business.Services
 
             if (service == null)
             {
-                scanned.DvbSTuningId = scanned.ServiceId = InsertService(db, scannedService, TuningFlags.DvbS, newServices);
+                scanned.DvbSTuningId = InsertService(db, scannedService, TuningFlags.DvbS, newServices);
                 return scannedService;
             }
             DvbSTuning tuning = service.DvbSTuning;
@@ -71,7 +71,7 @@ namespace BelveNo.Recorder.Business.Services
                                select t.Service).FirstOrDefault();
             if (service == null)
             {
-                scanned.DvbTTuningId = scanned.ServiceId = InsertService(db, scannedService, TuningFlags.DvbT, newServices);
+                scanned.DvbTTuningId = InsertService(db, scannedService, TuningFlags.DvbT, newServices);
                 return scannedService;
             }
             DvbTTuning tuning = service.DvbTTuning;
@@ -97,7 +97,7 @@ namespace BelveNo.Recorder.Business.Services
                                select t.Service).FirstOrDefault();
             if (service == null)
             {
-                scanned.DvbCTuningId = scanned.ServiceId = InsertService(db, scannedService, TuningFlags.DvbC, newServices);
+                scanned.DvbCTuningId = InsertService(db, scannedService, TuningFlags.DvbC, newServices);
                 return scannedService;
             }
             DvbCTuning tuning = service.DvbCTuning;
@@ -120,7 +120,7 @@ namespace BelveNo.Recorder.Business.Services
                                select t.Service).FirstOrDefault();
             if (service == null)
             {
-                scanned.AtscTuningId = scanned.ServiceId = InsertService(db, scannedService, TuningFlags.Atsc, newServices);
+                scanned.AtscTuningId = InsertService(db, scannedService, TuningFlags.Atsc, newServices);
                 return scannedService;
             }
             AtscTuning tuning = service.AtscTuning;
@@ -134,7 +134,8 @@ namespace BelveNo.Recorder.Business.Services
         }
 
         /// <summary>
-        /// The scanned service becomes the stored one, with its tuning under the same new id.
+        /// The scanned service becomes the stored one, with its tuning under the same new id (the
+        /// tuning's ServiceId follows its Service on submit).
         /// </summary>
         private static Guid InsertService(RecorderTunerEntities db, Service scannedService, TuningFlags tuningFlags, IList<Service> newServices)
         {
