@@ -233,7 +233,7 @@ namespace BelveNo.Recorder
                     }
                     if (_cardHostCallbackServiceHost == null)
                     {
-                        _cardHostCallbackServiceHost = OpenNamedPipeServiceHost(typeof(CardHostCallbackService), typeof(ICardHostCallbackService), Environment.GetEnvironmentVariable("CardCallbackUrl") ?? InternalServiceUrl.CardCallback);
+                        _cardHostCallbackServiceHost = OpenNamedPipeServiceHost(typeof(CardHostCallbackService), typeof(ICardHostCallbackService), InternalServiceUrl.CardCallback);
                     }
                     break;
                 }

@@ -111,5 +111,23 @@ namespace BelveNo.Recorder.Tests
             Assert.Subset(Pids(Directory.GetFiles(folder, "dump-*.ts").Single()), new HashSet<int> { 0, 0x10, 0x11, 0x12, 0x100, 0x200, 0x301, 0x310 });
         }
 
+        [Fact]
+        public void IdleCardIsHandedALinkedServiceAndGrabsItsEpg()
+        {
+            Guid cardId = _recorder.Card().CardId;
+            Guid serviceId = _recorder.ServiceId("Test One");
+            using (var agent = new RecorderAdminServiceAgent())
+            {
+                agent.SetConfigurationIntValue("GrabEpgDataOnceEveryMinutes", 0);
+                agent.SaveServiceChannelLinks(new List<ServiceChannelLink> { new ServiceChannelLink { ServiceId = serviceId, LinkedChannelId = Guid.NewGuid(), LinkedChannelName = "Jobs One" } }, null);
+                agent.SaveServicesGrabEpg(new List<Guid> { serviceId }, null, null, null);
+                // The card asks for a service to grab when it goes idle.
+                Assert.Equal(CardError.Success, agent.StartScanning(cardId));
+                Assert.Equal(CardError.Success, agent.StopScanning(cardId));
+            }
+            Assert.True(RecorderCardJobsFixture.WaitFor(() => _recorder.Log.Contains("EPG grabbing started"), 30));
+            Assert.Contains("Starting EPG grabbing for service 0x0065", _recorder.Log);
+            Assert.DoesNotContain("CardService:", _recorder.Log);
+        }
     }
 }
