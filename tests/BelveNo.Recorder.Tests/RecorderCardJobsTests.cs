@@ -112,7 +112,7 @@ namespace BelveNo.Recorder.Tests
         }
 
         [Fact]
-        public void IdleCardIsHandedALinkedServiceAndGrabsItsEpg()
+        public void IdleCardIsHandedALinkedServiceAndHandsItsEpgBack()
         {
             Guid cardId = _recorder.Card().CardId;
             Guid serviceId = _recorder.ServiceId("Test One");
@@ -128,6 +128,8 @@ namespace BelveNo.Recorder.Tests
             Assert.True(RecorderCardJobsFixture.WaitFor(() => _recorder.Log.Contains("EPG grabbing started"), 30));
             Assert.Contains("Starting EPG grabbing for service 0x0065", _recorder.Log);
             Assert.DoesNotContain("CardService:", _recorder.Log);
+            // The grab ends 30 s after its last new section and hands the programmes to the recorder (OnEpgGrabbed).
+            Assert.False(RecorderCardJobsFixture.WaitFor(() => _recorder.Log.Contains("SendEpgDataToCallback"), 40));
         }
     }
 }
