@@ -71,12 +71,11 @@ namespace BelveNo.Recorder.CardProxy
             // and the same device path always yields the same address. Named pipes do not work under
             // Mono: each card host listens on net.tcp, on two ports of its own (service, status).
             var hash = Utility.StringToMD5(devicePath);
-            // The base port comes from the CardHostBasePort environment variable when it is set.
-            int basePort = Int32.Parse(Environment.GetEnvironmentVariable("CardHostBasePort") ?? CardServiceBasePort.ToString());
-            return "net.tcp://localhost:" + (basePort + 2 * cardNumber) + "/BelveNo.Recorder.Card/" + hash;
+            return "net.tcp://localhost:" + (CardServiceBasePort + 2 * cardNumber) + "/BelveNo.Recorder.Card/" + hash;
         }
 
-        private const int CardServiceBasePort = 49960;
+        // Another base port from the "CardHostBasePort" environment variable lets a second recorder run beside the first.
+        private static readonly int CardServiceBasePort = Int32.Parse(Environment.GetEnvironmentVariable("CardHostBasePort") ?? "49960");
 
         public void Initialize(BEC.Card card, List<BEC.CardSetting> settings, List<BdaDeviceInfo> allDevices)
         {
