@@ -50,7 +50,16 @@ namespace BelveNo.Recorder.Tests
             {
                 Thread.Sleep(100);
             }
-            ServiceChannelFactories.Initialize(new ServerSettings { ServerName = Dns.GetHostName(), Port = 49844 }, true);
+            try
+            {
+                ServiceChannelFactories.Initialize(new ServerSettings { ServerName = Dns.GetHostName(), Port = 49844 }, true);
+            }
+            catch
+            {
+                // A recorder that did not come up is not left running.
+                this.Dispose();
+                throw;
+            }
         }
 
         public string TunerFolder { get; private set; }
