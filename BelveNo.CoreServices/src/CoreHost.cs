@@ -45,6 +45,7 @@ namespace BelveNo.CoreServices
             AddEndpoint(typeof(IGuideService), baseUrl, "GuideService");
             AddEndpoint(typeof(ILogService), baseUrl, "LogService");
             AddEndpoint(typeof(IStreamingService), baseUrl, "StreamingService");
+            AddEndpoint(typeof(ISchedulerService), baseUrl, "SchedulerService");
             _host.Open();
 
             _postProcessingThread = new PostProcessingThread();

@@ -12,16 +12,17 @@ using BelveNo.StreamingServer.ServiceImplementation;
 namespace BelveNo.CoreServices
 {
     /// <summary>
-    /// The guide, log and streaming services as one service object. Mono's net.tcp transport gives
+    /// The guide, log, streaming and scheduler services as one service object. Mono's net.tcp transport gives
     /// each service host a listener of its own, so services can share the port only in one host.
     /// The streaming server runs inside the core: its quit event (set when the last application
     /// unregisters) stops streaming, not the host.
     /// </summary>
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, Namespace = "http://www.belveno.com", InstanceContextMode = InstanceContextMode.Single)]
-    public class CoreService : GuideService, ILogService, IStreamingService
+    public class CoreService : GuideService, ILogService, IStreamingService, ISchedulerService
     {
         private readonly LogService _logService = new LogService();
         private readonly StreamingService _streamingService;
+        private readonly SchedulerService _schedulerService = new SchedulerService();
 
         public CoreService(ManualResetEvent quitEvent)
         {
@@ -34,6 +35,12 @@ namespace BelveNo.CoreServices
         public LogEntry[] GetLogEntriesByModuleAndSeverity(string module, LogSeverity severity, DateTime lowerDate, DateTime upperDate, int maxEntries, out bool maxEntriesReached) { return _logService.GetLogEntriesByModuleAndSeverity(module, severity, lowerDate, upperDate, maxEntries, out maxEntriesReached); }
         public string[] GetAllModules() { return _logService.GetAllModules(); }
         public void SendTestMail() { _logService.SendTestMail(); }
+
+        public Channel[] GetChannelsInGroup(Guid channelGroupId, bool visibleOnly) { return _schedulerService.GetChannelsInGroup(channelGroupId, visibleOnly); }
+        public ChannelGroup[] GetAllChannelGroups(ChannelType channelType, bool visibleOnly) { return _schedulerService.GetAllChannelGroups(channelType, visibleOnly); }
+        public Guid EnsureChannel(ChannelType channelType, string displayName, string channelGroupName) { return _schedulerService.EnsureChannel(channelType, displayName, channelGroupName); }
+        public Channel GetChannelById(Guid channelId) { return _schedulerService.GetChannelById(channelId); }
+        public void AttachChannelToGuide(Guid channelId, Guid guideChannelId) { _schedulerService.AttachChannelToGuide(channelId, guideChannelId); }
 
         public int Ping(int requestedApiVersion) { return _streamingService.Ping(requestedApiVersion); }
         public int GetProcessId() { return _streamingService.GetProcessId(); }
