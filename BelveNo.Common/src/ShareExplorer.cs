@@ -6,11 +6,12 @@ namespace BelveNo.Common
 {
     /// <summary>
     /// Maps local paths to UNC paths of this machine's shares and back. Managed replacement for the
-    /// Windows share enumeration: the shares are read from Samba's configuration file.
+    /// Windows share enumeration: the shares are read from Samba's configuration file
+    /// (or the one the "SambaConfigurationFile" environment variable names).
     /// </summary>
     public static class ShareExplorer
     {
-        public static string SambaConfigurationFile = "/etc/samba/smb.conf";
+        public static string SambaConfigurationFile = Environment.GetEnvironmentVariable("SambaConfigurationFile") ?? "/etc/samba/smb.conf";
 
         public static string GetUncPathForLocalPath(string localPath)
         {

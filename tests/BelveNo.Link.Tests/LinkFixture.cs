@@ -1,0 +1,128 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Threading;
+using BelveNo.Card.Tests;
+using BelveNo.CoreServices;
+using BelveNo.Recorder.ServiceAgents;
+using BelveNo.ServiceAgents;
+using Npgsql;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BelveNo.Link.Tests
+{
+    /// <summary>
+    /// The core host on a new database and the recorder (mono BelveNo.Recorder.exe, on ports of its
+    /// own) with one stand-in DVB-S tuner playing the test stream; the tests call the recorder
+    /// through its admin agent and the core through its facades.
+    /// </summary>
+    public sealed class LinkFixture : IDisposable
+    {
+        public const int CorePort = 49985;
+        public const int RecorderTunerPort = 49981;
+        private readonly CoreHost _core = new CoreHost();
+        private readonly Process _recorder;
+        private readonly StringWriter _log = new StringWriter();
+        public readonly TsTestStream Stream = new TsTestStream();
+        public readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
+
+        public LinkFixture()
+        {
+            using (var connection = new NpgsqlConnection("Host=127.0.0.1;Port=54329;Database=postgres;Username=belveno"))
+            {
+                connection.Open();
+                new NpgsqlCommand("DROP DATABASE IF EXISTS belveno_link_tests", connection).ExecuteNonQuery();
+                new NpgsqlCommand("CREATE DATABASE belveno_link_tests", connection).ExecuteNonQuery();
+            }
+            _core.Start(CorePort);
+
+            string config = Path.Combine(Folder, "BelveNo.Recorder.exe.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace(">49943<", ">" + RecorderTunerPort + "<").Replace(":49944/", ":49982/").Replace(":49946/", ":49983/"));
+            File.Delete(Path.Combine(Folder, "BelveNo.Recorder.db"));
+            string tuners = Path.Combine(Folder, "LinkTuners");
+            if (Directory.Exists(tuners))
+            {
+                Directory.Delete(tuners, true);
+            }
+            this.TunerPath = Stream.WriteTunerFolder(tuners, "Link Tuner.dvbs", 500);
+            string tuningFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BELVENO", "Tuning");
+            Directory.CreateDirectory(tuningFolder);
+            foreach (string file in Directory.GetFiles(Path.Combine(Folder, "Tuning")))
+            {
+                File.Copy(file, Path.Combine(tuningFolder, Path.GetFileName(file)), true);
+            }
+
+            Directory.CreateDirectory(this.RecordingFolder);
+            Directory.CreateDirectory(this.TimeshiftFolder);
+            File.WriteAllText(Path.Combine(Folder, "smb.conf"), "[LinkRecordings]\npath = " + this.RecordingFolder + "\n[LinkTimeshift]\npath = " + this.TimeshiftFolder + "\n");
+
+            var startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(Folder, "BelveNo.Recorder.exe") + "\"")
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            startInfo.EnvironmentVariables["VirtualTunerFolder"] = tuners;
+            startInfo.EnvironmentVariables["SambaConfigurationFile"] = Path.Combine(Folder, "smb.conf");
+            startInfo.EnvironmentVariables["CardCallbackUrl"] = "net.tcp://localhost:49984/BelveNo.Recorder.CardCallback";
+            _recorder = Process.Start(startInfo);
+            _recorder.OutputDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };
+            _recorder.ErrorDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };
+            _recorder.BeginOutputReadLine();
+            _recorder.BeginErrorReadLine();
+            WaitFor("Service started.", 60);
+            ServiceChannelFactories.Initialize(new ServerSettings { ServerName = Dns.GetHostName(), Port = 49982 }, true);
+        }
+
+        public string TunerPath { get; private set; }
+
+        public string RecordingFolder
+        {
+            get { return Path.Combine(Folder, "LinkRecordings"); }
+        }
+
+        public string TimeshiftFolder
+        {
+            get { return Path.Combine(Folder, "LinkTimeshift"); }
+        }
+
+        public string Log
+        {
+            get { lock (_log) { return _log.ToString(); } }
+        }
+
+        public bool WaitFor(string text, int seconds)
+        {
+            for (DateTime until = DateTime.Now.AddSeconds(seconds); !this.Log.Contains(text); Thread.Sleep(100))
+            {
+                if (DateTime.Now > until || _recorder.HasExited)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public RecorderAdminServiceAgent Agent()
+        {
+            return new RecorderAdminServiceAgent();
+        }
+
+        public void Dispose()
+        {
+            _recorder.StandardInput.WriteLine();
+            if (!_recorder.WaitForExit(20000))
+            {
+                _recorder.Kill();
+            }
+            _core.Stop();
+        }
+    }
+
+    [CollectionDefinition("link")]
+    public class LinkCollection : ICollectionFixture<LinkFixture>
+    {
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using BelveNo.Business;
+using BelveNo.Business.Control.RecorderTuners;
+using BelveNo.DataContracts;
+using BelveNo.Recorder.Constants;
+using BelveNo.Recorder.ServiceAgents;
+using Xunit;
+using BE = BelveNo.Recorder.BusinessEntities;
+using DC = BelveNo.Recorder.DataContracts;
+
+namespace BelveNo.Link.Tests
+{
+    /// <summary>
+    /// The core drives the recorder through the recorder-tuner service: registration, allocation,
+    /// a recording and a live stream on the stand-in tuner's service "Test One".
+    /// </summary>
+    [Collection("link")]
+    public class RecorderTunerTests
+    {
+        private readonly LinkFixture _link;
+
+        public RecorderTunerTests(LinkFixture link)
+        {
+            _link = link;
+        }
+
+        /// <summary>
+        /// Connects the recorder to the core, enables the stand-in tuner as a card, puts its scanned
+        /// service in the recorder's database linked to a new core channel, and registers the
+        /// recorder with the core as a plugin service.
+        /// </summary>
+        private Channel Prepare(string channelName, out RecorderTuner recorderTuner)
+        {
+            Channel channel;
+            using (RecorderAdminServiceAgent agent = _link.Agent())
+            {
+                string error;
+                Assert.True(agent.ReconnectToCoreServices("localhost", LinkFixture.CorePort, out error), error);
+                agent.SetConfigurationStringValue("RecordingFolder", _link.RecordingFolder);
+                agent.SetConfigurationStringValue("TimeshiftFolder", _link.TimeshiftFolder);
+                DC.Card card = agent.GetInstalledCards().SingleOrDefault(c => c.DevicePath == _link.TunerPath);
+                Assert.True(card != null, _link.Log);
+                if (!card.IsEnabled)
+                {
+                    card.IsEnabled = true;
+                    agent.SaveCards(new List<DC.Card> { card }, true);
+                }
+                Guid channelId = agent.EnsureCoreChannel(ChannelType.Television, channelName, null);
+                channel = agent.GetCoreChannelsInGroup(ChannelGroup.AllTvChannelsGroupId, false).Single(c => c.ChannelId == channelId);
+                Guid serviceId = AddScannedService(card.CardId, channelName);
+                Assert.Empty(agent.SaveServiceChannelLinks(new List<DC.ServiceChannelLink> { new DC.ServiceChannelLink { ServiceId = serviceId, LinkedChannelId = channelId, LinkedChannelName = channelName } }, null));
+            }
+            var pluginService = new BelveNo.BusinessEntities.PluginService { PluginServiceId = Guid.NewGuid(), Name = "Link Recorder", IsActive = true,
+                ServiceUrl = "net.tcp://" + Dns.GetHostName() + ":" + LinkFixture.RecorderTunerPort + "/BelveNo/RecorderTunerService" };
+            ControlFacade.SavePluginService(pluginService);
+            recorderTuner = RecorderTunerManager.GetRecorderTuner(pluginService.PluginServiceId);
+            Assert.True(recorderTuner != null, _link.Log);
+            return channel;
+        }
+
+        private Guid AddScannedService(Guid cardId, string name)
+        {
+            var test = _link.Stream.Services[0];
+            var service = new BE.Service { ServiceId = Guid.NewGuid(), DisplayName = name, Visible = true, LastScanUpdateTime = DateTime.Now, ServiceType = ServiceType.Television, TuningFlags = TuningFlags.DvbS };
+            service.DvbSTuning = new BE.DvbSTuning { DvbSTuningId = service.ServiceId, ServiceId = service.ServiceId, Name = name, ProviderName = test.Provider, Frequency = _link.Stream.Frequency,
+                SymbolRate = _link.Stream.SymbolRate, OrbitalPosition = _link.Stream.OrbitalPosition, SignalPolarisation = SignalPolarisation.Horizontal, Modulation = Modulation.ModulationTypeQpsk,
+                InnerFecRate = FecCodeRate.Rate_3_4, ONID = _link.Stream.Onid, TSID = _link.Stream.Tsid, SID = test.Sid, IsFreeToAir = true, GrabEpg = true, EpgPid = 18 };
+            using (var db = new BE.RecorderTunerEntities(true))
+            {
+                db.Services.InsertOnSubmit(service);
+                db.CardServices.InsertOnSubmit(new BE.CardService { CardId = cardId, ServiceId = service.ServiceId });
+                db.SubmitChanges();
+                db.CommitTransaction();
+            }
+            return service.ServiceId;
+        }
+
+        [Fact]
+        public void RecordingStartedByTheCoreWritesItsFileAndEnds()
+        {
+            RecorderTuner recorderTuner;
+            Channel channel = Prepare("Link Record", out recorderTuner);
+            Assert.Contains("initialized by", _link.Log);
+            Assert.Contains(@"\\" + Environment.MachineName + @"\LinkRecordings", ControlFacade.GetRecordingShares());
+
+            CardChannelAllocation allocation = RecorderTunerManager.AllocateCard(channel, new CardChannelAllocation[0]);
+            Assert.True(allocation != null, _link.Log);
+            var program = new UpcomingProgram { UpcomingProgramId = Guid.NewGuid(), Channel = channel, Title = "Link News", StartTime = DateTime.Now, StopTime = DateTime.Now.AddSeconds(4) };
+            Assert.True(recorderTuner.ServiceAgent.StartRecording(Environment.MachineName, LinkFixture.CorePort, allocation, DateTime.UtcNow, DateTime.UtcNow.AddSeconds(4), program, null), _link.Log);
+            Assert.True(_link.WaitFor("Recording Link News to", 30), _link.Log);
+            Thread.Sleep(8000);
+            string file = Directory.GetFiles(_link.RecordingFolder, "*.ts", SearchOption.AllDirectories).Single();
+            Assert.True(new FileInfo(file).Length > 0);
+            Assert.False(recorderTuner.ServiceAgent.AbortRecording(Environment.MachineName, LinkFixture.CorePort, program));
+        }
+    }
+}
