@@ -165,7 +165,8 @@ namespace BelveNo.Recorder
 
         void Initialize(bool systemResuming)
         {
-            string belveNoRecorderExePath = Process.GetCurrentProcess().MainModule.FileName;
+            // Under Mono the process's main module is the runtime, so the exe path comes from the assembly.
+            string belveNoRecorderExePath = typeof(MainThread).Assembly.Location;
             Directory.SetCurrentDirectory(Path.GetDirectoryName(belveNoRecorderExePath));
 
             string tuningDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"BELVENO\Tuning");

@@ -486,9 +486,11 @@ namespace BelveNo.Recorder.BusinessEntities
                 PropertyChanging = null;
                 PropertyChanged = null;
 
-                // Only the satellite set is rebuilt here. The card settings and card services keep
-                // their current sets.
+                // Every set is rebuilt, so none keeps a loader of the old context (which would
+                // refuse the card to a later Attach).
                 _Satellites = Detach(_Satellites, attach_Satellites, detach_Satellites);
+                _CardSettings = Detach(_CardSettings, attach_CardSettings, detach_CardSettings);
+                _CardServices = Detach(_CardServices, attach_CardServices, detach_CardServices);
             }
         }
     }

@@ -105,6 +105,24 @@ namespace BelveNo.Link.Tests
             return true;
         }
 
+        /// <summary>
+        /// Runs a database call on a thread of its own: Mono's WCF leaves an ambient transaction on
+        /// the test thread, which the core's sessions and LINQ to SQL would join and never complete.
+        /// </summary>
+        public static T OffWcfThread<T>(Func<T> call)
+        {
+            T result = default(T);
+            Exception error = null;
+            var thread = new Thread(() => { try { result = call(); } catch (Exception ex) { error = ex; } });
+            thread.Start();
+            thread.Join();
+            if (error != null)
+            {
+                throw new AggregateException(error);
+            }
+            return result;
+        }
+
         public RecorderAdminServiceAgent Agent()
         {
             return new RecorderAdminServiceAgent();
@@ -117,6 +135,7 @@ namespace BelveNo.Link.Tests
             {
                 _recorder.Kill();
             }
+            File.WriteAllText(Path.Combine(Folder, "recorder.log"), this.Log);
             _core.Stop();
         }
     }

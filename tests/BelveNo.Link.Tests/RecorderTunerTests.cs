@@ -45,19 +45,15 @@ namespace BelveNo.Link.Tests
                 agent.SetConfigurationStringValue("TimeshiftFolder", _link.TimeshiftFolder);
                 DC.Card card = agent.GetInstalledCards().SingleOrDefault(c => c.DevicePath == _link.TunerPath);
                 Assert.True(card != null, _link.Log);
-                if (!card.IsEnabled)
-                {
-                    card.IsEnabled = true;
-                    agent.SaveCards(new List<DC.Card> { card }, true);
-                }
+                Assert.True(card.IsEnabled && card.IsPresent);
                 Guid channelId = agent.EnsureCoreChannel(ChannelType.Television, channelName, null);
                 channel = agent.GetCoreChannelsInGroup(ChannelGroup.AllTvChannelsGroupId, false).Single(c => c.ChannelId == channelId);
-                Guid serviceId = AddScannedService(card.CardId, channelName);
+                Guid serviceId = LinkFixture.OffWcfThread(() => AddScannedService(card.CardId, channelName));
                 Assert.Empty(agent.SaveServiceChannelLinks(new List<DC.ServiceChannelLink> { new DC.ServiceChannelLink { ServiceId = serviceId, LinkedChannelId = channelId, LinkedChannelName = channelName } }, null));
             }
             var pluginService = new BelveNo.BusinessEntities.PluginService { PluginServiceId = Guid.NewGuid(), Name = "Link Recorder", IsActive = true,
                 ServiceUrl = "net.tcp://" + Dns.GetHostName() + ":" + LinkFixture.RecorderTunerPort + "/BelveNo/RecorderTunerService" };
-            ControlFacade.SavePluginService(pluginService);
+            LinkFixture.OffWcfThread(() => ControlFacade.SavePluginService(pluginService));
             recorderTuner = RecorderTunerManager.GetRecorderTuner(pluginService.PluginServiceId);
             Assert.True(recorderTuner != null, _link.Log);
             return channel;

@@ -91,6 +91,9 @@ namespace BelveNo.Recorder.Business.Components
             card.LnbSwitchFrequency = 11700000;
           }
           card.IsEnabled = true;
+          // Marks the empty settings as loaded, so saving the card binds no deferred loader of the
+          // save's (then disposed) context to them.
+          card.CardSettings.Assign(new CardSetting[0]);
           card.InputType = cardType == CardType.Atsc ? CardInputType.Antenna : CardInputType.Unknown;
           newlyDetectedCards.Add(card);
         }
