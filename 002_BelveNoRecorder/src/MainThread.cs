@@ -382,6 +382,7 @@ namespace BelveNo.Recorder
         void AddServiceEndpoint(ServiceHost host, Type implementedContract, System.ServiceModel.Channels.Binding binding, string address)
         {
             ServiceEndpoint serviceEndpoint = host.AddServiceEndpoint(implementedContract, binding, address);
+            BelveNo.ServiceAgents.KnownTypesOperationBehavior.Apply(serviceEndpoint.Contract);
 
             DataContractSerializerOperationBehavior dataContractBehavior;
             foreach (OperationDescription opDescription in serviceEndpoint.Contract.Operations)
