@@ -46,6 +46,10 @@ namespace BelveNo.Link.Tests
                 DC.Card card = agent.GetInstalledCards().SingleOrDefault(c => c.DevicePath == _link.TunerPath);
                 Assert.True(card != null, _link.Log);
                 Assert.True(card.IsEnabled && card.IsPresent);
+                if (agent.GetSatellites(card.CardId).Count == 0)
+                {
+                    agent.SaveSatellites(card.CardId, new List<DC.Satellite> { new DC.Satellite { SatelliteId = Guid.NewGuid(), CardId = card.CardId, OrbitalPosition = _link.Stream.OrbitalPosition, Name = "Link Sat" } });
+                }
                 Guid channelId = agent.EnsureCoreChannel(ChannelType.Television, channelName, null);
                 channel = agent.GetCoreChannelsInGroup(ChannelGroup.AllTvChannelsGroupId, false).Single(c => c.ChannelId == channelId);
                 Guid serviceId = LinkFixture.OffWcfThread(() => AddScannedService(card.CardId, channelName));
