@@ -55,6 +55,11 @@ namespace BelveNo.Link.Tests
                 Guid serviceId = LinkFixture.OffWcfThread(() => AddScannedService(card.CardId, channelName));
                 Assert.Empty(agent.SaveServiceChannelLinks(new List<DC.ServiceChannelLink> { new DC.ServiceChannelLink { ServiceId = serviceId, LinkedChannelId = channelId, LinkedChannelName = channelName } }, null));
             }
+            recorderTuner = RecorderTunerManager.GetRecorderTuners().FirstOrDefault();
+            if (recorderTuner != null)
+            {
+                return channel;
+            }
             var pluginService = new BelveNo.BusinessEntities.PluginService { PluginServiceId = Guid.NewGuid(), Name = "Link Recorder", IsActive = true,
                 ServiceUrl = "net.tcp://" + Dns.GetHostName() + ":" + LinkFixture.RecorderTunerPort + "/BelveNo/RecorderTunerService" };
             LinkFixture.OffWcfThread(() => ControlFacade.SavePluginService(pluginService));
@@ -97,6 +102,25 @@ namespace BelveNo.Link.Tests
             string file = Directory.GetFiles(_link.RecordingFolder, "*.ts", SearchOption.AllDirectories).Single();
             Assert.True(new FileInfo(file).Length > 0);
             Assert.False(recorderTuner.ServiceAgent.AbortRecording(Environment.MachineName, LinkFixture.CorePort, program));
+        }
+    
+        [Fact]
+        public void LiveStreamTunedByTheCoreIsKeptAliveAndStopped()
+        {
+            RecorderTuner recorderTuner;
+            Channel channel = Prepare("Link Live", out recorderTuner);
+            LiveStream liveStream = null;
+            LiveStreamResult result = LinkFixture.OffWcfThread(() => ControlFacade.TuneLiveStream(channel, ref liveStream));
+            Assert.True(result == LiveStreamResult.Success, result + _link.Log);
+            Assert.Equal(recorderTuner.Id, liveStream.RecorderTunerId);
+            Assert.StartsWith(@"\\" + Environment.MachineName + @"\LinkTimeshift", liveStream.TimeshiftFile);
+            Assert.Equal(liveStream.RtspUrl, ControlFacade.GetLiveStreams().Single().RtspUrl);
+            Assert.True(ControlFacade.KeepLiveStreamAlive(liveStream));
+            Assert.Equal(ChannelLiveState.Tunable, ControlFacade.GetChannelsLiveState(new List<Channel> { channel }, liveStream).Single());
+
+            ControlFacade.StopLiveStream(liveStream);
+            Assert.Empty(ControlFacade.GetLiveStreams());
+            Assert.False(ControlFacade.KeepLiveStreamAlive(liveStream));
         }
     }
 }
