@@ -43,9 +43,12 @@ namespace BelveNo.Link.Tests
             File.WriteAllText(config, File.ReadAllText(config).Replace(">49943<", ">" + RecorderTunerPort + "<").Replace(":49944/", ":49982/").Replace(":49946/", ":49983/"));
             File.Delete(Path.Combine(Folder, "BelveNo.Recorder.db"));
             string tuners = Path.Combine(Folder, "LinkTuners");
-            if (Directory.Exists(tuners))
+            foreach (string folder in new[] { tuners, this.RecordingFolder, this.TimeshiftFolder })
             {
-                Directory.Delete(tuners, true);
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
             }
             this.TunerPath = Stream.WriteTunerFolder(tuners, "Link Tuner.dvbs", 500);
             string tuningFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BELVENO", "Tuning");
