@@ -15,9 +15,10 @@ namespace BelveNo.CoreServices
     /// The guide, log, streaming and scheduler services as one service object. Mono's net.tcp transport gives
     /// each service host a listener of its own, so services can share the port only in one host.
     /// The streaming server runs inside the core: its quit event (set when the last application
-    /// unregisters) stops streaming, not the host.
+    /// unregisters) stops streaming, not the host. Faults carry the exception's message, so that a
+    /// caller's log names what stopped a call (such as a hidden string).
     /// </summary>
-    [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, Namespace = "http://www.belveno.com", InstanceContextMode = InstanceContextMode.Single)]
+    [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, Namespace = "http://www.belveno.com", InstanceContextMode = InstanceContextMode.Single, IncludeExceptionDetailInFaults = true)]
     public class CoreService : GuideService, ILogService, IStreamingService, ISchedulerService
     {
         private readonly LogService _logService = new LogService();

@@ -24,7 +24,7 @@ namespace BelveNo.Link.Tests
         public const int CorePort = 49985;
         public const int RecorderTunerPort = 49981;
         private readonly CoreHost _core = new CoreHost();
-        private readonly Process _recorder;
+        private Process _recorder;
         private readonly StringWriter _log = new StringWriter();
         public readonly TsTestStream Stream = new TsTestStream();
         public readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
@@ -50,6 +50,7 @@ namespace BelveNo.Link.Tests
                     Directory.Delete(folder, true);
                 }
             }
+            Stream.EventStart = DateTime.UtcNow.Date.AddHours(20);
             this.TunerPath = Stream.WriteTunerFolder(tuners, "Link Tuner.dvbs", 500);
             string tuningFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BELVENO", "Tuning");
             Directory.CreateDirectory(tuningFolder);
@@ -62,20 +63,7 @@ namespace BelveNo.Link.Tests
             Directory.CreateDirectory(this.TimeshiftFolder);
             File.WriteAllText(Path.Combine(Folder, "smb.conf"), "[LinkRecordings]\npath = " + this.RecordingFolder + "\n[LinkTimeshift]\npath = " + this.TimeshiftFolder + "\n");
 
-            var startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(Folder, "BelveNo.Recorder.exe") + "\"")
-            {
-                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
-            };
-            startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
-            startInfo.EnvironmentVariables["VirtualTunerFolder"] = tuners;
-            startInfo.EnvironmentVariables["SambaConfigurationFile"] = Path.Combine(Folder, "smb.conf");
-            startInfo.EnvironmentVariables["CardCallbackUrl"] = "net.tcp://localhost:49984/BelveNo.Recorder.CardCallback";
-            _recorder = Process.Start(startInfo);
-            _recorder.OutputDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };
-            _recorder.ErrorDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };
-            _recorder.BeginOutputReadLine();
-            _recorder.BeginErrorReadLine();
-            WaitFor("Service started.", 60);
+            StartRecorder();
             ServiceChannelFactories.Initialize(new ServerSettings { ServerName = Dns.GetHostName(), Port = 49982 }, true);
         }
 
@@ -126,12 +114,37 @@ namespace BelveNo.Link.Tests
             return result;
         }
 
-        public RecorderAdminServiceAgent Agent()
+        /// <summary>
+        /// Starts the recorder, or stops it as a user would (Enter) and starts it again on the same
+        /// database.
+        /// </summary>
+        public void StartRecorder()
         {
-            return new RecorderAdminServiceAgent();
+            if (_recorder != null)
+            {
+                StopRecorder();
+                lock (_log)
+                {
+                    _log.GetStringBuilder().Clear();
+                }
+            }
+            var startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(Folder, "BelveNo.Recorder.exe") + "\"")
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            startInfo.EnvironmentVariables["VirtualTunerFolder"] = Path.Combine(Folder, "LinkTuners");
+            startInfo.EnvironmentVariables["SambaConfigurationFile"] = Path.Combine(Folder, "smb.conf");
+            startInfo.EnvironmentVariables["CardCallbackUrl"] = "net.tcp://localhost:49984/BelveNo.Recorder.CardCallback";
+            _recorder = Process.Start(startInfo);
+            _recorder.OutputDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };
+            _recorder.ErrorDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };
+            _recorder.BeginOutputReadLine();
+            _recorder.BeginErrorReadLine();
+            Assert.True(WaitFor("Service started.", 60), this.Log);
         }
 
-        public void Dispose()
+        private void StopRecorder()
         {
             _recorder.StandardInput.WriteLine();
             if (!_recorder.WaitForExit(20000))
@@ -139,6 +152,16 @@ namespace BelveNo.Link.Tests
                 _recorder.Kill();
             }
             File.WriteAllText(Path.Combine(Folder, "recorder.log"), this.Log);
+        }
+
+        public RecorderAdminServiceAgent Agent()
+        {
+            return new RecorderAdminServiceAgent();
+        }
+
+        public void Dispose()
+        {
+            StopRecorder();
             _core.Stop();
         }
     }

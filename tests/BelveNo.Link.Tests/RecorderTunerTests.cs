@@ -34,7 +34,7 @@ namespace BelveNo.Link.Tests
         /// service in the recorder's database linked to a new core channel, and registers the
         /// recorder with the core as a plugin service.
         /// </summary>
-        private Channel Prepare(string channelName, out RecorderTuner recorderTuner)
+        private Channel Prepare(string channelName, out RecorderTuner recorderTuner, int testService = 0, bool includeInEpg = false)
         {
             Channel channel;
             using (RecorderAdminServiceAgent agent = _link.Agent())
@@ -52,7 +52,7 @@ namespace BelveNo.Link.Tests
                 }
                 Guid channelId = agent.EnsureCoreChannel(ChannelType.Television, channelName, null);
                 channel = agent.GetCoreChannelsInGroup(ChannelGroup.AllTvChannelsGroupId, false).Single(c => c.ChannelId == channelId);
-                Guid serviceId = LinkFixture.OffWcfThread(() => AddScannedService(card.CardId, channelName));
+                Guid serviceId = LinkFixture.OffWcfThread(() => AddScannedService(card.CardId, channelName, testService, includeInEpg));
                 Assert.Empty(agent.SaveServiceChannelLinks(new List<DC.ServiceChannelLink> { new DC.ServiceChannelLink { ServiceId = serviceId, LinkedChannelId = channelId, LinkedChannelName = channelName } }, null));
             }
             recorderTuner = RecorderTunerManager.GetRecorderTuners().FirstOrDefault();
@@ -68,13 +68,13 @@ namespace BelveNo.Link.Tests
             return channel;
         }
 
-        private Guid AddScannedService(Guid cardId, string name)
+        private Guid AddScannedService(Guid cardId, string name, int testService, bool includeInEpg)
         {
-            var test = _link.Stream.Services[0];
+            var test = _link.Stream.Services[testService];
             var service = new BE.Service { ServiceId = Guid.NewGuid(), DisplayName = name, Visible = true, LastScanUpdateTime = DateTime.Now, ServiceType = ServiceType.Television, TuningFlags = TuningFlags.DvbS };
             service.DvbSTuning = new BE.DvbSTuning { DvbSTuningId = service.ServiceId, ServiceId = service.ServiceId, Name = name, ProviderName = test.Provider, Frequency = _link.Stream.Frequency,
                 SymbolRate = _link.Stream.SymbolRate, OrbitalPosition = _link.Stream.OrbitalPosition, SignalPolarisation = SignalPolarisation.Horizontal, Modulation = Modulation.ModulationTypeQpsk,
-                InnerFecRate = FecCodeRate.Rate_3_4, ONID = _link.Stream.Onid, TSID = _link.Stream.Tsid, SID = test.Sid, IsFreeToAir = true, GrabEpg = true, EpgPid = 18 };
+                InnerFecRate = FecCodeRate.Rate_3_4, ONID = _link.Stream.Onid, TSID = _link.Stream.Tsid, SID = test.Sid, IsFreeToAir = true, GrabEpg = true, IncludeInEpg = includeInEpg, EpgPid = 18 };
             using (var db = new BE.RecorderTunerEntities(true))
             {
                 db.Services.InsertOnSubmit(service);
@@ -121,6 +121,32 @@ namespace BelveNo.Link.Tests
             ControlFacade.StopLiveStream(liveStream);
             Assert.Empty(ControlFacade.GetLiveStreams());
             Assert.False(ControlFacade.KeepLiveStreamAlive(liveStream));
+        }
+    
+        [Fact]
+        public void DvbEpgGrabbedFromTheStreamIsImportedIntoTheCoreGuideOnce()
+        {
+            RecorderTuner recorderTuner;
+            Channel channel = Prepare("Link Epg", out recorderTuner, 1, true);
+            Guid guideChannelId = LinkFixture.OffWcfThread(() => GuideFacade.AddChannel("link-epg", "Link Epg", ChannelType.Television));
+            LinkFixture.OffWcfThread(() => { SchedulerFacade.AttachChannelToGuide(channel.ChannelId, guideChannelId); return 0; });
+            // Without a guide channel the import ensures one, which reads a hidden string.
+            Prepare("Link Epg Hidden", out recorderTuner, 0, true);
+
+            using (RecorderAdminServiceAgent agent = _link.Agent())
+            {
+                agent.SetConfigurationIntValue("GrabEpgDataOnceEveryMinutes", 0);
+            }
+            // The card grabs the EPG when it goes idle at the recorder's start, and at once again.
+            _link.StartRecorder();
+            Assert.True(_link.WaitFor("Imported 1 EPG programs for channel Link Epg", 90), _link.Log);
+            Assert.Contains("DVB-EPG error: String ", _link.Log);
+            Assert.Contains("the string table that holds it is not part of the source", _link.Log);
+            var program = LinkFixture.OffWcfThread(() => GuideFacade.GetChannelProgramsBetween(guideChannelId, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(2))).Single();
+            Assert.Equal("Music", program.Title);
+            LinkFixture.OffWcfThread(() => ControlFacade.RefreshRecorderTuners(true));
+            Thread.Sleep(70000);
+            Assert.True(false, _link.Log);
         }
     }
 }

@@ -82,6 +82,8 @@ namespace BelveNo.Recorder.Business.Services
         {
           vr = new List<Service>();
         }
+        // Detached, so that no link is loaded later through the disposed context.
+        vr.ForEach(s => s.Detach());
         return vr;
       }
     }
