@@ -74,7 +74,8 @@ namespace BelveNo.Recorder.CardProxy
             return "net.tcp://localhost:" + (CardServiceBasePort + 2 * cardNumber) + "/BelveNo.Recorder.Card/" + hash;
         }
 
-        private const int CardServiceBasePort = 49960;
+        // Another base port from the "CardHostBasePort" environment variable lets a second recorder run beside the first.
+        private static readonly int CardServiceBasePort = Int32.Parse(Environment.GetEnvironmentVariable("CardHostBasePort") ?? "49960");
 
         public void Initialize(BEC.Card card, List<BEC.CardSetting> settings, List<BdaDeviceInfo> allDevices)
         {

@@ -47,6 +47,8 @@ namespace BelveNo.CoreServices
             AddEndpoint(typeof(IStreamingService), baseUrl, "StreamingService");
             AddEndpoint(typeof(ISchedulerService), baseUrl, "SchedulerService");
             _host.Open();
+            // Connects to the recorder tuners of the active plugin services.
+            RecorderTunerManager.Refresh();
 
             _postProcessingThread = new PostProcessingThread();
             _postProcessingThread.Start();

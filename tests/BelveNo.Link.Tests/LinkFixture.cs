@@ -135,6 +135,7 @@ namespace BelveNo.Link.Tests
             startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
             startInfo.EnvironmentVariables["VirtualTunerFolder"] = Path.Combine(Folder, "LinkTuners");
             startInfo.EnvironmentVariables["SambaConfigurationFile"] = Path.Combine(Folder, "smb.conf");
+            startInfo.EnvironmentVariables["CardHostBasePort"] = "49986";
             startInfo.EnvironmentVariables["CardCallbackUrl"] = "net.tcp://localhost:49984/BelveNo.Recorder.CardCallback";
             _recorder = Process.Start(startInfo);
             _recorder.OutputDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };

@@ -131,22 +131,27 @@ namespace BelveNo.Link.Tests
             Guid guideChannelId = LinkFixture.OffWcfThread(() => GuideFacade.AddChannel("link-epg", "Link Epg", ChannelType.Television));
             LinkFixture.OffWcfThread(() => { SchedulerFacade.AttachChannelToGuide(channel.ChannelId, guideChannelId); return 0; });
             // Without a guide channel the import ensures one, which reads a hidden string.
-            Prepare("Link Epg Hidden", out recorderTuner, 0, true);
+            Channel hiddenChannel = Prepare("Link Epg Hidden", out recorderTuner, 0, true);
 
-            using (RecorderAdminServiceAgent agent = _link.Agent())
-            {
-                agent.SetConfigurationIntValue("GrabEpgDataOnceEveryMinutes", 0);
-            }
-            // The card grabs the EPG when it goes idle at the recorder's start, and at once again.
+            // The card grabs the EPG when it goes idle at the recorder's start.
             _link.StartRecorder();
             Assert.True(_link.WaitFor("Imported 1 EPG programs for channel Link Epg", 90), _link.Log);
             Assert.Contains("DVB-EPG error: String ", _link.Log);
             Assert.Contains("the string table that holds it is not part of the source", _link.Log);
             var program = LinkFixture.OffWcfThread(() => GuideFacade.GetChannelProgramsBetween(guideChannelId, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(2))).Single();
             Assert.Equal("Music", program.Title);
+
+            // Grabbed again after a restart, the unchanged programs are skipped by their checksums.
+            using (RecorderAdminServiceAgent agent = _link.Agent())
+            {
+                agent.UnlinkCoreChannels(new List<Guid> { hiddenChannel.ChannelId });
+            }
+            _link.StartRecorder();
+            Assert.True(_link.WaitFor("EPG grabbing started", 60), _link.Log);
+            Thread.Sleep(45000);
+            Assert.DoesNotContain("Imported", _link.Log);
+            Assert.Single(LinkFixture.OffWcfThread(() => GuideFacade.GetChannelProgramsBetween(guideChannelId, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(2))));
             LinkFixture.OffWcfThread(() => ControlFacade.RefreshRecorderTuners(true));
-            Thread.Sleep(70000);
-            Assert.True(false, _link.Log);
         }
     }
 }
