@@ -3,6 +3,8 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
 using BelveNo.Recorder.CardAgent;
@@ -20,7 +22,7 @@ namespace BelveNo.Card.Tests
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class FakeRecorderCallback : ICardHostCallbackService
     {
-        public const string Url = "net.tcp://localhost:49989/BelveNo.Recorder.CardCallback";
+        public static readonly string Url = "net.tcp://localhost:" + CardHostFixture.FreePorts() + "/BelveNo.Recorder.CardCallback";
         private static FakeRecorderCallback _instance;
         public readonly ConcurrentBag<Guid> Heartbeats = new ConcurrentBag<Guid>();
         public readonly ConcurrentDictionary<Guid, List<EpgChannel>> Epg = new ConcurrentDictionary<Guid, List<EpgChannel>>();
@@ -62,7 +64,6 @@ namespace BelveNo.Card.Tests
     /// </summary>
     public class CardHostFixture : IDisposable
     {
-        private static int _nextPort = 49989;
         private readonly Process _process;
         public readonly TsTestStream Stream = new TsTestStream();
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "cardhost-" + Guid.NewGuid().ToString("N"));
@@ -76,7 +77,7 @@ namespace BelveNo.Card.Tests
         {
             string tunerFolder = Stream.WriteTunerFolder(Path.Combine(Folder, "tuners"), "Test Tuner.dvbs", 250);
             Card = new BelveNo.Recorder.DataContracts.Card() { CardId = Guid.NewGuid(), CardNumber = 1, CardType = CardType.DvbS, Name = "Test Tuner", DevicePath = tunerFolder, IsEnabled = true };
-            Url = "net.tcp://localhost:" + Interlocked.Add(ref _nextPort, 2) + "/BelveNo.Recorder.Card/" + Card.CardId.ToString("N");
+            Url = "net.tcp://localhost:" + FreePorts() + "/BelveNo.Recorder.Card/" + Card.CardId.ToString("N");
             FakeRecorderCallback callback = FakeRecorderCallback.Instance;
             if (beforeInitialize != null)
             {
@@ -107,6 +108,31 @@ namespace BelveNo.Card.Tests
             using (var agent = new CardServiceAgent(Url))
             {
                 agent.Initialize(Card, Settings(), new List<BdaDeviceInfo>() { new BdaDeviceInfo() { Name = Card.Name, DevicePath = tunerFolder } }, false);
+            }
+        }
+
+        /// <summary>A free port whose next port is free too (the card host's status service takes it).</summary>
+        public static int FreePorts()
+        {
+            while (true)
+            {
+                var first = new TcpListener(IPAddress.Any, 0);
+                first.Start();
+                int port = ((IPEndPoint)first.LocalEndpoint).Port;
+                try
+                {
+                    var second = new TcpListener(IPAddress.Any, port + 1);
+                    second.Start();
+                    second.Stop();
+                    return port;
+                }
+                catch (SocketException)
+                {
+                }
+                finally
+                {
+                    first.Stop();
+                }
             }
         }
 
