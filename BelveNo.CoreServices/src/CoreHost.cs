@@ -45,7 +45,10 @@ namespace BelveNo.CoreServices
             AddEndpoint(typeof(IGuideService), baseUrl, "GuideService");
             AddEndpoint(typeof(ILogService), baseUrl, "LogService");
             AddEndpoint(typeof(IStreamingService), baseUrl, "StreamingService");
+            AddEndpoint(typeof(ISchedulerService), baseUrl, "SchedulerService");
             _host.Open();
+            // Connects to the recorder tuners of the active plugin services.
+            RecorderTunerManager.Refresh();
 
             _postProcessingThread = new PostProcessingThread();
             _postProcessingThread.Start();
