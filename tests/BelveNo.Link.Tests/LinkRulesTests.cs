@@ -3,13 +3,16 @@ using System.Reflection;
 using BelveNo.Recorder.Business;
 using BelveNo.Recorder.Business.Common;
 using BelveNo.Recorder.Business.Components;
+using BelveNo.Recorder.Constants;
+using BelveNo.Recorder.Entities;
+using BE = BelveNo.Recorder.BusinessEntities;
 using Xunit;
 
 namespace BelveNo.Link.Tests
 {
     /// <summary>
-    /// The EPG import rules the DVB-EPG thread rests on, run in-process on the recorder's own
-    /// database: a programme's checksum decides whether it is imported again.
+    /// The EPG import rules the DVB-EPG thread rests on and the transponder rule of card allocation,
+    /// run in-process on the recorder's own database.
     /// </summary>
     public class LinkRulesTests
     {
@@ -61,6 +64,31 @@ namespace BelveNo.Link.Tests
 
             Assert.True(ImportRequired(old, DateTime.Today.AddMinutes(-1)));
             Assert.False(ImportRequired(current, DateTime.Today));
+        }
+
+        private static Guid AddDvbSService(int orbitalPosition, int sid)
+        {
+            var service = new BE.Service { ServiceId = Guid.NewGuid(), DisplayName = "Rules " + sid, Visible = true, LastScanUpdateTime = DateTime.Today, ServiceType = ServiceType.Television, TuningFlags = TuningFlags.DvbS };
+            service.DvbSTuning = new BE.DvbSTuning { DvbSTuningId = service.ServiceId, ServiceId = service.ServiceId, Name = service.DisplayName, ProviderName = "Rules", Frequency = 11494000, SymbolRate = 22000, OrbitalPosition = orbitalPosition, SID = sid, IsFreeToAir = true };
+            using (var db = new BE.RecorderTunerEntities(true))
+            {
+                db.Services.InsertOnSubmit(service);
+                db.SubmitChanges();
+                db.CommitTransaction();
+            }
+            return service.ServiceId;
+        }
+
+        [Fact]
+        public void CardIsSharedOnlyWithServicesOnTheSameTransponder()
+        {
+            MethodInfo isSameTransponder = typeof(ServicesFacade).Assembly.GetType("BelveNo.Recorder.Business.RecorderTuner.ArgusRecorderService")
+                .GetMethod("IsSameTransponder", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(CardType), typeof(ITuning), typeof(Guid) }, null);
+            ITuning tuned = ServicesFacade.GetServiceById(AddDvbSService(192, 101)).GetTuning(CardType.DvbS);
+
+            Assert.True((bool)isSameTransponder.Invoke(null, new object[] { CardType.DvbS, tuned, AddDvbSService(192, 102) }));
+            // Same frequency from another satellite is another transponder.
+            Assert.False((bool)isSameTransponder.Invoke(null, new object[] { CardType.DvbS, tuned, AddDvbSService(130, 103) }));
         }
     }
 }
