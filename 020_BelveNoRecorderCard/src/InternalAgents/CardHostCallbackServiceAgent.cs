@@ -8,12 +8,12 @@ namespace BelveNo.Recorder.InternalAgents
 {
     /// <summary>
     /// The card host's client of the recorder's ICardHostCallbackService, at the URL of the
-    /// "CardCallbackUrl" app setting (or environment variable) when one is given.
+    /// "CardCallbackUrl" app setting when one is given, else at InternalServiceUrl.CardCallback.
     /// </summary>
     public class CardHostCallbackServiceAgent : NamedPipeServiceAgentBase<ICardHostCallbackService>
     {
         public CardHostCallbackServiceAgent()
-            : base(ConfigurationManager.AppSettings["CardCallbackUrl"] ?? Environment.GetEnvironmentVariable("CardCallbackUrl") ?? InternalServiceUrl.CardCallback)
+            : base(ConfigurationManager.AppSettings["CardCallbackUrl"] ?? InternalServiceUrl.CardCallback)
         {
         }
 
