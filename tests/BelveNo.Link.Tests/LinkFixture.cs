@@ -26,6 +26,7 @@ namespace BelveNo.Link.Tests
         private readonly CoreHost _core = new CoreHost();
         private Process _recorder;
         private readonly StringWriter _log = new StringWriter();
+        private StreamWriter _logFile;
         public readonly TsTestStream Stream = new TsTestStream();
         public readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
 
@@ -137,9 +138,11 @@ namespace BelveNo.Link.Tests
             startInfo.EnvironmentVariables["SambaConfigurationFile"] = Path.Combine(Folder, "smb.conf");
             startInfo.EnvironmentVariables["CardHostBasePort"] = "49986";
             startInfo.EnvironmentVariables["CardCallbackUrl"] = "net.tcp://localhost:49984/BelveNo.Recorder.CardCallback";
+            _logFile = _logFile ?? new StreamWriter(Path.Combine(Folder, "recorder.log")) { AutoFlush = true };
             _recorder = Process.Start(startInfo);
-            _recorder.OutputDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };
-            _recorder.ErrorDataReceived += (s, e) => { lock (_log) { _log.WriteLine(e.Data); } };
+            DataReceivedEventHandler write = (s, e) => { lock (_log) { _log.WriteLine(e.Data); _logFile.WriteLine(e.Data); } };
+            _recorder.OutputDataReceived += write;
+            _recorder.ErrorDataReceived += write;
             _recorder.BeginOutputReadLine();
             _recorder.BeginErrorReadLine();
             Assert.True(WaitFor("Service started.", 60), this.Log);
@@ -152,7 +155,6 @@ namespace BelveNo.Link.Tests
             {
                 _recorder.Kill();
             }
-            File.WriteAllText(Path.Combine(Folder, "recorder.log"), this.Log);
         }
 
         public RecorderAdminServiceAgent Agent()
