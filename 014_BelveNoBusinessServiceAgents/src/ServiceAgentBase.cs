@@ -15,7 +15,7 @@ namespace BelveNo.Business.ServiceAgents
     {
       var binding = new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue };
       _factory = new ChannelFactory<T>(binding, new EndpointAddress(serviceUrl));
-      _proxy = _factory.CreateChannel();
+      _proxy = BelveNo.ServiceAgents.ChannelOpener.Open(() => _factory.CreateChannel());
     }
 
     protected T Proxy

@@ -77,7 +77,7 @@ namespace BelveNo.Recorder.InternalAgents
             public override IMessage Invoke(IMessage message)
             {
                 IMethodCallMessage call = (IMethodCallMessage)message;
-                T channel = _agent._channelFactory.CreateChannel();
+                T channel = ChannelOpener.Open(() => _agent._channelFactory.CreateChannel());
                 ICommunicationObject communicationObject = (ICommunicationObject)channel;
                 if (_agent._operationTimeout.HasValue)
                 {

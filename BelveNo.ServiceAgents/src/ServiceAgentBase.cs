@@ -28,7 +28,7 @@ namespace BelveNo.ServiceAgents
                 }
                 if (_proxy == null)
                 {
-                    _proxy = ServiceChannelFactories.GetFactory<T>(_serviceName).CreateChannel();
+                    _proxy = ChannelOpener.Open(() => ServiceChannelFactories.GetFactory<T>(_serviceName).CreateChannel());
                 }
                 return _proxy;
             }

@@ -17,7 +17,7 @@ namespace BelveNo.StreamingServer.ServiceAgents
         public StreamingServiceAgent()
         {
             _factory = new ChannelFactory<IStreamingService>(new NetTcpBinding(SecurityMode.None), new EndpointAddress(ServiceUrl));
-            _proxy = _factory.CreateChannel();
+            _proxy = BelveNo.ServiceAgents.ChannelOpener.Open(() => _factory.CreateChannel());
         }
 
         public void RegisterApplication(string applicationName)

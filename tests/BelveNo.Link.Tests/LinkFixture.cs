@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using BelveNo.Card.Tests;
@@ -148,12 +149,34 @@ namespace BelveNo.Link.Tests
             Assert.True(WaitFor("Service started.", 60), this.Log);
         }
 
+        /// <summary>
+        /// Card hosts still running when the recorder has ended are ended too, so that they hold no
+        /// ports when the recorder starts again.
+        /// </summary>
         private void StopRecorder()
         {
+            int[] cardHosts = Directory.GetDirectories("/proc").Select(d => ParentOf(d) == _recorder.Id ? Int32.Parse(Path.GetFileName(d)) : 0).Where(id => id != 0).ToArray();
             _recorder.StandardInput.WriteLine();
             if (!_recorder.WaitForExit(20000))
             {
                 _recorder.Kill();
+            }
+            foreach (int id in cardHosts)
+            {
+                try { Process.GetProcessById(id).Kill(); } catch (Exception) { }
+            }
+        }
+
+        private static int ParentOf(string procFolder)
+        {
+            try
+            {
+                string stat = File.ReadAllText(Path.Combine(procFolder, "stat"));
+                return Int32.Parse(stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1]);
+            }
+            catch (Exception)
+            {
+                return 0;
             }
         }
 
