@@ -93,13 +93,12 @@ namespace BelveNo.Recorder.InternalAgents
                     }
                     catch
                     {
-                        communicationObject.Abort();
                     }
                     return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
                 }
                 catch (TargetInvocationException ex)
                 {
-                    communicationObject.Abort();
+                    // The channel is only dropped: Mono's abort also disposes the agent's channel factory.
                     return new ReturnMessage(ex.InnerException, call);
                 }
             }

@@ -21,9 +21,9 @@ namespace BelveNo.ServiceAgents
         {
             get
             {
+                // A faulted channel is only dropped: Mono's abort also disposes the shared channel factory.
                 if (_proxy != null && ((ICommunicationObject)_proxy).State == CommunicationState.Faulted)
                 {
-                    ((ICommunicationObject)_proxy).Abort();
                     _proxy = null;
                 }
                 if (_proxy == null)
@@ -46,7 +46,7 @@ namespace BelveNo.ServiceAgents
                 ICommunicationObject channel = (ICommunicationObject)_proxy;
                 _proxy = null;
                 try { channel.Close(); }
-                catch { channel.Abort(); }
+                catch { }
             }
         }
     }

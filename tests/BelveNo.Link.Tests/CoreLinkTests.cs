@@ -33,6 +33,9 @@ namespace BelveNo.Link.Tests
                 Assert.Equal(channelId, agent.EnsureCoreChannel(ChannelType.Television, "Link One", null));
                 Channel channel = agent.GetCoreChannelsInGroup(ChannelGroup.AllTvChannelsGroupId, false).Single(c => c.ChannelId == channelId);
                 Assert.Equal("Link One", channel.DisplayName);
+                // A channel made in a named group is also one of all TV channels.
+                Guid grouped = agent.EnsureCoreChannel(ChannelType.Television, "Link Two", "Link Group");
+                Assert.Contains(agent.GetCoreChannelsInGroup(ChannelGroup.AllTvChannelsGroupId, false), c => c.ChannelId == grouped);
 
                 // The group list reads its criteria names from the hidden string table.
                 Assert.ThrowsAny<FaultException>(() => agent.GetAllCoreChannelGroups(ChannelType.Television, false));
