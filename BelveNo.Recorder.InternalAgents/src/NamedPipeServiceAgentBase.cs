@@ -98,7 +98,14 @@ namespace BelveNo.Recorder.InternalAgents
                 }
                 catch (TargetInvocationException ex)
                 {
-                    // The channel is only dropped: Mono's abort also disposes the agent's channel factory.
+                    // Closed, not aborted: Mono's abort also disposes the agent's channel factory.
+                    try
+                    {
+                        communicationObject.Close();
+                    }
+                    catch
+                    {
+                    }
                     return new ReturnMessage(ex.InnerException, call);
                 }
             }
