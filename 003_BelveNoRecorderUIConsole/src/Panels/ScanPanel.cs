@@ -481,6 +481,9 @@ namespace BelveNo.Recorder.UI.Console.Panels
                     }
                     _satellitesBindingSource.DataSource = satellites;
                     _satellitesBindingSource.ResetBindings(false);
+                // Mono's grid maps its columns to the items' properties only when bound anew, not on a list reset.
+                _satellitesDataGridView.DataSource = null;
+                _satellitesDataGridView.DataSource = _satellitesBindingSource;
                 }
                 else
                 {
@@ -521,6 +524,9 @@ namespace BelveNo.Recorder.UI.Console.Panels
                 }
                 _frequenciesBindingSource.DataSource = frequencies;
                 _frequenciesBindingSource.ResetBindings(false);
+                // Mono's grid maps its columns to the items' properties only when bound anew, not on a list reset.
+                _frequenciesDataGridView.DataSource = null;
+                _frequenciesDataGridView.DataSource = _frequenciesBindingSource;
                 // The offset box starts checked but is shown only for DVB-T. ScanTransponders
                 // checks the card type again, so a hidden box has no effect.
                 _useDvbTOffsetCheckBox.Visible = (_model.SelectedCard.CardType == CardType.DvbTerrestrial);

@@ -182,6 +182,9 @@ namespace BelveNo.Recorder.UI.Console.Panels
           // run SaveChanges first where that matters.
           this._servicesBindingSource.DataSource = new SortableBindingList<UiService>(UiService.ToUiServiceList(_model.Services));
           this._servicesBindingSource.ResetBindings(false);
+          // Mono's grid raises DataBindingComplete only when bound anew, not on a list reset.
+          this._servicesGridView.DataSource = null;
+          this._servicesGridView.DataSource = this._servicesBindingSource;
         }
         finally
         {
@@ -491,6 +494,12 @@ namespace BelveNo.Recorder.UI.Console.Panels
 
     private void _availableServicesGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
     {
+      // Mono's image cells paint images only, not icons.
+      if (e.Value is Icon)
+      {
+        e.Value = ((Icon)e.Value).ToBitmap();
+        e.FormattingApplied = true;
+      }
       // Guards against formatting calls for row indices beyond the loaded service list.
       if (e.RowIndex >= 0 && e.RowIndex < _model.Services.Count)
       {
