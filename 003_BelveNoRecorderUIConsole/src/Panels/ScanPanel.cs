@@ -481,9 +481,9 @@ namespace BelveNo.Recorder.UI.Console.Panels
                     }
                     _satellitesBindingSource.DataSource = satellites;
                     _satellitesBindingSource.ResetBindings(false);
-                // Mono's grid maps its columns to the items' properties only when bound anew, not on a list reset.
-                _satellitesDataGridView.DataSource = null;
-                _satellitesDataGridView.DataSource = _satellitesBindingSource;
+                    // Mono's grid maps its columns to the items' properties only when bound anew, not on a list reset.
+                    _satellitesDataGridView.DataSource = null;
+                    _satellitesDataGridView.DataSource = _satellitesBindingSource;
                 }
                 else
                 {
