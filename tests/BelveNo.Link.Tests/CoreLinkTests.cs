@@ -38,8 +38,7 @@ namespace BelveNo.Link.Tests
                 Assert.Contains(agent.GetCoreChannelsInGroup(ChannelGroup.AllTvChannelsGroupId, false), c => c.ChannelId == grouped);
 
                 // The group list reads its criteria names from the hidden string table.
-                Assert.ThrowsAny<FaultException>(() => agent.GetAllCoreChannelGroups(ChannelType.Television, false));
-                var hidden = Assert.ThrowsAny<NotSupportedException>(() => SchedulerFacade.GetAllChannelGroups(ChannelType.Television, false));
+                var hidden = Assert.ThrowsAny<FaultException>(() => agent.GetAllCoreChannelGroups(ChannelType.Television, false));
                 Assert.Contains("string table that holds it is not part of the source", hidden.Message);
             }
         }

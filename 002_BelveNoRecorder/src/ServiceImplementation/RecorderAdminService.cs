@@ -18,7 +18,7 @@ namespace BelveNo.Recorder.ServiceImplementation
     /// The recorder's admin service: each call goes to the business facades, with cards, services,
     /// satellites and links translated between the data contracts and the business entities.
     /// </summary>
-    [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, Namespace = "http://www.belveno.com", InstanceContextMode = InstanceContextMode.Single)]
+    [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, Namespace = "http://www.belveno.com", InstanceContextMode = InstanceContextMode.Single, IncludeExceptionDetailInFaults = true)]
     public class RecorderAdminService : IRecorderAdminService
     {
 
