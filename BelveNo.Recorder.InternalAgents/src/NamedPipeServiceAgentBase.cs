@@ -87,18 +87,15 @@ namespace BelveNo.Recorder.InternalAgents
                 {
                     object[] args = call.Args;
                     object result = call.MethodBase.Invoke(channel, args);
-                    try
-                    {
-                        communicationObject.Close();
-                    }
-                    catch
-                    {
-                    }
                     return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
                 }
                 catch (TargetInvocationException ex)
                 {
-                    // Closed, not aborted: Mono's abort also disposes the agent's channel factory.
+                    return new ReturnMessage(ex.InnerException, call);
+                }
+                finally
+                {
+                    // Closed, not aborted, also after a failed call: Mono's abort also disposes the agent's channel factory.
                     try
                     {
                         communicationObject.Close();
@@ -106,7 +103,6 @@ namespace BelveNo.Recorder.InternalAgents
                     catch
                     {
                     }
-                    return new ReturnMessage(ex.InnerException, call);
                 }
             }
         }
