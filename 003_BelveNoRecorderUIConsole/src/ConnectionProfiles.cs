@@ -8,7 +8,7 @@ using BelveNo.ServiceAgents;
 namespace BelveNo.Recorder.UI.Console
 {
   /// <summary>
-  /// The stored connection profiles, kept in ConnectionProfiles.xml beside the user's settings.
+  /// The stored connection profiles, kept in ConnectionProfiles.xml in the folder of the per-user configuration file.
   /// A password is stored only for a profile that asks to save it.
   /// </summary>
   public static class ConnectionProfiles
