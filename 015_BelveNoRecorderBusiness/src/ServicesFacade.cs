@@ -63,6 +63,11 @@ namespace BelveNo.Recorder.Business
       return (new GetServiceScanDatesByCardTypeOperation()).Execute(cardType);
     }
 
+    public static IList<ITransponder> GetServiceTransponders(CardType cardType, ServiceType serviceType)
+    {
+      return (new GetServiceTranspondersOperation()).Execute(cardType, serviceType);
+    }
+
     public static IList<Service> GetServicesForProvider(string providerName, ServiceFilter serviceFilter)
     {
       return (new GetServicesForProviderOperation()).Execute(providerName, serviceFilter);

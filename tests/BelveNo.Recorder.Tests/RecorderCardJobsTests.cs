@@ -49,13 +49,28 @@ namespace BelveNo.Recorder.Tests
         {
             Guid serviceId = _recorder.ServiceId("Test Radio");
             Assert.Equal(CardError.Success, _recorder.ScanResult);
-            Assert.Equal(new[] { "Test One", "Test Radio" }, _recorder.NewServices.Select(s => s.DisplayName).OrderBy(n => n));
+            Assert.Equal(new[] { "Test One", "Test Radio", "Test Two" }, _recorder.NewServices.Select(s => s.DisplayName).OrderBy(n => n));
             Assert.Equal(100, _recorder.SignalQuality);
             using (var agent = new RecorderAdminServiceAgent())
             {
                 Service service = agent.GetServiceById(serviceId);
                 Assert.Equal(ServiceType.Radio, service.ServiceType);
                 Assert.Equal(102, service.DvbSTuning.SID);
+            }
+        }
+
+        [Fact]
+        public void ScannedServicesGiveTheirTransponderOncePerServiceType()
+        {
+            _recorder.ServiceId("Test Two");
+            using (var agent = new RecorderAdminServiceAgent())
+            {
+                // Test One and Test Two are television services on the stream's one transponder.
+                var transponder = Assert.IsType<DvbSTransponder>(agent.GetServiceTransponders(CardType.DvbS, ServiceType.Television).Single());
+                Assert.Equal(_recorder.Stream.Frequency, transponder.Frequency);
+                Assert.Equal(_recorder.Stream.OrbitalPosition, transponder.OrbitalPosition);
+                Assert.Equal(_recorder.Stream.Frequency, agent.GetServiceTransponders(CardType.DvbS, ServiceType.Radio).Single().Frequency);
+                Assert.Empty(agent.GetServiceTransponders(CardType.DvbC, ServiceType.Television));
             }
         }
 

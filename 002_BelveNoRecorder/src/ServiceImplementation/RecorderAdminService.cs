@@ -257,13 +257,10 @@ namespace BelveNo.Recorder.ServiceImplementation
             return ServicesFacade.GetServiceScanDatesByCardType(cardType);
         }
 
-        /// <summary>
-        /// The business layer has no operation for this call.
-        /// </summary>
         [ServiceMethod]
         public IList<ITransponder> GetServiceTransponders(CardType cardType, ServiceType serviceType)
         {
-            throw new NotImplementedException();
+            return ServicesFacade.GetServiceTransponders(cardType, serviceType);
         }
 
         [ServiceMethod]
