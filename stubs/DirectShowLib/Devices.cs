@@ -207,8 +207,6 @@ namespace DirectShowLib.BDA
     {
         private Func<IntPtr, int, int> _onPacketsReceived;
         private Func<int> _onReset;
-        private HashSet<int> _pids;
-        private byte[] _filtered = new byte[0];
 
         public int SetCallback(object callback)
         {
@@ -217,10 +215,12 @@ namespace DirectShowLib.BDA
             return 0;
         }
 
-        /// <summary>Passes only the given PIDs; null passes every packet.</summary>
+        /// <summary>
+        /// The virtual tuners have no hardware PID filter: every packet of the stream passes, as
+        /// from a tuner without one, and each of the card's stream processors picks its PIDs.
+        /// </summary>
         public int SetPidFilter(int[] pids)
         {
-            _pids = pids == null ? null : new HashSet<int>(pids);
             return 0;
         }
 
@@ -233,39 +233,12 @@ namespace DirectShowLib.BDA
             }
         }
 
-        internal override unsafe void Deliver(IntPtr data, int packetCount)
+        internal override void Deliver(IntPtr data, int packetCount)
         {
             var onPacketsReceived = _onPacketsReceived;
-            HashSet<int> pids = _pids;
-            if (onPacketsReceived == null || this.State != FilterState.Running)
-            {
-                return;
-            }
-            if (pids == null)
+            if (onPacketsReceived != null && this.State == FilterState.Running)
             {
                 onPacketsReceived(data, packetCount);
-                return;
-            }
-            if (_filtered.Length < packetCount * 188)
-            {
-                _filtered = new byte[packetCount * 188];
-            }
-            int count = 0;
-            byte* packets = (byte*)data;
-            for (int i = 0; i < packetCount; i++)
-            {
-                byte* packet = packets + i * 188;
-                if (pids.Contains(((packet[1] & 0x1F) << 8) | packet[2]))
-                {
-                    Marshal.Copy((IntPtr)packet, _filtered, count++ * 188, 188);
-                }
-            }
-            if (count > 0)
-            {
-                fixed (byte* filtered = _filtered)
-                {
-                    onPacketsReceived((IntPtr)filtered, count);
-                }
             }
         }
     }

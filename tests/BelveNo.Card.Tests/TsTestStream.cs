@@ -14,12 +14,12 @@ namespace BelveNo.Card.Tests
 
     /// <summary>
     /// Writes the transport stream of one multiplex as a stand-in tuner file: PAT, PMT, SDT, NIT
-    /// and EIT sections with their CRC, then per frame one PCR, one video and one audio PES packet
-    /// with PTS for each service.
+    /// and EIT sections with their CRC once every TableFrames frames, then per frame one PCR, one
+    /// video and one audio PES packet with PTS for each service.
     /// </summary>
     public class TsTestStream
     {
-        public int Tsid = 1, Onid = 0x22, Frequency = 11362000, SymbolRate = 27500, OrbitalPosition = 192;
+        public int Tsid = 1, Onid = 0x22, Frequency = 11362000, SymbolRate = 27500, OrbitalPosition = 192, TableFrames = 5;
         public DateTime EventStart = new DateTime(2026, 12, 14, 20, 0, 0, DateTimeKind.Utc);
         public List<TestService> Services = new List<TestService>
         {
@@ -183,7 +183,7 @@ namespace BelveNo.Card.Tests
         {
             for (int frame = 0; frame < frames; frame++)
             {
-                if (frame % 5 == 0)
+                if (frame % TableFrames == 0)
                 {
                     AddTables();
                 }

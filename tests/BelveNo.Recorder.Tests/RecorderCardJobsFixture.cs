@@ -58,7 +58,11 @@ namespace BelveNo.Recorder.Tests
             {
                 File.Copy(file, Path.Combine(tuningFolder, Path.GetFileName(file)), true);
             }
-            TunerPath = Stream.WriteTunerFolder(Path.Combine(Folder, "tuners"), "Jobs Tuner.dvbs", 250);
+            // A second television service on the transponder; the tables come once per 1,009 packets (125 frames of 8 packets), as
+            // sparse as a card must cope with.
+            Stream.Services.Add(new TestService { Sid = 103, PmtPid = 0x102, VideoPid = 0x220, AudioPid = 0x221, PcrPid = 0x230, Name = "Test Two" });
+            Stream.TableFrames = 125;
+            TunerPath = Stream.WriteTunerFolder(Path.Combine(Folder, "tuners"), "Jobs Tuner.dvbs", 625);
 
             var startInfo = new ProcessStartInfo("mono", "BelveNo.Recorder.exe")
             {

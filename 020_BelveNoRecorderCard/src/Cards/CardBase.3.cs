@@ -582,12 +582,7 @@ namespace BelveNo.Recorder.Card.Cards
                             dumpFailedTuningProcessor = AddFailedTuningDumpProcessor(serviceTuning);
 
                             // Dump streams take the whole transponder, so they wait neither for
-                            // the service's PMT nor for processing to start; their open PID filter
-                            // goes to the graph at once.
-                            if (newCardStream.Type == CardStreamType.Dump)
-                            {
-                                SetPidFilter();
-                            }
+                            // the service's PMT nor for processing to start.
                             if ((newCardStream.Type == CardStreamType.Dump) ||
                                 (WaitForTsServicePmt(service, serviceTuning, skipDecoding, ref error)))
                             {
