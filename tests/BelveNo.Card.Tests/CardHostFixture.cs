@@ -187,9 +187,17 @@ namespace BelveNo.Card.Tests
         {
             try
             {
-                using (var agent = Agent())
+                // A failed Quit is ignored, as the recorder ignores it: the host closes its service
+                // host 250 ms after Quit, and the answer may not have left by then.
+                try
                 {
-                    agent.Quit();
+                    using (var agent = Agent())
+                    {
+                        agent.Quit();
+                    }
+                }
+                catch (Exception)
+                {
                 }
                 _process.WaitForExit(10000);
             }
