@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using BelveNo.CoreServices;
+using BelveNo.ServiceAgents;
 using Npgsql;
 using Xunit;
 
@@ -39,10 +40,15 @@ namespace BelveNo.Core.Tests
             }
         }
 
+        /// <summary>
+        /// Opened as the program's agents open their channels (ChannelOpener): Mono's listener can
+        /// drop a connection that it accepts while it closes another session.
+        /// </summary>
         public T Client<T>(string serviceName)
         {
             var binding = new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = Int32.MaxValue };
-            return new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://localhost:" + Port + "/BelveNo/" + serviceName)).CreateChannel();
+            var factory = new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://localhost:" + Port + "/BelveNo/" + serviceName));
+            return ChannelOpener.Open(() => factory.CreateChannel());
         }
 
         public void Dispose()
