@@ -554,12 +554,12 @@ namespace BelveNo.Business.Cache
     {
       var result = new List<UpcomingRecording>();
 
-      // Includes cancelled entries whatever includeCancelled says; that parameter is not read
-      // here.
+      // Cancelled entries are included only when includeCancelled is set.
       var allUpcomingRecordings = GetAllUpcomingRecordings(UpcomingRecordingsFilter.All, true);
       foreach (var upcomingRecording in allUpcomingRecordings)
       {
-        if (upcomingRecording.Program.ScheduleId == scheduleId)
+        if (upcomingRecording.Program.ScheduleId == scheduleId
+          && (includeCancelled || !upcomingRecording.Program.IsCancelled))
         {
           result.Add(upcomingRecording);
         }
