@@ -125,7 +125,7 @@ namespace BelveNo.Business
       // Otherwise nothing is refreshed and true is returned.
       if (RecorderTunerManager.LastRefreshHadErrors || forceFullRefresh)
       {
-        return RecorderTunerManager.Refresh();
+        return RecorderTunerManager.Refresh(forceFullRefresh);
       }
       return true;
     }
