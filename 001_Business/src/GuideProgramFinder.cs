@@ -17,7 +17,7 @@ internal sealed class GuideProgramFinder: ServiceBase
 
   public List<GuideProgramSummary> ListGuidePrograms( string channelId, bool toDateInThePast )
   {
-    ICriteria criteria = GetSession().CreateCriteria<BelveNo.BusinessEntities.GuideProgram>()
+    ICriteria criteria = GetSession().CreateCriteria<BelveNo.BusinessEntities.GuideProgram>("GuideProgram")
       .Add(Restrictions.Eq("WebChannel.WebChannelId", channelId));
     // Without toDateInThePast only programs starting after the local current time are returned;
     // otherwise past programs on the channel are included too.
