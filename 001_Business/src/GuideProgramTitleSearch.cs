@@ -39,7 +39,7 @@ internal sealed class GuideProgramTitleSearch : ServiceBase
         }
         if (!includePastPrograms)
         {
-            criteria = criteria.Add(Expression.Gt("gp.StopTimeUtc", DateTime.Now));
+            criteria = criteria.Add(Expression.Gt("gp.StopTimeUtc", DateTime.UtcNow));
         }
         // Returns at most 250 names in alphabetical order, with a 300 second query timeout.
         return criteria
