@@ -39,6 +39,7 @@ internal sealed class RecordingGroupsByDateQuery : ServiceBase
         {
             results.Add(new RecordingGroup()
             {
+                ChannelType = channelType,
                 RecordingGroupMode = RecordingGroupMode.Date,
                 LatestProgramStartTime = record.LatestProgramStartTime,
                 RecordingsCount = record.RecordingsCount,
