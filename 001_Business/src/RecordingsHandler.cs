@@ -176,14 +176,17 @@ internal sealed class RecordingDeleter: ServiceBase
       }
     }
 
-    // Database rows are removed only once; on a retry they are already gone.
+    // Related rows are removed only once; on a retry they are already gone.
     if (recording.PendingDelete == false)
     {
       new ProgramLinkCleaner(GetContext()).ClearProgramLinks( recording.RecordingId );
 
-      // Remove the recording
+      // Remove the recording, unless a locked file keeps it as PendingDelete
       ISQLQuery query = GetSession().CreateSQLQuery( "DELETE FROM Recordings WHERE RecordingId=:RecordingId" );
-      query.SetGuid( "RecordingId", recording.RecordingId ).ExecuteUpdate();
+      if (fileIsLocked == false)
+      {
+        query.SetGuid( "RecordingId", recording.RecordingId ).ExecuteUpdate();
+      }
 
       // Remove user watched entries
       query = GetSession().CreateSQLQuery( "DELETE FROM RecordingsWatched WHERE RecordingId=:RecordingId" );
@@ -202,7 +205,7 @@ internal sealed class RecordingDeleter: ServiceBase
         GetSession().Update(recording);
       }
     }
-    else
+    else if (recording.PendingDelete)
     {
       GetSession().Delete(recording);
     }
