@@ -21,7 +21,6 @@ internal sealed class ScheduleCanceller : ServiceBase
         {
             return;
         }
-        new ScheduleCancellationRepository(this.GetContext()).Save(scheduleId, guideProgramId, channelId, startTime);
         ScheduleCancellation scheduleCancellation = new ScheduleCancellation();
         scheduleCancellation.ScheduleId = scheduleId;
         scheduleCancellation.GuideProgramId = guideProgramId;
