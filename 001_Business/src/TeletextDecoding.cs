@@ -110,7 +110,7 @@ internal sealed class TeletextDecoding
 
     public static bool IsUpdateIndicatorSet(byte[] data, int bitOffset)
     {
-        return bit_i(data, bitOffset + 7, 8);
+        return bit_i(data, bitOffset + 8, 2);
 
     }
 
