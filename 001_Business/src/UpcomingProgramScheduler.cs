@@ -637,8 +637,16 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
                 }
             }
             TimeSpan difference = upcomingProgram.StartTime.TimeOfDay - time;
-            // Only the time of day is compared. On ties the earlier program in the block wins,
-            // because the test is strict.
+            if (difference.TotalHours > 12)
+            {
+                difference = difference.Subtract(new TimeSpan(24, 00, 00));
+            }
+            else if (difference.TotalHours < -12)
+            {
+                difference = difference.Add(new TimeSpan(24, 00, 00));
+            }
+            // Only the time of day is compared, wrapped to +/-12 hours around midnight. On ties the
+            // earlier program in the block wins, because the test is strict.
             if (Math.Abs(difference.TotalHours) < closestHours)
             {
                 closestHours = Math.Abs(difference.TotalHours);
