@@ -31,7 +31,7 @@ internal sealed class TeletextPageService : ProcessorBase
       renderer.TransparentMode = transparentMode;
       renderer.HiddenMode = hiddenMode;
 
-      Bitmap image = renderer.RenderPage(page.Content, page.PageNumber, page.SubPageNumber);
+      using (Bitmap image = renderer.RenderPage(page.Content, page.PageNumber, page.SubPageNumber))
       // 32768 is only the starting capacity; the stream grows for larger images.
       using (MemoryStream ms = new MemoryStream(32768))
       {
