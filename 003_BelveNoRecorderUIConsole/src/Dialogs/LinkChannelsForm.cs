@@ -256,7 +256,19 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
         private void _groupComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             ChannelGroup group = _groupComboBox.SelectedItem as ChannelGroup;
-            this.FillChannelDropDownForGroup(group);
+            bool wasInGroupChange = _inGroupChange;
+            try
+            {
+                _inGroupChange = true;
+                this.FillChannelDropDownForGroup(group);
+                // Filling selects the group's first channel, which is not the row's link: cleared,
+                // so that any channel, the first too, can be picked.
+                _channelComboBox.SelectedIndex = -1;
+            }
+            finally
+            {
+                _inGroupChange = wasInGroupChange;
+            }
         }
 
         private void _channelComboBox_SelectedIndexChanged(object sender, EventArgs e)
