@@ -71,7 +71,7 @@ namespace BelveNo.Recorder.UI.Console.Panels
                     // ignored because _inLoad is true.
                     ChangeSelectedCard(_model.SelectedCard);
                     _cardComboBox.SelectedValue = _model.SelectedCard.CardId;
-                    _lnbTypeComboBox.SelectedValue = _model.Cards[0].LnbTypeKey;
+                    _lnbTypeComboBox.SelectedValue = _model.SelectedCard.LnbTypeKey;
                 }
                 else
                 {
