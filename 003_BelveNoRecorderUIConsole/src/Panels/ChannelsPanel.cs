@@ -109,9 +109,11 @@ namespace BelveNo.Recorder.UI.Console.Panels
 
         public override void OnApply()
         {
-            SaveChanges(false);
-            // The bound list is rebuilt from the reloaded model, even when the save above failed.
-            LoadLinkedChannelInfos();
+            // The bound list is rebuilt from the reloaded model only when the save above succeeded.
+            if (SaveChanges(false))
+            {
+                LoadLinkedChannelInfos();
+            }
         }
 
         private void _channelTypeComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
