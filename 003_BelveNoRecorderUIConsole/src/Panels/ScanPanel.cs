@@ -405,6 +405,10 @@ namespace BelveNo.Recorder.UI.Console.Panels
             {
                 _abortScanButton.Enabled = false;
                 _backScanButton.Visible = true;
+                if (e.Error != null)
+                {
+                    MessageBox.Show(this, e.Error.Message, null, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
 
