@@ -130,7 +130,8 @@ namespace BelveNo.Recorder.UI.Console.Panels
 
     public override void OnApply()
     {
-      SaveChanges(false);
+      if (!SaveChanges(false))
+        return;
 
       ReloadServicesGrid();
     }
@@ -872,9 +873,9 @@ namespace BelveNo.Recorder.UI.Console.Panels
           hasUndoMergeSelected = true;
       }
 
-      _hideButton.Enabled = !noRowsSelected && (oneRowSelected && this.SelectedUiService.Service.Visible || manyRowsSelected && !hasListedSelectedItemsForHiding);
+      _hideButton.Enabled = !noRowsSelected && (oneRowSelected && this.SelectedUiService.Service.Visible || manyRowsSelected && !hasListedSelectedItemsForShowing);
 
-      _showButton.Enabled = !noRowsSelected && (oneRowSelected && !this.SelectedUiService.Service.Visible || manyRowsSelected && !hasListedSelectedItemsForShowing);
+      _showButton.Enabled = !noRowsSelected && (oneRowSelected && !this.SelectedUiService.Service.Visible || manyRowsSelected && !hasListedSelectedItemsForHiding);
       _selectAllButton.Enabled = hasItems && !allRowsSelected;
       _selectNoneButton.Enabled = !noRowsSelected;
       // Channels can only be created for visible services that are unlinked or whose link has
