@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -59,13 +60,21 @@ namespace BelveNo.Recorder.Graph.IO
 
             // Nasty stuff, because we can't use a pointer as a ref or out parameter. Pointers need messy "&" syntax.
             uint writtenBytes;
-            Win32Invoke.WriteFile(tsFileHandle, Bytes, length, &writtenBytes, _overlapped);
+            bool written = Win32Invoke.WriteFile(tsFileHandle, Bytes, length, &writtenBytes, _overlapped);
+            int error = written ? 0 : Marshal.GetLastWin32Error();
+            if (!written && error != ERROR_IO_PENDING)
+            {
+                Overlapped.Free(_overlapped);
+                _overlapped = null;
+                _doneEvent.Set();
+                throw new Win32Exception(error);
+            }
             tsFilePosition += length;
 
-            // Any result other than ERROR_IO_PENDING counts as finished at once: the overlapped is
+            // A write that succeeds at once counts as finished: the overlapped is
             // freed, the event is set, and true is returned. false means the write is still
             // running.
-            if (Marshal.GetLastWin32Error() != ERROR_IO_PENDING)
+            if (written)
             {
                 Overlapped.Free(_overlapped);
                 _overlapped = null;
