@@ -156,7 +156,7 @@ namespace BelveNo.Recorder.Graph.TransportStream
             deliverySystem.LPInnerFec = ParseTerrestrialInnerFecRate(sectionData[offset + 6] >> 5);
             deliverySystem.GuardInterval = ParseGuardInterval((sectionData[offset + 6] >> 3) & 3);
             deliverySystem.TransmissionMode = ParseTransmissionMode((sectionData[offset + 6] >> 1) & 3);
-            deliverySystem.OtherFrequencyInUse = (((sectionData[offset + 6] & 3) == 0) ? false : true);
+            deliverySystem.OtherFrequencyInUse = (((sectionData[offset + 6] & 1) == 0) ? false : true);
             return deliverySystem;
         }
 
