@@ -112,7 +112,7 @@ namespace BelveNo.Recorder.Graph.TransportStream
             deliverySystem.LPInnerFec = this.ParseTerrestrialInnerFecRate(sectionData[offset + 6] >> 5);
             deliverySystem.GuardInterval = this.ParseGuardInterval((sectionData[offset + 6] >> 3) & 3);
             deliverySystem.TransmissionMode = this.ParseTransmissionMode((sectionData[offset + 6] >> 1) & 3);
-            deliverySystem.OtherFrequencyInUse = ((sectionData[offset + 6] & 3) != 0);
+            deliverySystem.OtherFrequencyInUse = ((sectionData[offset + 6] & 1) != 0);
 
             return deliverySystem;
         }
@@ -255,7 +255,7 @@ namespace BelveNo.Recorder.Graph.TransportStream
             {
                 case 0: return FECMethod.MethodNotDefined;
                 case 1: return FECMethod.MethodNotSet;
-                case 16: return FECMethod.RS204_188;
+                case 2: return FECMethod.RS204_188;
                 default: return FECMethod.MethodNotSet;
             }
         }
