@@ -293,7 +293,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
         {
             this.ClearGrabber();
 
-            // _epgSections.Add throws if the current EPG PID equals 3842 or 3003.
+            // A PID that is already present is added only once.
             this.AddEpgPid(this.TsParser.CurrentEpgPid);
             this.AddEpgPid(3842);
             this.AddEpgPid(3003);
@@ -310,7 +310,10 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
 
         private void AddEpgPid(int pid)
         {
-            _epgSections.Add(pid, new TsSection(pid));
+            if (!_epgSections.ContainsKey(pid))
+            {
+                _epgSections.Add(pid, new TsSection(pid));
+            }
         }
 
         private void ClearGrabber()
