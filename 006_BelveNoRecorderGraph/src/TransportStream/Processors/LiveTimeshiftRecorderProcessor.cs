@@ -281,7 +281,12 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
                 {
                     fileNumber++;
                     fileName = _baseFileName + fileNumber.ToString() + ".ts";
+                    bool existed = File.Exists(fileName);
                     CreateOrOpenCurrentTsFile(fileName);
+                    if (_tsFileHandle == null && !existed)
+                    {
+                        throw new IOException("Failed to create timeshift file " + fileName);
+                    }
                 }
                 _tsFileName = fileName;
             }
@@ -298,8 +303,8 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
 
         private unsafe void CreateOrOpenCurrentTsFile(string fileName)
         {
-            // Up to five tries 20 ms apart. If all fail the handle stays null and the caller moves
-            // to the next file number.
+            // Up to five tries 20 ms apart. If all fail the handle stays null; the caller moves to
+            // the next file number only when the file already existed, else it throws.
             for (int tries = 0; tries < 5; tries++)
             {
                 try
