@@ -36,6 +36,8 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
 
         private IntPtr _tsBuffer;
 
+        private int _tsBufferCapacity = 20000;
+
         private TsBufferData _tsBufferData = new TsBufferData();
 
         private int _tsFilesCount;
@@ -82,7 +84,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
             _tsFileLength = (long)Math.Max(fileSizeInMb, 100) * 5578L * 188L;  // A multiple of 188
 
             // Index scratch area: an 8-byte position, two counters, the null-terminated UTF-16
-            // file names and a trailing copy of the counters must all fit in 20000 bytes.
+            // file names and a trailing copy of the counters start in 20000 bytes, grown when needed.
             _tsBuffer = Marshal.AllocHGlobal(20000);
             _maxTsBufferSize = Math.Max(_tsBufferSize, maxBufferSize);
             // Writes start at the smaller configured size and grow towards the maximum; every IO
@@ -282,8 +284,8 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
 
         /// <summary>
         /// Once the ring is full, the oldest name is reopened and overwritten and that name moves
-        /// to the end of the list; otherwise, and also when reopening fails, counter-numbered names
-        /// are tried until one opens.
+        /// to the end of the list; otherwise, and also when reopening fails, up to one
+        /// counter-numbered name per ring file is tried, and an IOException follows if none opens.
         /// </summary>
         private void AddFileToTsBuffer(TsBufferData tsBufferData)
         {
@@ -295,10 +297,13 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
             }
             if (tsBufferData.TsFileHandle == null)
             {
-                // This loop ends only when a file opens, so failures keep raising the counter and
-                // creating new names.
+                // This loop ends when a file opens, or throws after one try per ring file, so
+                // failures raise the counter and create new names a bounded number of times.
+                int attempts = 0;
                 while (tsBufferData.TsFileHandle == null)
                 {
+                    if (attempts++ >= _tsFilesCount)
+                        throw new IOException("Failed to open timeshift file " + fileName);
                     _currentFileNameCounter++;
                     fileName = _baseFileName + _currentFileNameCounter.ToString() + ".ts";  // Append counter to base filename
                     tsBufferData.TsFileHandle = CreateOrOpenCurrentTsFile(fileName);
@@ -388,6 +393,14 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
 
             if (_tsBufferData.IsDirty)
             {
+                int required = 26;
+                foreach (string name in _tsBufferData.FileNames)
+                    required += Encoding.Unicode.GetByteCount(name) + 2;
+                if (required > _tsBufferCapacity)
+                {
+                    _tsBuffer = Marshal.ReAllocHGlobal(_tsBuffer, (IntPtr)required);
+                    _tsBufferCapacity = required;
+                }
                 byte* bPos = (byte*)((IntPtr)_tsBuffer);
 
                 // Counters are written before and after the name list, so a reader can detect an
