@@ -302,7 +302,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
         }
 
         /// <summary>
-        /// The VCT entries are not cleared here.
+        /// The VCT entries are cleared here as well.
         /// </summary>
         public override void Reset()
         {
@@ -315,6 +315,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
             _nitDeliverySystems.Clear();
             _sdtEntries.Clear();
             _logicalChannelEntries.Clear();
+            _vctEntries.Clear();
             _nitTransportStreamId = null;
             _nitNetworkId = null;
         }
