@@ -64,6 +64,34 @@ namespace BelveNo.Card.Tests
             }
         }
 
+        [Fact]
+        public void ScanFindsAServiceWhosePmtSpansTwoPacketsOnAPidSharedWithAOnePacketPmt()
+        {
+            var stream = new TsTestStream();
+            stream.Services[1].PmtPid = 0x100;
+            byte[] info = new byte[] { 0x0A, 4, (byte)'e', (byte)'n', (byte)'g', 0, 0xFE, 200 }.Concat(new byte[200]).ToArray();
+            byte[] es = new byte[] { 0x03, 0xE3, 0x01, (byte)(0xF0 | (info.Length >> 8)), (byte)info.Length }.Concat(info).ToArray();
+            byte[] twoPacketPmt = TsTestStream.Section(0x02, 102, new byte[] { 0xE3, 0x10, 0xF0, 0 }, es);
+            for (int i = 0; i < 5; i++)
+            {
+                stream.AddSection(0x00, stream.Pat());
+                stream.AddSection(0x100, stream.Pmt(stream.Services[0]));
+                stream.AddSection(0x100, twoPacketPmt);
+                stream.AddSection(0x11, stream.Sdt());
+            }
+            using (var parser = new TsParser())
+            {
+                var scan = new ScanProcessor();
+                scan.SetScanningTimeoutSeconds(1);
+                parser.AddProcessor(scan);
+                Feed(parser, stream.Packets);
+
+                var programs = scan.GetFoundTsPrograms().OrderBy(p => p.ServiceId).ToList();
+                Assert.Equal(new[] { "Test One", "Test Radio" }, programs.Select(p => p.ServiceName));
+                Assert.Equal(0x310, programs[1].PcrPid);
+            }
+        }
+
         private static byte[] CorruptedSdt(TsTestStream stream)
         {
             var other = new TsTestStream();

@@ -31,6 +31,7 @@ namespace BelveNo.Recorder.Graph.TransportStream
       _offset = 0;
       _nextContinuityCounter = 0;
       SectionData = null;
+      SectionDatas = null;
       IsComplete = false;
     }
 
