@@ -235,9 +235,9 @@ namespace BelveNo.Recorder.DataContracts
         public int MajorChannel
         {
             get { return (_onid >> 16); }
-            // This setter does not mark the record modified, though it changes _onid. A value
+            // This setter marks the record modified when it changes _onid. A value
             // wider than 16 bits shifts past bit 31 and loses its top bits.
-            set { _onid = ((_onid & 0xFFFF) | (value << 16)); }
+            set { var onid = ((_onid & 0xFFFF) | (value << 16)); _isModified |= (_onid != onid); _onid = onid; }
         }
         /// <summary>
         /// Minor channel is the lower 16 bits of _onid. Together with MajorChannel it is a second
@@ -247,8 +247,8 @@ namespace BelveNo.Recorder.DataContracts
         {
             get { return (_onid & 0xFFFF); }
             // Value is ORed in without masking, so a value above 0xFFFF also sets bits in the
-            // major channel. This setter does not mark the record modified either.
-            set { _onid = ((_onid & ~0xFFFF) | value); }
+            // major channel. This setter marks the record modified when it changes _onid.
+            set { var onid = ((_onid & ~0xFFFF) | value); _isModified |= (_onid != onid); _onid = onid; }
         }
         #endregion
 
