@@ -477,6 +477,7 @@ namespace BelveNo.Recorder.Business.Components
                     try
                     {
                         error = cardProxy.GetSignalQuality(out quality, out strength);
+                        retry = false;
                     }
                     catch (Exception ex)
                     {
