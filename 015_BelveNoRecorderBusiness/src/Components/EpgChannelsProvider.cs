@@ -35,7 +35,7 @@ namespace BelveNo.Recorder.Business.Components
                 List<Service> services;
                 lock (_syncLock)
                 {
-                    services = GetServicesToGrabByCardType(cardType);
+                    services = GetServicesToGrabByCardType(cardType).ToList();
                 }
                 // An empty list means the pass is over. A non-empty list with nothing this card
                 // can receive returns null without pausing.
