@@ -61,7 +61,10 @@ namespace BelveNo.Recorder.Business.Services
                     }
                 }
                 // Absolute expiry, so a changed link can take up to five minutes to show here.
-                MemoryCache.Default.Set(key, retval, new CacheItemPolicy() { AbsoluteExpiration = System.DateTimeOffset.Now.AddSeconds(5 * 60) });
+                if (retval.HasValue)
+                {
+                    MemoryCache.Default.Set(key, retval, new CacheItemPolicy() { AbsoluteExpiration = System.DateTimeOffset.Now.AddSeconds(5 * 60) });
+                }
             }
             return retval;
         }
