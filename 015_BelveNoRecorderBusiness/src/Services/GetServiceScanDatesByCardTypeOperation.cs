@@ -21,7 +21,7 @@ namespace BelveNo.Recorder.Business.Services
         {
             // DISTINCT collapses all services updated by the same scan into one entry. The scan
             // times come back newest first.
-            return db.Context.Fetch<DateTime>(0, 10, Sql.Builder.Select("DISTINCT LastScanUpdateTime").From("Service").OrderBy("LastScanUpdateTime DESC"));
+            return db.Context.Fetch<DateTime>(1, 10, Sql.Builder.Select("DISTINCT LastScanUpdateTime").From("Service").OrderBy("LastScanUpdateTime DESC"));
         }
     }
 }
