@@ -93,7 +93,7 @@ namespace BelveNo.Recorder.Business.Services
       var sql = NPoco.Sql.Builder
         .Select("Service.*, " + tuningTableName + ".*")
         .From(tuningTableName);
-      return AppendSql(sql, tuningTableName, cardMappingFilter);
+      return AppendSql(sql, tuningTableName, cardMappingFilter).OrderBy("Service.DisplayName");
     }
 
     /// <summary>
@@ -145,7 +145,6 @@ namespace BelveNo.Recorder.Business.Services
         // false.
         sql = sql.Where(tuningTableName + ".IsFreeToAir=@0", (cardMappingFilter.EncryptionFilter == EncryptionFilter.IncludeOnlyClear));
       }
-      sql.OrderBy("Service.DisplayName");
       return sql;
     }
 
