@@ -124,8 +124,8 @@ namespace BelveNo.Recorder.Business.Services
             query = query.Where(h => h.Service.ServiceTypeValue == (int)serviceFilter.ServiceType);
             query = query.Where(h =>
                 (int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.All ||
-                ((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyFta && !h.AtscTuning.IsFreeToAir) ||
-                ((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyScrambled && h.AtscTuning.IsFreeToAir));
+                ((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyFta && h.AtscTuning.IsFreeToAir) ||
+                ((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyScrambled && !h.AtscTuning.IsFreeToAir));
             query = query.Where(h =>
                 (int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.All ||
                 ((int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.OnlyVisible && h.Service.Visible) ||
@@ -157,8 +157,8 @@ namespace BelveNo.Recorder.Business.Services
             query = query.Where(h => h.Service.ServiceTypeValue == (int)serviceFilter.ServiceType);
 			query = query.Where(h =>
 				(int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.All ||
-				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyFta && !h.DvbTTuning.IsFreeToAir) ||
-				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyScrambled && h.DvbTTuning.IsFreeToAir));
+				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyFta && h.DvbTTuning.IsFreeToAir) ||
+				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyScrambled && !h.DvbTTuning.IsFreeToAir));
 			query = query.Where(h =>
 				(int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.All ||
 				((int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.OnlyVisible && h.Service.Visible) ||
@@ -187,8 +187,8 @@ namespace BelveNo.Recorder.Business.Services
 			query = query.Where(h => h.Service.ServiceTypeValue == (int)serviceFilter.ServiceType);
 			query = query.Where(h =>
 				(int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.All ||
-				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyFta && !h.DvbCTuning.IsFreeToAir) ||
-				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyScrambled && h.DvbCTuning.IsFreeToAir));
+				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyFta && h.DvbCTuning.IsFreeToAir) ||
+				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyScrambled && !h.DvbCTuning.IsFreeToAir));
 			query = query.Where(h =>
 				(int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.All ||
 				((int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.OnlyVisible && h.Service.Visible) ||
@@ -217,8 +217,8 @@ namespace BelveNo.Recorder.Business.Services
 			query = query.Where(h => h.Service.ServiceTypeValue == (int)serviceFilter.ServiceType);
 			query = query.Where(h =>
 				(int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.All ||
-				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyFta && !h.DvbSTuning.IsFreeToAir) ||
-				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyScrambled && h.DvbSTuning.IsFreeToAir));
+				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyFta && h.DvbSTuning.IsFreeToAir) ||
+				((int)serviceFilter.EncryptionFilter == (int)EncryptionFilter.OnlyScrambled && !h.DvbSTuning.IsFreeToAir));
 			query = query.Where(h =>
 				(int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.All ||
 				((int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.OnlyVisible && h.Service.Visible) ||
