@@ -177,7 +177,7 @@ namespace BelveNo.Recorder.Business.Services
                 // datetime() turns the stored value into "YYYY-MM-DD HH:MM:SS", so scanDate is
                 // formatted the same way. The match is to the whole second, and any fraction of a
                 // second in scanDate is dropped.
-                sql = sql.Where("datetime(Service.LastScanUpdateTime) = @0", scanDate.Value.ToString("yyyy-MM-dd HH:mm:ss"));
+                sql = sql.Where("datetime(Service.LastScanUpdateTime) = @0", scanDate.Value.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
             }
             sql.OrderBy("Service.Sequence, Service.DisplayName");
             return sql;
