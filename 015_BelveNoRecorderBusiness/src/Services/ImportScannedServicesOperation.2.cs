@@ -89,7 +89,11 @@ namespace BelveNo.Recorder.Business.Services
             {
                 tuning.Name = tuning.Name.Substring(0, 100);
             }
-            if (tuning.ProviderName.Length > 100)
+            if (tuning.ProviderName == null)
+            {
+                tuning.ProviderName = String.Empty;
+            }
+            else if (tuning.ProviderName.Length > 100)
             {
                 tuning.ProviderName = tuning.ProviderName.Substring(0, 100);
             }
