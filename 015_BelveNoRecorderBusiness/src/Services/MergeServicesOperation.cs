@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BelveNo.Recorder.Business.Common;
 using BelveNo.Recorder.Business.Data;
 using BelveNo.Recorder.DataContracts;
@@ -69,7 +70,10 @@ namespace BelveNo.Recorder.Business.Services
               {
                 // Insert the new link before deleting the old pair, so the card is never left
                 // without a service link.
-                db.Context.Insert(new CardService() {  CardId = cardService.CardId, ServiceId = mergedService.ServiceId });
+                if (!db.Context.FetchWhere<CardService>((CardService cs) => cs.CardId == cardService.CardId && cs.ServiceId == mergedService.ServiceId).Any())
+                {
+                  db.Context.Insert(new CardService() {  CardId = cardService.CardId, ServiceId = mergedService.ServiceId });
+                }
                 db.Context.DeleteWhere((CardService cs) => cs.CardId == cardService.CardId && cs.ServiceId == cardService.ServiceId);
               }
             }
