@@ -28,6 +28,11 @@ namespace BelveNo.Recorder.Business.Services
         if (services.Count > 0)
         {
           var servicesToProcess = services.Select(ss => ss.ServiceId).ToList();
+          if (!filter.Mapped)
+          {
+            // Ids in the explicit map list are mapped below; mapping them here too would insert them twice.
+            servicesToProcess = servicesToProcess.Except(serviceIdsToMap).ToList();
+          }
           // Services the filter selects are flipped: a filter for mapped services unmaps them, and
           // one for unmapped services maps them.
           ProcessMappings(targetCardId, servicesToProcess, !filter.Mapped);
