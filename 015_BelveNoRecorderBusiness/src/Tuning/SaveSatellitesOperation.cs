@@ -26,7 +26,7 @@ namespace BelveNo.Recorder.Business.Tuning
                     Satellite newSatellite = newSatellites.Find(s => s.SatelliteId == satellite.SatelliteId);
                     if (newSatellite != null)
                     {
-                        satellite.CardId = cardId;
+                        newSatellite.CardId = cardId;
                         // Removed so that only unmatched satellites remain for insertion.
                         newSatellites.Remove(newSatellite);
                         db.Satellites.Attach(newSatellite, true);
@@ -39,6 +39,7 @@ namespace BelveNo.Recorder.Business.Tuning
                 }
                 foreach (Satellite satellite in newSatellites)
                 {
+                    satellite.CardId = cardId;
                     db.Satellites.InsertOnSubmit(satellite);
                 }
                 db.SubmitChanges();
