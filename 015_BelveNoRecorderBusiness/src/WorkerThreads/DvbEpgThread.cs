@@ -74,7 +74,10 @@ namespace BelveNo.Recorder.Business.WorkerThreads
           _epgChannelsToImport.Enqueue(epgChannel);
           // The AutoResetEvent collapses several enqueues into one wake-up, which is enough
           // because the worker drains the whole queue before waiting again.
-          _newChannelsToImportEvent.Set();
+          if (_newChannelsToImportEvent != null)
+          {
+            _newChannelsToImportEvent.Set();
+          }
         }
       }
     }
@@ -263,7 +266,7 @@ namespace BelveNo.Recorder.Business.WorkerThreads
                                StartTimeUtc = program.StartTimeUtc,
                                StopTimeUtc = program.StopTimeUtc,
                                Title = title,
-                               Description = languageInfo.Description.Trim()
+                               Description = (languageInfo.Description == null ? null : languageInfo.Description.Trim())
                              };
               if (program.CountryInfo != null && program.CountryInfo.ParentalRatingAge > 0)
               {
