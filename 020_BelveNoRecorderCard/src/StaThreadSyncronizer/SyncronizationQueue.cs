@@ -57,7 +57,13 @@ namespace BelveNo.Recorder.Card.StaThreadSyncronizer
             {
                 if (_queue.Count > 0)
                 {
-                    return _queue.Dequeue();
+                    SendOrPostCallbackItem item = _queue.Dequeue();
+                    if (_queue.Count > 0)
+                    {
+                        // Keep the event signalled while items remain queued.
+                        _itemsInQueueEvent.Set();
+                    }
+                    return item;
                 }
                 // Reached after Dispose or any wake with nothing queued, so callers must handle
                 // null.
