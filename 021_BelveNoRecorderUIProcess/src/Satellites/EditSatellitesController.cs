@@ -167,7 +167,7 @@ namespace BelveNo.Recorder.UI.Process.Satellites
             }
             if (_model.Satellites != null)
             {
-                hasModifiedSat = (_modifiedSatelliteIds.Count() > 0);
+                hasModifiedSat = hasModifiedSat || (_modifiedSatelliteIds.Count() > 0);
             }
             return hasModifiedSat;
         }
