@@ -9,6 +9,7 @@ namespace BelveNo.Recorder.Entities
     public Guid CardId { get; set; }
     public bool Mapped { get; set; }
     public ServiceType? ServiceType { get; set; }
+    public EncryptionFilter EncryptionFilter { get; set; }
     public string ServiceDisplayName { get; set; }
     public string ProviderName { get; set; }
     public int? MaxResults { get; set; }
@@ -19,8 +20,8 @@ namespace BelveNo.Recorder.Entities
     public int CurrentPageIndex { get; set; }
 
     /// <summary>
-    /// Only the two text fields count. Null and "" are both empty, and CardId, Mapped, ServiceType
-    /// and MaxResults are ignored.
+    /// Only the two text fields count. Null and "" are both empty, and CardId, Mapped, ServiceType,
+    /// EncryptionFilter and MaxResults are ignored.
     /// </summary>
     public bool IsEmptyFilter
     {

@@ -7,32 +7,33 @@ using BelveNo.Recorder.Entities;
 namespace BelveNo.Recorder.Business.Services
 {
     /// <summary>
-    /// The visible services with a tuning of one kind that match the filter, ordered by display
+    /// The visible services with a tuning of one kind that match the filter (free-to-air or
+    /// scrambled only, as its EncryptionFilter asks), ordered by display
     /// name: resultCount counts them all, the query returns page CurrentPageIndex of MaxResults.
     /// </summary>
     internal partial class GetServicesByCardMappingFilterOperation
     {
         private IQueryable<ServiceSummary> GetDvbCServicesQuery(RecorderTunerEntities db, CardMappingFilter filter, out int resultCount)
         {
-            var services = Services(db, filter).Where(s => s.DvbCTuning != null && (filter.ProviderName == null || filter.ProviderName == "" || s.DvbCTuning.ProviderName == filter.ProviderName));
+            var services = Services(db, filter).Where(s => s.DvbCTuning != null && (filter.ProviderName == null || filter.ProviderName == "" || s.DvbCTuning.ProviderName == filter.ProviderName) && (filter.EncryptionFilter == EncryptionFilter.All || s.DvbCTuning.IsFreeToAir == (filter.EncryptionFilter == EncryptionFilter.OnlyFta)));
             return Page(services.Select(s => new ServiceSummary { ServiceId = s.ServiceId, LogicalChannelNumber = s.LogicalChannelNumber, DisplayName = s.DisplayName, ProviderName = s.DvbCTuning.ProviderName, TuningFlags = (TuningFlags)s.TuningFlagsValue, ServiceType = (ServiceType)s.ServiceTypeValue }), filter, out resultCount);
         }
 
         private IQueryable<ServiceSummary> GetDvbSServicesQuery(RecorderTunerEntities db, CardMappingFilter filter, out int resultCount)
         {
-            var services = Services(db, filter).Where(s => s.DvbSTuning != null && (filter.ProviderName == null || filter.ProviderName == "" || s.DvbSTuning.ProviderName == filter.ProviderName));
+            var services = Services(db, filter).Where(s => s.DvbSTuning != null && (filter.ProviderName == null || filter.ProviderName == "" || s.DvbSTuning.ProviderName == filter.ProviderName) && (filter.EncryptionFilter == EncryptionFilter.All || s.DvbSTuning.IsFreeToAir == (filter.EncryptionFilter == EncryptionFilter.OnlyFta)));
             return Page(services.Select(s => new ServiceSummary { ServiceId = s.ServiceId, LogicalChannelNumber = s.LogicalChannelNumber, DisplayName = s.DisplayName, ProviderName = s.DvbSTuning.ProviderName, TuningFlags = (TuningFlags)s.TuningFlagsValue, ServiceType = (ServiceType)s.ServiceTypeValue }), filter, out resultCount);
         }
 
         private IQueryable<ServiceSummary> GetDvbTServicesQuery(RecorderTunerEntities db, CardMappingFilter filter, out int resultCount)
         {
-            var services = Services(db, filter).Where(s => s.DvbTTuning != null && (filter.ProviderName == null || filter.ProviderName == "" || s.DvbTTuning.ProviderName == filter.ProviderName));
+            var services = Services(db, filter).Where(s => s.DvbTTuning != null && (filter.ProviderName == null || filter.ProviderName == "" || s.DvbTTuning.ProviderName == filter.ProviderName) && (filter.EncryptionFilter == EncryptionFilter.All || s.DvbTTuning.IsFreeToAir == (filter.EncryptionFilter == EncryptionFilter.OnlyFta)));
             return Page(services.Select(s => new ServiceSummary { ServiceId = s.ServiceId, LogicalChannelNumber = s.LogicalChannelNumber, DisplayName = s.DisplayName, ProviderName = s.DvbTTuning.ProviderName, TuningFlags = (TuningFlags)s.TuningFlagsValue, ServiceType = (ServiceType)s.ServiceTypeValue }), filter, out resultCount);
         }
 
         private IQueryable<ServiceSummary> GetAtscServicesQuery(RecorderTunerEntities db, CardMappingFilter filter, out int resultCount)
         {
-            var services = Services(db, filter).Where(s => s.AtscTuning != null && (filter.ProviderName == null || filter.ProviderName == "" || s.AtscTuning.ProviderName == filter.ProviderName));
+            var services = Services(db, filter).Where(s => s.AtscTuning != null && (filter.ProviderName == null || filter.ProviderName == "" || s.AtscTuning.ProviderName == filter.ProviderName) && (filter.EncryptionFilter == EncryptionFilter.All || s.AtscTuning.IsFreeToAir == (filter.EncryptionFilter == EncryptionFilter.OnlyFta)));
             return Page(services.Select(s => new ServiceSummary { ServiceId = s.ServiceId, LogicalChannelNumber = s.LogicalChannelNumber, DisplayName = s.DisplayName, ProviderName = s.AtscTuning.ProviderName, TuningFlags = (TuningFlags)s.TuningFlagsValue, ServiceType = (ServiceType)s.ServiceTypeValue }), filter, out resultCount);
         }
 

@@ -120,6 +120,7 @@ namespace BelveNo.Recorder.UI.Process.Status
             mappingFilter.ProviderName = _model.SelectedProvider;
             mappingFilter.CardId = _model.SelectedCard.CardId;
             mappingFilter.ServiceType = _model.ServiceFilter.ServiceType;
+            mappingFilter.EncryptionFilter = _model.ServiceFilter.EncryptionFilter;
             mappingFilter.Mapped = true;
             int totalCount;
             var services = recorderTunerAdminServiceAgent.GetServicesByCardMappingFilter(mappingFilter, out totalCount);
