@@ -90,13 +90,17 @@ namespace BelveNo.Recorder.Business.Services
 
         private void LimitNames(ITuning tuning)
         {
-            // Truncates to 100 characters. Name and ProviderName must not be null, or Length
-            // throws.
+            // Truncates to 100 characters. Name must not be null, or Length throws; a missing
+            // ProviderName is stored empty.
             if (tuning.Name.Length > 100)
             {
                 tuning.Name = tuning.Name.Substring(0, 100);
             }
-            if (tuning.ProviderName.Length > 100)
+            if (tuning.ProviderName == null)
+            {
+                tuning.ProviderName = String.Empty;
+            }
+            else if (tuning.ProviderName.Length > 100)
             {
                 tuning.ProviderName = tuning.ProviderName.Substring(0, 100);
             }
