@@ -55,9 +55,9 @@ namespace BelveNo.Recorder.Business.Services
                             }
                             else
                             {
-                                // Map the Services to the table - id, cardid
+                                // Map the Services to the table - id, cardid (ids in serviceIdsToMap are mapped below)
                                 List<CardService> cardServices = new List<CardService>();
-                                foreach (ServiceSummary serviceSummary in serviceSummaries)
+                                foreach (ServiceSummary serviceSummary in serviceSummaries.Where(s => !serviceIdsToMap.Contains(s.ServiceId)))
                                 {
                                     cardServices.Add(new CardService() { CardId = targetCardId, ServiceId = serviceSummary.ServiceId });
                                 }
