@@ -179,12 +179,14 @@ namespace BelveNo.Recorder.Business.Services
       using (var db = new RecorderTunerEntities(true))
       {
         Service mergedService = null;
+        HashSet<Guid> linkedCardIds = null;
         foreach (var serviceId in services)
         {
           if (mergedService == null)
           {
             // Read attached (GetServiceByIdOperation detaches), so the merge's changes are submitted.
             mergedService = db.Services.Single(s => s.ServiceId == serviceId);
+            linkedCardIds = new HashSet<Guid>(db.CardServices.Where(cs => cs.ServiceId == serviceId).Select(cs => cs.CardId));
           }
           else
           {
@@ -213,15 +215,18 @@ namespace BelveNo.Recorder.Business.Services
             db.Services.DeleteOnSubmit(service);
 
             // Tuner links of the deleted service are moved onto the kept service so its cards can
-            // still tune it.
+            // still tune it; a card that already has a link to the kept service keeps that one.
             List<CardService> cardServices = db.CardServices.Where(cs => (cs.ServiceId == service.ServiceId)).ToList();
             foreach (CardService cardService in cardServices)
             {
-              db.CardServices.InsertOnSubmit(new CardService()
+              if (linkedCardIds.Add(cardService.CardId))
               {
-                CardId = cardService.CardId,
-                ServiceId = mergedService.ServiceId
-              });
+                db.CardServices.InsertOnSubmit(new CardService()
+                {
+                  CardId = cardService.CardId,
+                  ServiceId = mergedService.ServiceId
+                });
+              }
               db.CardServices.DeleteOnSubmit(cardService);
             }
           }
