@@ -115,6 +115,10 @@ namespace BelveNo.Recorder.Tests
                 Assert.Contains(new DateTime(2026, 12, 1, 20, 0, 0), agent.GetServiceScanDatesByCardType(CardType.DvbS));
                 Service service = agent.GetServicesByFilterProviderAndScanDate(filter, "Services Provider", null, null, true).Single();
                 Assert.Equal(11494000, service.DvbSTuning.Frequency);
+                filter.EncryptionFilter = EncryptionFilter.OnlyFta;
+                Assert.Single(agent.GetServicesByFilterProviderAndScanDate(filter, "Services Provider", null, null, true));
+                filter.EncryptionFilter = EncryptionFilter.OnlyScrambled;
+                Assert.Empty(agent.GetServicesByFilterProviderAndScanDate(filter, "Services Provider", null, null, true));
 
                 service.DisplayName = "Services Renamed";
                 agent.UpdateServices(new List<Service> { service });
@@ -138,6 +142,7 @@ namespace BelveNo.Recorder.Tests
                 Guid terrestrialCardId = ScannedServices.AddCard(agent, CardType.DvbT, "/dev/none/MergeT");
                 Guid satelliteServiceId = ScannedServices.Add(satelliteCardId, "Merge One", "Merge", 11836000);
                 Guid terrestrialServiceId = ScannedServices.Add(terrestrialCardId, "Merge One HD", "Merge", 522000, dvbT: true);
+                agent.SaveCardMappings(terrestrialCardId, null, new List<Guid> { satelliteServiceId }, new List<Guid>());
 
                 agent.MergeServices(new List<Guid> { satelliteServiceId, terrestrialServiceId });
                 Service merged = agent.GetServiceById(satelliteServiceId);
@@ -173,6 +178,8 @@ namespace BelveNo.Recorder.Tests
                 agent.SaveCardMappings(targetCardId, null, new List<Guid> { mapOne }, new List<Guid>());
                 filter.Mapped = true;
                 Assert.Equal("Map One", agent.GetServicesByCardMappingFilter(filter, out count).Single().DisplayName);
+                filter.EncryptionFilter = EncryptionFilter.OnlyScrambled;
+                Assert.Empty(agent.GetServicesByCardMappingFilter(filter, out count));
             }
         }
 
