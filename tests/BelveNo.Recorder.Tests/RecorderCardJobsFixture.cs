@@ -44,7 +44,7 @@ namespace BelveNo.Recorder.Tests
         {
             // The recorder's own build folder, which holds the card host too (tests/X/bin/<configuration>/<framework>).
             string output = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
-            string recorder = Path.Combine(output, "..", "..", "..", "..", "..", "002_BelveNoRecorder", "bin", Path.GetFileName(Path.GetDirectoryName(output)), Path.GetFileName(output));
+            string recorder = Path.Combine(output, "..", "..", "..", "..", "..", "BelveNo.Recorder", "bin", Path.GetFileName(Path.GetDirectoryName(output)), Path.GetFileName(output));
             Directory.CreateDirectory(Folder);
             foreach (string file in Directory.GetFiles(recorder).Where(f => !f.EndsWith(".db")))
             {
