@@ -261,7 +261,7 @@ namespace BelveNo.Recorder.DataContracts
 
         public override string ToString()
         {
-            return AtscTransponder.ToString((IAtscTransponder)this);
+            return AtscTransponder.ToString(this);
         }
 
         #region ICloneable Members

@@ -237,7 +237,7 @@ namespace BelveNo.Recorder.DataContracts
         public override string ToString()
         {
             // The text is built by DvbCTransponder from the interface view of this record.
-            return DvbCTransponder.ToString((IDvbCTransponder)this);
+            return DvbCTransponder.ToString(this);
         }
 
         #region ICloneable Members

@@ -289,7 +289,7 @@ namespace BelveNo.Recorder.DataContracts
         public override string ToString()
         {
             // The text is produced by DvbSTransponder from the interface view.
-            return DvbSTransponder.ToString((IDvbSTransponder)this);
+            return DvbSTransponder.ToString(this);
         }
 
         #region ICloneable Members

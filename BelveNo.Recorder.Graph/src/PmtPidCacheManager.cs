@@ -82,7 +82,7 @@ namespace BelveNo.Recorder.Graph
             // different pid is ignored and the file is not rewritten.
             if (!_pidCache.ContainsKey(cacheKey))
             {
-                _pidCache[cacheKey] = (int)pid;
+                _pidCache[cacheKey] = pid;
                 // The file is written on the thread pool and write errors are swallowed. The
                 // in-memory value is used either way.
                 ThreadPool.QueueUserWorkItem(new WaitCallback(UpdatePmtCache), new UpdatePmtCacheArgs { PmtPid = pid, CacheKey = cacheKey });

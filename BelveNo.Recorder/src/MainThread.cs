@@ -387,7 +387,7 @@ namespace BelveNo.Recorder
             DataContractSerializerOperationBehavior dataContractBehavior;
             foreach (OperationDescription opDescription in serviceEndpoint.Contract.Operations)
             {
-                dataContractBehavior = opDescription.Behaviors.Find<DataContractSerializerOperationBehavior>() as DataContractSerializerOperationBehavior;
+                dataContractBehavior = opDescription.Behaviors.Find<DataContractSerializerOperationBehavior>();
                 if (dataContractBehavior != null)
                 {
                     dataContractBehavior.MaxItemsInObjectGraph = Int32.MaxValue;

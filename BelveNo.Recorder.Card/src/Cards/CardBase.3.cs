@@ -1677,7 +1677,7 @@ namespace BelveNo.Recorder.Card.Cards
                 if (frequencyOffset > 0)
                 {
                     // First scan a lower frequency.
-                    frequencyOffsetTransponder = (ITransponder)((ICloneable)transponder).Clone();
+                    frequencyOffsetTransponder = (ITransponder)transponder.Clone();
                     frequencyOffsetTransponder.Frequency = transponder.Frequency - frequencyOffset;
                     frequencyOffsetError =
                         InternalScanTransponder(satellite, frequencyOffsetTransponder, mode, services,

@@ -133,7 +133,7 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
                 _channels.Add(new ChannelLinkEntry(channel));
             }
 
-            return this.ShowDialog((IWin32Window)owner);
+            return this.ShowDialog(owner);
         }
 
         #endregion

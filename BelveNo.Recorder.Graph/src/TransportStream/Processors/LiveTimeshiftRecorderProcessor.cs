@@ -309,7 +309,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
             {
                 try
                 {
-                    uint overlapped = (uint)(_useAsyncIO ? Win32Invoke.FILE_FLAG_OVERLAPPED : 0);
+                    uint overlapped = _useAsyncIO ? Win32Invoke.FILE_FLAG_OVERLAPPED : 0;
                     _tsFileHandle = Win32Invoke.CreateFile(fileName, FileAccess.Write, FileShare.Read, IntPtr.Zero, FileMode.Create, overlapped, IntPtr.Zero);
                     // The file is extended to its full ring size first, then rewound, so later
                     // writes never grow it.

@@ -401,7 +401,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
                     _tsBuffer = Marshal.ReAllocHGlobal(_tsBuffer, (IntPtr)required);
                     _tsBufferCapacity = required;
                 }
-                byte* bPos = (byte*)((IntPtr)_tsBuffer);
+                byte* bPos = (byte*)_tsBuffer;
 
                 // Counters are written before and after the name list, so a reader can detect an
                 // index changed mid-read when the two copies differ.
@@ -437,7 +437,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
                 Win32Invoke.SetFilePointerEx(this.TsBufferHandle, 0L, null, Win32Invoke.FILE_BEGIN);
 
                 uint bytesWritten;
-                Win32Invoke.WriteFile(_tsBufferHandle, (byte*)((IntPtr)_tsBuffer), 8, &bytesWritten, null);
+                Win32Invoke.WriteFile(_tsBufferHandle, (byte*)_tsBuffer, 8, &bytesWritten, null);
             }
         }
 
