@@ -12,7 +12,7 @@ namespace BelveNo.Recorder.Graph.TransportStream
             *data++ = 0x00;
             *data++ = 0x00;
             *data++ = 0x00;
-            for (int i = 4; i < Length; i++)
+            for (int i = HeaderLength; i < Length; i++)
             {
                 *data++ = 0xFF;
             }

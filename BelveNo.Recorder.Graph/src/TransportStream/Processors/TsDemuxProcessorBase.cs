@@ -524,7 +524,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
 
         private void InitializeElementaryStreams()
         {
-            const int baseVideoPid = 0x100;
+            const int baseVideoPid = DemuxedPid.Video;
             const int baseAudioPid = DemuxedPid.Audio;
             const int baseAC3Pid = DemuxedPid.AC3;
             const int baseSubtitlePid = DemuxedPid.Subtitles;
