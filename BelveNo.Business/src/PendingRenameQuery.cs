@@ -14,10 +14,8 @@ internal sealed class PendingRenameQuery : ServiceBase
 
     public List<RecordingPendingRename> GetPendingRenames()
     {
-        var results = GetSession()
+        return GetSession()
             .CreateCriteria<RecordingPendingRename>()
             .List<RecordingPendingRename>() as List<RecordingPendingRename>;
-
-        return results;
     }
 }

@@ -14,9 +14,7 @@ internal sealed class SkippedRecordingQuery : ServiceBase
 
     public List<SkippedRecording> GetSkippedRecordings()
     {
-        var results = GetSession().CreateCriteria<SkippedRecording>()
+        return GetSession().CreateCriteria<SkippedRecording>()
             .List<SkippedRecording>() as List<SkippedRecording>;
-
-        return results;
     }
 }

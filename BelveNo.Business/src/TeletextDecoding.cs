@@ -80,8 +80,7 @@ internal sealed class TeletextDecoding
     {
         // Reads four values from offset+4 to offset+7, lowest first, keeping 4, 3, 4 and 2 bits.
         // This is the layout EncodePageNumber writes.
-        int a0 = ((hamming[p[(offset + 4) + 3]] & 0x3) << 12) + (hamming[p[(offset + 4) + 2]] << 8) + ((hamming[p[(offset + 4) + 1]] & 0x7) << 4) + ((hamming[p[(offset + 4) + 0]] & 0xf));
-        return a0;
+        return ((hamming[p[(offset + 4) + 3]] & 0x3) << 12) + (hamming[p[(offset + 4) + 2]] << 8) + ((hamming[p[(offset + 4) + 1]] & 0x7) << 4) + ((hamming[p[(offset + 4) + 0]] & 0xf));
     }
 
     public static int DecodeDesignationCode(byte[] p, int offset)

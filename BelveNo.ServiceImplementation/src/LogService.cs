@@ -22,20 +22,17 @@ namespace BelveNo.ServiceImplementation
 
 		public LogEntry[] GetLogEntriesByModule(string module, DateTime lowerDate, DateTime upperDate, int maxEntries, out bool maxEntriesReached)
 		{
-			LogEntry[] translatedEntries = LogEntryTranslators.ToDataContracts(LogFacade.GetLogEntriesByModule(module, lowerDate, upperDate, maxEntries, out maxEntriesReached))?.ToArray();
-			return translatedEntries;
+			return LogEntryTranslators.ToDataContracts(LogFacade.GetLogEntriesByModule(module, lowerDate, upperDate, maxEntries, out maxEntriesReached))?.ToArray();
 		}
 
 		public LogEntry[] GetLogEntriesBySeverity(LogSeverity severity, DateTime lowerDate, DateTime upperDate, int maxEntries, out bool maxEntriesReached)
 		{
-			LogEntry[] translatedEntries = LogEntryTranslators.ToDataContracts(LogFacade.GetLogEntriesBySeverity(severity, lowerDate, upperDate, maxEntries, out maxEntriesReached))?.ToArray();
-			return translatedEntries;
+			return LogEntryTranslators.ToDataContracts(LogFacade.GetLogEntriesBySeverity(severity, lowerDate, upperDate, maxEntries, out maxEntriesReached))?.ToArray();
 		}
 
 		public LogEntry[] GetLogEntriesByModuleAndSeverity(string module, LogSeverity severity, DateTime lowerDate, DateTime upperDate, int maxEntries, out bool maxEntriesReached)
 		{
-			LogEntry[] translatedEntries = LogEntryTranslators.ToDataContracts(LogFacade.GetLogEntriesByModuleAndSeverity(module, severity, lowerDate, upperDate, maxEntries, out maxEntriesReached))?.ToArray();
-			return translatedEntries;
+			return LogEntryTranslators.ToDataContracts(LogFacade.GetLogEntriesByModuleAndSeverity(module, severity, lowerDate, upperDate, maxEntries, out maxEntriesReached))?.ToArray();
 		}
 
 		public string[] GetAllModules()

@@ -135,12 +135,11 @@ namespace BelveNo.Recorder.Business.Services
             var orderedQuery = query.OrderBy(h => h.Service.Sequence).ThenBy(h => h.Service.DisplayName);
             // Only the tuning of this reception type is set. The merge in Execute relies on the
             // other tuning properties being null.
-            var orderedSelect = orderedQuery.Select(h => new QueryResult
+            return orderedQuery.Select(h => new QueryResult
             {
                 Service = h.Service,
                 AtscTuning = h.AtscTuning
             });
-            return orderedSelect;
 		}
 
 		private static IQueryable<QueryResult> GetDvbTServicesQuery(RecorderTunerEntities db, ServiceFilter serviceFilter, string providerName, string serviceName, DateTime? scanDate)
@@ -165,12 +164,11 @@ namespace BelveNo.Recorder.Business.Services
                 ((int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.OnlyHidden && !h.Service.Visible));
 			query = query.Where(h => scanDate == null || h.Service.LastScanUpdateTime == scanDate);
             var orderedQuery = query.OrderBy(h => h.Service.Sequence).ThenBy(h => h.Service.DisplayName);
-            var orderedSelect = orderedQuery.Select(h => new QueryResult
+            return orderedQuery.Select(h => new QueryResult
             {
                 Service = h.Service,
                 DvbTTuning = h.DvbTTuning
             });
-            return orderedSelect;
 		}
 
 		private static IQueryable<QueryResult> GetDvbCServicesQuery(RecorderTunerEntities db, ServiceFilter serviceFilter, string providerName, string serviceName, DateTime? scanDate)
@@ -195,12 +193,11 @@ namespace BelveNo.Recorder.Business.Services
 				((int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.OnlyHidden && !h.Service.Visible));
 			query = query.Where(h => scanDate == null || h.Service.LastScanUpdateTime == scanDate);
             var orderedQuery = query.OrderBy(h => h.Service.Sequence).ThenBy(h => h.Service.DisplayName);
-            var orderedSelect = orderedQuery.Select(h => new QueryResult
+            return orderedQuery.Select(h => new QueryResult
             {
                 Service = h.Service,
                 DvbCTuning = h.DvbCTuning
             });
-            return orderedSelect;
 		}
 
 		private static IQueryable<QueryResult> GetDvbSServicesQuery(RecorderTunerEntities db, ServiceFilter serviceFilter, string providerName, string serviceName, DateTime? scanDate)
@@ -225,12 +222,11 @@ namespace BelveNo.Recorder.Business.Services
 				((int)serviceFilter.VisibilityFilter == (int)VisibilityFilter.OnlyHidden && !h.Service.Visible));
 			query = query.Where(h => scanDate == null || h.Service.LastScanUpdateTime == scanDate);
             var orderedQuery = query.OrderBy(h => h.Service.Sequence).ThenBy(h => h.Service.DisplayName);
-            var orderedSelect = orderedQuery.Select(h => new QueryResult
+            return orderedQuery.Select(h => new QueryResult
             {
                 Service = h.Service,
                 DvbSTuning = h.DvbSTuning
             });
-            return orderedSelect;
 		}
 
 		[System.Reflection.Obfuscation(Exclude = true)]

@@ -178,8 +178,7 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
         private Guid GetAllChannelsGroupId()
         {
             // TV and radio each have their own fixed All Channels group id.
-            Guid result = (_channelType == ServiceType.Television ? ChannelGroup.AllTvChannelsGroupId : ChannelGroup.AllRadioChannelsGroupId);
-            return result;
+            return (_channelType == ServiceType.Television ? ChannelGroup.AllTvChannelsGroupId : ChannelGroup.AllRadioChannelsGroupId);
         }
 
         private void FillChannelDropDownForGroup(ChannelGroup channelGroup)
