@@ -179,7 +179,7 @@ internal sealed partial class UpcomingProgramScheduler
   /// <summary>
   /// Adds the program of a manual schedule that starts at startTime on the channel.
   /// </summary>
-  private void pw(List<UpcomingProgram> upcomingPrograms, Schedule schedule, int preRecordSeconds, int postRecordSeconds,
+  private void AddManualUpcomingProgram(List<UpcomingProgram> upcomingPrograms, Schedule schedule, int preRecordSeconds, int postRecordSeconds,
                   Channel channel, DateTime startTime, ScheduleTime duration, bool isRecurring)
   {
     var upcomingProgram = new UpcomingProgram()
@@ -202,7 +202,7 @@ internal sealed partial class UpcomingProgramScheduler
   /// The upcoming program of a guide program on a channel; its id is the one
   /// UpcomingGuideProgram.GetUniqueUpcomingProgramId gives for them.
   /// </summary>
-  private UpcomingProgram pw(GuideProgram guideProgram, Channel channel, Schedule schedule, bool isRecurring)
+  private UpcomingProgram CreateUpcomingProgram(GuideProgram guideProgram, Channel channel, Schedule schedule, bool isRecurring)
   {
     var upcomingGuideProgram = new UpcomingGuideProgram() { GuideProgramId = guideProgram.GuideProgramId, ChannelId = channel.ChannelId };
     var upcomingProgram = new UpcomingProgram()
@@ -249,24 +249,24 @@ internal sealed partial class UpcomingProgramScheduler
   // The HQL conditions below are each followed by " OR ", which the callers trim after the last one.
   private sealed partial class FunctionCallBuilder
   {
-    public void qy(object argument)
+    public void AppendCategoryEquals(object argument)
     {
-      Owner.Where.Append("lower(").Append(FunctionName).Append(") = lower(:").Append(Owner.AddParameter((string)argument)).Append(") OR ");
+      Owner.Where.Append("lower(").Append(FieldName).Append(") = lower(:").Append(Owner.AddParameter((string)argument)).Append(") OR ");
     }
   }
 
   private sealed partial class ArgumentCollector
   {
-    public void rb(object argument)
+    public void AppendCategoryNotEqual(object argument)
     {
-      Owner.Where.Append(" AND (").Append(FunctionName).Append(" IS NULL OR lower(").Append(FunctionName).Append(") <> lower(:")
+      Owner.Where.Append(" AND (").Append(FieldName).Append(" IS NULL OR lower(").Append(FieldName).Append(") <> lower(:")
         .Append(Owner.AddParameter((string)argument)).Append("))");
     }
   }
 
   private sealed partial class ChannelIdFilter
   {
-    public void rd(object argument)
+    public void AddChannelId(object argument)
     {
       IdFilter.Add(Restrictions.Eq("ChannelId", (Guid)argument));
     }
@@ -274,15 +274,15 @@ internal sealed partial class UpcomingProgramScheduler
 
   private sealed partial class ArgumentFormatter
   {
-    public void rg(object argument)
+    public void AppendEquals(object argument)
     {
-      Owner.Where.Append(FunctionName).Append(" = :").Append(Owner.AddParameter((string)argument)).Append(" OR ");
+      Owner.Where.Append(FieldName).Append(" = :").Append(Owner.AddParameter((string)argument)).Append(" OR ");
     }
   }
 
   private sealed partial class ProgramListHolder
   {
-    public void ri(UpcomingProgram upcomingProgram)
+    public void RemoveProgram(UpcomingProgram upcomingProgram)
     {
       Programs.Remove(upcomingProgram);
     }
@@ -290,17 +290,17 @@ internal sealed partial class UpcomingProgramScheduler
 
   private sealed partial class OptionalArgumentFormatter
   {
-    public void rl(object argument)
+    public void AppendStartsWith(object argument)
     {
-      Owner.Where.Append(FunctionName).Append(" LIKE :").Append(Owner.AddParameter((string)argument + "%")).Append(" OR ");
+      Owner.Where.Append(FieldName).Append(" LIKE :").Append(Owner.AddParameter((string)argument + "%")).Append(" OR ");
     }
   }
 
   private sealed partial class NamedArgumentFormatter
   {
-    public void ro(object argument)
+    public void AppendContains(object argument)
     {
-      Owner.Where.Append(FunctionName).Append(" LIKE :").Append(Owner.AddParameter("%" + (string)argument + "%")).Append(" OR ");
+      Owner.Where.Append(FieldName).Append(" LIKE :").Append(Owner.AddParameter("%" + (string)argument + "%")).Append(" OR ");
     }
   }
 }

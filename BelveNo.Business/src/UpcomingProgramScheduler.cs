@@ -114,7 +114,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
             {
                 if (daysOfWeekRule == null)
                 {
-                    pw(upcomingPrograms, schedule, preRecordSeconds, postRecordSeconds, channel, startTime, duration, false);
+                    AddManualUpcomingProgram(upcomingPrograms, schedule, preRecordSeconds, postRecordSeconds, channel, startTime, duration, false);
                 }
                 else
                 {
@@ -133,7 +133,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
                     {
                         if (IsOnDayOfWeek(startTime, daysOfWeek))
                         {
-                            pw(upcomingPrograms, schedule, preRecordSeconds, postRecordSeconds, channel, startTime, duration, true);
+                            AddManualUpcomingProgram(upcomingPrograms, schedule, preRecordSeconds, postRecordSeconds, channel, startTime, duration, true);
                         }
                     }
                 }
@@ -407,7 +407,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
             List<Channel> channels = GetChannels(schedule, guideProgram.GuideChannelId, notOnChannels, channelArguments);
             foreach (Channel channel in channels)
             {
-                UpcomingProgram upcomingProgram = pw(guideProgram, channel, schedule, isRecurring);
+                UpcomingProgram upcomingProgram = CreateUpcomingProgram(guideProgram, channel, schedule, isRecurring);
                 upcomingPrograms.Add(upcomingProgram);
             }
         }
@@ -597,7 +597,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
             }
             // The collected programs are handed on only after the loop, since holder.Programs must
             // not change while it is being enumerated.
-            otherDayPrograms.ForEach(holder.ri);
+            otherDayPrograms.ForEach(holder.RemoveProgram);
         }
     }
 
@@ -787,12 +787,12 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private void AddEqualsCriteria(string fieldName, List<object> arguments)
     {
         ArgumentFormatter formatter = new ArgumentFormatter();
-        formatter.FunctionName = fieldName;
+        formatter.FieldName = fieldName;
         formatter.Owner = this;
         Where.Append(StringLookup.Get(-2013756035));
         // Expects at least one argument. The trim removes the last four characters, which must be
         // the separator left after the final argument.
-        arguments.ForEach(formatter.rg);
+        arguments.ForEach(formatter.AppendEquals);
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
     }
@@ -800,14 +800,14 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private void AddStartsWithCriteria(string fieldName, List<object> arguments, bool useWordIndex)
     {
         OptionalArgumentFormatter formatter = new OptionalArgumentFormatter();
-        formatter.FunctionName = fieldName;
+        formatter.FieldName = fieldName;
         formatter.Owner = this;
         if (useWordIndex)
         {
             AddWordIndexCriteria(arguments);
         }
         Where.Append(StringLookup.Get(-2013756035));
-        arguments.ForEach(formatter.rl);
+        arguments.ForEach(formatter.AppendStartsWith);
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
     }
@@ -847,14 +847,14 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private void AddContainsCriteria(string fieldName, List<object> arguments, bool useWordIndex)
     {
         NamedArgumentFormatter formatter = new NamedArgumentFormatter();
-        formatter.FunctionName = fieldName;
+        formatter.FieldName = fieldName;
         formatter.Owner = this;
         if (useWordIndex)
         {
             AddWordIndexCriteria(arguments);
         }
         Where.Append(StringLookup.Get(-2013756035));
-        arguments.ForEach(formatter.ro);
+        arguments.ForEach(formatter.AppendContains);
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
     }
@@ -1071,10 +1071,10 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private void AddCategoryEqualsCriteria(string fieldName, List<object> arguments)
     {
         FunctionCallBuilder builder = new FunctionCallBuilder();
-        builder.FunctionName = fieldName;
+        builder.FieldName = fieldName;
         builder.Owner = this;
         Where.Append(StringLookup.Get(-2013756035));
-        arguments.ForEach(builder.qy);
+        arguments.ForEach(builder.AppendCategoryEquals);
         Where.Remove(Where.Length - 4, 4);
         Where.Append(')');
     }
@@ -1082,9 +1082,9 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private void AddCategoryDoesNotEqualCriteria(string fieldName, List<object> arguments)
     {
         ArgumentCollector collector = new ArgumentCollector();
-        collector.FunctionName = fieldName;
+        collector.FieldName = fieldName;
         collector.Owner = this;
-        arguments.ForEach(collector.rb);
+        arguments.ForEach(collector.AppendCategoryNotEqual);
     }
 
     private void AddCreditsCriteria(List<object> names, bool directors)
@@ -1218,7 +1218,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
         ChannelIdFilter filter = new ChannelIdFilter();
         ICriteria channelCriteria = GetSession().CreateCriteria<Channel>();
         filter.IdFilter = Restrictions.Disjunction();
-        arguments.ForEach(filter.rd);
+        arguments.ForEach(filter.AddChannelId);
         ICriteria criteria = channelCriteria.Add(filter.IdFilter).Add(Restrictions.IsNotNull(StringLookup.Get(-2013742229)));
         IProjection[] projections = new IProjection[1];
         projections[0] = Projections.Distinct(Projections.Property(StringLookup.Get(-2013742229)));
@@ -1241,13 +1241,13 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private sealed partial class FunctionCallBuilder
     {
         public UpcomingProgramScheduler Owner;
-        public string FunctionName;
+        public string FieldName;
     }
 
     private sealed partial class ArgumentCollector
     {
         public UpcomingProgramScheduler Owner;
-        public string FunctionName;
+        public string FieldName;
     }
 
     private sealed partial class ChannelIdFilter
@@ -1258,7 +1258,7 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private sealed partial class ArgumentFormatter
     {
         public UpcomingProgramScheduler Owner;
-        public string FunctionName;
+        public string FieldName;
     }
 
     private sealed partial class ProgramListHolder
@@ -1269,13 +1269,13 @@ internal sealed partial class UpcomingProgramScheduler : ServiceBase
     private sealed partial class OptionalArgumentFormatter
     {
         public UpcomingProgramScheduler Owner;
-        public string FunctionName;
+        public string FieldName;
     }
 
     private sealed partial class NamedArgumentFormatter
     {
         public UpcomingProgramScheduler Owner;
-        public string FunctionName;
+        public string FieldName;
     }
 
     #endregion
