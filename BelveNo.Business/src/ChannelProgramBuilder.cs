@@ -53,28 +53,28 @@ internal sealed class ChannelProgramBuilder : ServiceBase
         {
           if (!channelType.HasValue || channel.ChannelType == channelType.Value)
           {
-            ChannelProgram program_cgd = new ChannelProgram();
-            program_cgd.Channel = ChannelTranslators.ToDataContract(channel);
-            program_cgd.Category = program.Category;
-            program_cgd.EpisodeNumber = program.EpisodeNumber;
-            program_cgd.EpisodeNumberDisplay = program.EpisodeNumberDisplay;
-            program_cgd.EpisodeNumberTotal = program.EpisodeNumberTotal;
-            program_cgd.EpisodePart = program.EpisodePart;
-            program_cgd.EpisodePartTotal = program.EpisodePartTotal;
-            program_cgd.GuideProgramId = program.GuideProgramId;
+            ChannelProgram channelProgram = new ChannelProgram();
+            channelProgram.Channel = ChannelTranslators.ToDataContract(channel);
+            channelProgram.Category = program.Category;
+            channelProgram.EpisodeNumber = program.EpisodeNumber;
+            channelProgram.EpisodeNumberDisplay = program.EpisodeNumberDisplay;
+            channelProgram.EpisodeNumberTotal = program.EpisodeNumberTotal;
+            channelProgram.EpisodePart = program.EpisodePart;
+            channelProgram.EpisodePartTotal = program.EpisodePartTotal;
+            channelProgram.GuideProgramId = program.GuideProgramId;
             // GuideProgramIntId carries the summary's Id, while GuideProgramId carries its Guid.
-            program_cgd.GuideProgramIntId = program.Id;
-            program_cgd.IsPremiere = program.IsPremiere;
-            program_cgd.IsRepeat = program.IsRepeat;
-            program_cgd.Rating = program.Rating;
-            program_cgd.SeriesNumber = program.SeriesNumber;
-            program_cgd.StarRating = program.StarRating;
-            program_cgd.StartTime = program.StartTime;
-            program_cgd.StopTime = program.StopTime;
-            program_cgd.SubTitle = program.SubTitle;
-            program_cgd.Title = program.Title;
-            program_cgd.Flags = program.Flags;
-            programs.Add(program_cgd);
+            channelProgram.GuideProgramIntId = program.Id;
+            channelProgram.IsPremiere = program.IsPremiere;
+            channelProgram.IsRepeat = program.IsRepeat;
+            channelProgram.Rating = program.Rating;
+            channelProgram.SeriesNumber = program.SeriesNumber;
+            channelProgram.StarRating = program.StarRating;
+            channelProgram.StartTime = program.StartTime;
+            channelProgram.StopTime = program.StopTime;
+            channelProgram.SubTitle = program.SubTitle;
+            channelProgram.Title = program.Title;
+            channelProgram.Flags = program.Flags;
+            programs.Add(channelProgram);
           }
         }
       }

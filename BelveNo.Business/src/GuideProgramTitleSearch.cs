@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BelveNo.BusinessEntities;
 using NHibernate;
 using NHibernate.Criterion;
-using StringArray = System.Collections.Generic.List<string>;
 using System;
 
 /// <summary>
@@ -16,7 +15,7 @@ internal sealed class GuideProgramTitleSearch : ServiceBase
     {
     }
 
-    public StringArray FindTitles(BelveNo.DataContracts.ChannelType? channelType, string channelName, bool includePastPrograms)
+    public List<string> FindTitles(BelveNo.DataContracts.ChannelType? channelType, string channelName, bool includePastPrograms)
     {
         // Matches a name at its start, after a space, after "(" or after "/ ". For example, "News"
         // matches "BBC News" and "(News 24)".
@@ -47,6 +46,6 @@ internal sealed class GuideProgramTitleSearch : ServiceBase
             .AddOrder(Order.Asc("chs.LocalDisplayName"))
             .SetMaxResults(250)
             .SetTimeout(300)
-            .List<string>() as StringArray;
+            .List<string>() as List<string>;
     }
 }

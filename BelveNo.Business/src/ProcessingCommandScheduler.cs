@@ -41,11 +41,11 @@ internal sealed class ProcessingCommandScheduler : ServiceBase
         .List<ProcessingCommandQueue>();
     if (commands.Count == 0)
     {
-      ProcessingCommandQueue item_pcq = new ProcessingCommandQueue();
-      item_pcq.RunAtTime = runAtTime;
-      item_pcq.ProcessingCommandId = processingCommandId;
-      item_pcq.RecordingId = recordingId;
-      GetSession().Save(item_pcq);
+      ProcessingCommandQueue queueItem = new ProcessingCommandQueue();
+      queueItem.RunAtTime = runAtTime;
+      queueItem.ProcessingCommandId = processingCommandId;
+      queueItem.RecordingId = recordingId;
+      GetSession().Save(queueItem);
     }
     else
     {

@@ -33,14 +33,14 @@ namespace BelveNo.Recorder.CardHost
       }
       else if (args.Length == 2)
       {
-        // A non-numeric card id throws here, before the crash handler below is attached.
-        int cardId = int.Parse(args[0]);
+        // A non-numeric card number throws here, before the crash handler below is attached.
+        int cardNumber = int.Parse(args[0]);
         string serviceUrl = args[1];
 
         AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
-        CardService.InitializeLogger(cardId, Properties.Settings.Default.LogLevel);
-        Logger.Write("Card host started for card #{0}.", cardId);
+        CardService.InitializeLogger(cardNumber, Properties.Settings.Default.LogLevel);
+        Logger.Write("Card host started for card #{0}.", cardNumber);
 
         // Nothing here sets this event. It is handed to the card service, and WaitOne below blocks
         // until it is set.

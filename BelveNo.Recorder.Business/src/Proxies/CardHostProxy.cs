@@ -67,7 +67,7 @@ namespace BelveNo.Recorder.Business.Proxies
       {
         try
         {
-          CardHostApi sewp = new CardHostApi(serviceUrl, _useVirtualGraph);
+          CardHostApi cardHostApi = new CardHostApi(serviceUrl, _useVirtualGraph);
           // Up to 10 pings, with 50 ms between failed ones, give a starting helper time to answer.
           for (int i = 0; i < 10; i++)
           {
@@ -75,13 +75,13 @@ namespace BelveNo.Recorder.Business.Proxies
             {
               // A matching process id shows the listener is the helper recorded in the file, not
               // another process now using the port.
-              if (sewp.Ping() == oldProcessId)
+              if (cardHostApi.Ping() == oldProcessId)
               {
                 Logger.Info("Reconnected to running card service for card #{0} '{1}' ({2})", this.Card.CardNumber, this.Card.Name, this.Card.DevicePath);
                 // This throws if the process is gone. The outer catch then falls through to
                 // killing it and starting a new helper.
                 CardHostProcess = Process.GetProcessById(oldProcessId);
-                SetCardHostBaseUrl(serviceUrl, sewp);
+                SetCardHostBaseUrl(serviceUrl, cardHostApi);
                 return true;
               }
               else // Some other service answered on this port, we're out of luck.

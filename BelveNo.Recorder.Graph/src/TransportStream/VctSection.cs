@@ -11,7 +11,7 @@ namespace BelveNo.Recorder.Graph.TransportStream
     {
         public VctSection(byte[] sectionData)
         {
-            VtcEntries = new List<VctEntry>();
+            VctEntries = new List<VctEntry>();
             if (sectionData[0] != 0xC8 && sectionData[0] != 0xC9)
             {
                 return;
@@ -20,7 +20,7 @@ namespace BelveNo.Recorder.Graph.TransportStream
             int index = 10;
             for (int i = 0; i < channels && index + 32 <= sectionData.Length - 4; i++)
             {
-                VtcEntries.Add(new VctEntry()
+                VctEntries.Add(new VctEntry()
                 {
                     ShortName = Encoding.BigEndianUnicode.GetString(sectionData, index, 14).TrimEnd('\0'),
                     MajorChannelNumber = ((sectionData[index + 14] & 0x0F) << 6) | (sectionData[index + 15] >> 2),
@@ -34,6 +34,6 @@ namespace BelveNo.Recorder.Graph.TransportStream
             }
         }
 
-        public List<VctEntry> VtcEntries { get; private set; }
+        public List<VctEntry> VctEntries { get; private set; }
     }
 }

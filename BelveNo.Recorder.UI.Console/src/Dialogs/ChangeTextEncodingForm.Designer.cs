@@ -30,12 +30,12 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
       this._dvbSTextEncodingComboBox = new System.Windows.Forms.ComboBox();
       this._dvbTTextEncodingComboBox = new System.Windows.Forms.ComboBox();
       this._atscTextEncodingComboBox = new System.Windows.Forms.ComboBox();
-      this._dvcCBindingSource = new System.Windows.Forms.BindingSource(this.components);
+      this._dvbCBindingSource = new System.Windows.Forms.BindingSource(this.components);
       this._dvbSBindingSource = new System.Windows.Forms.BindingSource(this.components);
       this._dvbTBindingSource = new System.Windows.Forms.BindingSource(this.components);
       this._atscBindingSource = new System.Windows.Forms.BindingSource(this.components);
       this._encodingGroupBox.SuspendLayout();
-      ((System.ComponentModel.ISupportInitialize)(this._dvcCBindingSource)).BeginInit();
+      ((System.ComponentModel.ISupportInitialize)(this._dvbCBindingSource)).BeginInit();
       ((System.ComponentModel.ISupportInitialize)(this._dvbSBindingSource)).BeginInit();
       ((System.ComponentModel.ISupportInitialize)(this._dvbTBindingSource)).BeginInit();
       ((System.ComponentModel.ISupportInitialize)(this._atscBindingSource)).BeginInit();
@@ -137,7 +137,7 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
       // _dvbCTextEncodingComboBox
       // 
       this._dvbCTextEncodingComboBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
-      this._dvbCTextEncodingComboBox.DataSource = this._dvcCBindingSource;
+      this._dvbCTextEncodingComboBox.DataSource = this._dvbCBindingSource;
       this._dvbCTextEncodingComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       this._dvbCTextEncodingComboBox.FormattingEnabled = true;
       this._dvbCTextEncodingComboBox.Location = new System.Drawing.Point(55, 19);
@@ -200,7 +200,7 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
       this.Load += new System.EventHandler(this.ChangeEpgPidForm_Load);
       this._encodingGroupBox.ResumeLayout(false);
       this._encodingGroupBox.PerformLayout();
-      ((System.ComponentModel.ISupportInitialize)(this._dvcCBindingSource)).EndInit();
+      ((System.ComponentModel.ISupportInitialize)(this._dvbCBindingSource)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this._dvbSBindingSource)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this._dvbTBindingSource)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this._atscBindingSource)).EndInit();
@@ -225,6 +225,6 @@ namespace BelveNo.Recorder.UI.Console.Dialogs
     private System.Windows.Forms.BindingSource _atscBindingSource;
     private System.Windows.Forms.BindingSource _dvbTBindingSource;
     private System.Windows.Forms.BindingSource _dvbSBindingSource;
-    private System.Windows.Forms.BindingSource _dvcCBindingSource;
+    private System.Windows.Forms.BindingSource _dvbCBindingSource;
   }
 }

@@ -227,7 +227,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
         private void ProcessVctSection(TsSection section)
         {
             VctSection vctSection = new VctSection(section.SectionData);
-            foreach (VctEntry vctEntry in vctSection.VtcEntries)
+            foreach (VctEntry vctEntry in vctSection.VctEntries)
             {
                 LogDebug("Found VCT entry SID: {0} (0x{0:x4}) {1}",
                     vctEntry.ServiceId, vctEntry.ShortName);

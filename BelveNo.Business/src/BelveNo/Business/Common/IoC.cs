@@ -11,15 +11,15 @@ namespace BelveNo.Business.Common
     /// Must be assigned through Container before any Get or TryGet call; otherwise these throw
     /// NullReferenceException.
     /// </summary>
-    private Container _fkContainer = null;
+    private Container _container = null;
 
     /// <summary>
     /// Gets or sets the contained Funq container.
     /// </summary>
     public static Container Container
     {
-      get { return IoC.Instance._fkContainer; }
-      set { IoC.Instance._fkContainer = value; }
+      get { return IoC.Instance._container; }
+      set { IoC.Instance._container = value; }
     }
 
     /// <summary>
@@ -32,7 +32,7 @@ namespace BelveNo.Business.Common
     {
       // An unregistered type gets a fresh instance on every call, so cached state is not shared
       // between callers.
-      T resolved = IoC.Instance._fkContainer.TryResolve<T>();
+      T resolved = IoC.Instance._container.TryResolve<T>();
       if (resolved == null)
       {
         resolved = System.Activator.CreateInstance<T>();
@@ -48,7 +48,7 @@ namespace BelveNo.Business.Common
     public static T TryGet<T>()
     {
       // Returns default(T), with no fallback creation, when nothing is registered.
-      return IoC.Instance._fkContainer.TryResolve<T>();
+      return IoC.Instance._container.TryResolve<T>();
     }
 
     /// <summary>
@@ -60,7 +60,7 @@ namespace BelveNo.Business.Common
     public static T Get<T>(string serviceName)
     {
       // Named registrations only, with no fallback.
-      return IoC.Instance._fkContainer.ResolveNamed<T>(serviceName);
+      return IoC.Instance._container.ResolveNamed<T>(serviceName);
     }
 
     private static IoC Instance
