@@ -16,7 +16,7 @@ internal sealed class ChannelProgramBuilder : ServiceBase
   /// A null channelType means every channel type. Each matching program yields one entry per
   /// visible linked channel, so results can outnumber search hits.
   /// </summary>
-  public List<ChannelProgram> GetChannelPrograms(ChannelType? channelType, string expression, bool simpleExpression, bool doStationUpdate)
+  public List<ChannelProgram> GetChannelPrograms(ChannelType? channelType, string expression, bool simpleExpression, bool includeProgramsInPast)
   {
     List<ChannelProgram> programs = new List<ChannelProgram>();
     // Caches schedulable channels per guide channel so each guide channel is queried once, however
@@ -29,11 +29,11 @@ internal sealed class ChannelProgramBuilder : ServiceBase
     // summary shape.
     if (simpleExpression)
     {
-      searchResults = new SimpleGuideProgramFinder(GetContext()).FindGuideProgramsBySimpleSearchExpression(expression, doStationUpdate);
+      searchResults = new SimpleGuideProgramFinder(GetContext()).FindGuideProgramsBySimpleSearchExpression(expression, includeProgramsInPast);
     }
     else
     {
-      searchResults = new GuideProgramFinder(GetContext()).ListGuidePrograms(expression, doStationUpdate);
+      searchResults = new GuideProgramFinder(GetContext()).ListGuidePrograms(expression, includeProgramsInPast);
     }
 
     // Get the channels linked to each program

@@ -11,12 +11,12 @@ internal sealed class CurrentAndNextProgramLoader : ServiceBase
   {
   }
 
-  public List<CurrentAndNextProgram> GetCurrentAndNextPrograms(Guid recordingServiceId, bool forRecordingOnly, bool doStationUpdate,
+  public List<CurrentAndNextProgram> GetCurrentAndNextPrograms(Guid channelGroupId, bool visibleOnly, bool includeLiveState,
                                                                LiveStream liveStream)
   {
-    // Channels are loaded first so the guide lookup only covers channels of this recording
-    // service, optionally limited to those used for recording.
-    List<Channel> channels = new ChannelRepository(GetContext()).GetFullChannelsForRecordingService(recordingServiceId, forRecordingOnly);
-    return new GuideRepository(GetContext()).GetCurrentProgramsForChannels(channels, doStationUpdate, liveStream);
+    // Channels are loaded first so the guide lookup only covers channels of this group,
+    // optionally limited to the visible ones.
+    List<Channel> channels = new ChannelRepository(GetContext()).GetFullChannelsForRecordingService(channelGroupId, visibleOnly);
+    return new GuideRepository(GetContext()).GetCurrentProgramsForChannels(channels, includeLiveState, liveStream);
   }
 } // end class

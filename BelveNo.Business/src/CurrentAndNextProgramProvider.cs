@@ -19,30 +19,30 @@ internal sealed class CurrentAndNextProgramProvider : ServiceBase
     {
     }
 
-    public CurrentAndNextProgram GetCurrentAndNext(Guid channelId, bool previewOnly, LiveStream liveStream)
+    public CurrentAndNextProgram GetCurrentAndNext(Guid channelId, bool includeLiveState, LiveStream liveStream)
     {
         Channel channel = new ChannelByIdQuery(GetContext()).GetChannel(channelId);
         if (channel != null)
         {
-            return GetCurrentAndNext(channel, previewOnly, liveStream);
+            return GetCurrentAndNext(channel, includeLiveState, liveStream);
         }
         return null;
     }
 
-    public CurrentAndNextProgram GetCurrentAndNext(Channel channel, bool previewOnly, LiveStream liveStream)
+    public CurrentAndNextProgram GetCurrentAndNext(Channel channel, bool includeLiveState, LiveStream liveStream)
     {
         List<Channel> channels = new List<Channel>();
         channels.Add(channel);
         // The list overload adds an entry for every channel it receives, so index 0 always exists
         // here.
-        return GetCurrentAndNext(channels, previewOnly, liveStream)[0];
+        return GetCurrentAndNext(channels, includeLiveState, liveStream)[0];
     }
 
     /// <summary>
     /// Channels that are not found, or are hidden while visibleOnly is set, are dropped, so the
     /// result can be shorter than channelIds.
     /// </summary>
-    public List<CurrentAndNextProgram> GetCurrentAndNext(Guid[] channelIds, bool visibleOnly, bool previewOnly, LiveStream liveStream)
+    public List<CurrentAndNextProgram> GetCurrentAndNext(Guid[] channelIds, bool visibleOnly, bool includeLiveState, LiveStream liveStream)
     {
         List<Channel> channels = new List<Channel>();
         foreach (Guid channelId in channelIds)
@@ -54,17 +54,17 @@ internal sealed class CurrentAndNextProgramProvider : ServiceBase
                 channels.Add(channel);
             }
         }
-        return GetCurrentAndNext(channels, previewOnly, liveStream);
+        return GetCurrentAndNext(channels, includeLiveState, liveStream);
     }
 
-    public List<CurrentAndNextProgram> GetCurrentAndNext(List<Channel> channels, bool previewOnly, LiveStream liveStream)
+    public List<CurrentAndNextProgram> GetCurrentAndNext(List<Channel> channels, bool includeLiveState, LiveStream liveStream)
     {
         List<Guid> guideChannelIds = new List<Guid>();
 
-        // Stays empty unless previewOnly is set, in which case every channel below falls back to
+        // Stays empty unless includeLiveState is set, in which case every channel below falls back to
         // Tunable.
         List<ChannelLiveState> liveStates = new List<ChannelLiveState>();
-        if (previewOnly)
+        if (includeLiveState)
         {
             liveStates = new ChannelLiveStateProvider().GetLiveStates(channels, liveStream);
         }

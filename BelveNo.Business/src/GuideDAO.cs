@@ -51,12 +51,12 @@ internal sealed class GuideChannelFinder : ServiceBase
   {
   }
 
-  public GuideChannel FindChannelByName(string channelId)
+  public GuideChannel FindChannelByName(string name)
   {
     ICriteria criteria = GetSession().CreateCriteria<GuideChannel>();
     // UniqueResult returns null when no row matches and throws when more than one row matches, so
     // the key must identify at most one channel.
-    return criteria.Add(Restrictions.Eq("Name", channelId)).UniqueResult<GuideChannel>();
+    return criteria.Add(Restrictions.Eq("Name", name)).UniqueResult<GuideChannel>();
   }
 }
 

@@ -15,13 +15,13 @@ internal sealed class GuideProgramFinder: ServiceBase
   {
   }
 
-  public List<GuideProgramSummary> ListGuidePrograms( string channelId, bool toDateInThePast )
+  public List<GuideProgramSummary> ListGuidePrograms( string channelId, bool includeProgramsInPast )
   {
     ICriteria criteria = GetSession().CreateCriteria<BelveNo.BusinessEntities.GuideProgram>("GuideProgram")
       .Add(Restrictions.Eq("WebChannel.WebChannelId", channelId));
-    // Without toDateInThePast only programs starting after the local current time are returned;
+    // Without includeProgramsInPast only programs starting after the local current time are returned;
     // otherwise past programs on the channel are included too.
-    if (!toDateInThePast)
+    if (!includeProgramsInPast)
     {
       criteria = criteria.Add(Restrictions.Gt("GuideProgram.StartTime", DateTime.Now));
     }

@@ -16,15 +16,15 @@ internal sealed class RecordingEditor: ServiceBase
   {
   }
 
-  public bool UpdateRecording( string recordingId, string path, DateTime? startTime, DateTime? stopTime )
+  public bool UpdateRecording( string recordingFileName, string newRecordingFileName, DateTime? startTime, DateTime? stopTime )
   {
-    // The recording is looked up by the id string; returns false when none matches, and nothing is
+    // The recording is looked up by its file name; returns false when none matches, and nothing is
     // written.
-    Recording recording = new RecordingFinder(GetContext()).FindRecording( recordingId );
+    Recording recording = new RecordingFinder(GetContext()).FindRecording( recordingFileName );
     if (recording != null)
     {
       // The file name is always overwritten, even when only the times change.
-      recording.RecordingFileName = path;
+      recording.RecordingFileName = newRecordingFileName;
       if (startTime != null)
       {
         recording.RecordingStartTime = startTime.Value;

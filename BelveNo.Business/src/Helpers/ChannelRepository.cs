@@ -17,10 +17,10 @@ internal sealed class ChannelRepository : ServiceBase
   }
 
   /// <summary>
-  /// The channels of the given group (the recording service id is the group's id).
+  /// The channels of the given group.
   /// </summary>
-  public List<Channel> GetFullChannelsForRecordingService(Guid recordingServiceId, bool forRecordingOnly)
+  public List<Channel> GetFullChannelsForRecordingService(Guid channelGroupId, bool visibleOnly)
   {
-    return new ChannelLister(GetContext()).GetChannelsInGroup(recordingServiceId, forRecordingOnly);
+    return new ChannelLister(GetContext()).GetChannelsInGroup(channelGroupId, visibleOnly);
   }
 }

@@ -16,8 +16,8 @@ internal sealed class GuideRepository : ServiceBase
   {
   }
 
-  public List<CurrentAndNextProgram> GetCurrentProgramsForChannels(List<Channel> channels, bool doStationUpdate, LiveStream liveStream)
+  public List<CurrentAndNextProgram> GetCurrentProgramsForChannels(List<Channel> channels, bool includeLiveState, LiveStream liveStream)
   {
-    return new CurrentAndNextProgramProvider(GetContext()).GetCurrentAndNext(channels, doStationUpdate, liveStream);
+    return new CurrentAndNextProgramProvider(GetContext()).GetCurrentAndNext(channels, includeLiveState, liveStream);
   }
 }
