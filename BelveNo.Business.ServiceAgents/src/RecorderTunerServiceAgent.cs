@@ -44,11 +44,11 @@ namespace BelveNo.Business.ServiceAgents
     /// <param name="channel">The channel to get allocation for.</param>
     /// <param name="alreadyAllocated">Reserved allocations.</param>
     /// <param name="useReversePriority">Use the reverse priority of the cards.</param>
-    /// <returns>An allocation, or null if there are no free cards available.</returns>
+    /// <returns>The allocated card's id, or null if there are no free cards available.</returns>
     public string AllocateCard(Channel channel, CardChannelAllocation[] alreadyAllocated, bool useReversePriority)
     {
-      // A null return means no free card; callers should check for it before using the allocation
-      // in StartRecording or TuneLiveStream.
+      // A null return means no free card; callers check for it before building the allocation that
+      // StartRecording or TuneLiveStream take.
       return this.Proxy.AllocateCard(channel, alreadyAllocated, useReversePriority);
     }
 
