@@ -85,7 +85,7 @@ namespace BelveNo.Recorder.Graph.TransportStream.Processors
 
             // Index scratch area: an 8-byte position, two counters, the null-terminated UTF-16
             // file names and a trailing copy of the counters start in 20000 bytes, grown when needed.
-            _tsBuffer = Marshal.AllocHGlobal(20000);
+            _tsBuffer = Marshal.AllocHGlobal(_tsBufferCapacity);
             _maxTsBufferSize = Math.Max(_tsBufferSize, maxBufferSize);
             // Writes start at the smaller configured size and grow towards the maximum; every IO
             // buffer is allocated at the maximum so growth never needs a reallocation.
