@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using BelveNo.Card.Tests;
 using BelveNo.Recorder.Constants;
 using BelveNo.Recorder.DataContracts;
 using BelveNo.Recorder.Entities;
@@ -56,6 +57,19 @@ namespace BelveNo.Recorder.Tests
                 Service service = agent.GetServiceById(serviceId);
                 Assert.Equal(ServiceType.Radio, service.ServiceType);
                 Assert.Equal(102, service.DvbSTuning.SID);
+
+                // A rescan whose NIT gives a position 2 off the configured satellite (snapped to it
+                // on import) and a frequency 1 MHz off finds the stored services again.
+                Guid cardId = _recorder.Card().CardId;
+                var drifted = new TsTestStream { Frequency = _recorder.Stream.Frequency + 1000, OrbitalPosition = _recorder.Stream.OrbitalPosition - 2 };
+                drifted.WriteTunerFolder(Path.GetDirectoryName(_recorder.TunerPath), Path.GetFileName(_recorder.TunerPath), 50);
+                var transponder = new DvbSTransponder { Frequency = drifted.Frequency, SymbolRate = 22000, OrbitalPosition = _recorder.Stream.OrbitalPosition };
+                IList<Service> newServices, updated;
+                int quality, strength;
+                Assert.Equal(CardError.Success, agent.StartScanning(cardId));
+                Assert.Equal(CardError.Success, agent.ScanTransponder(cardId, transponder, ScanTransponderMode.UseNit, 0, out newServices, out updated, out quality, out strength));
+                Assert.Equal(CardError.Success, agent.StopScanning(cardId));
+                Assert.Empty(newServices);
             }
         }
 

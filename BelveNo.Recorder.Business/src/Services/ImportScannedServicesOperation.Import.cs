@@ -19,14 +19,9 @@ namespace BelveNo.Recorder.Business.Services
         private Service ImportDvbSService(RecorderTunerEntities db, Service scannedService, IList<Service> newServices, IList<Service> updatedServices)
         {
             DvbSTuning scanned = scannedService.DvbSTuning;
-            Service service = (from t in db.DvbSTunings
-                               where t.OrbitalPosition == scanned.OrbitalPosition && Math.Abs(t.Frequency - scanned.Frequency) < _frequencyFudgeValue
-                                  && t.SignalPolarisationValue == scanned.SignalPolarisationValue && t.ONID == scanned.ONID && t.TSID == scanned.TSID && t.SID == scanned.SID
-                               orderby Math.Abs(t.Frequency - scanned.Frequency)
-                               select t.Service).FirstOrDefault();
-
             // Snap a "similar" orbital position (within 5) to the configured satellite's, and take
-            // DVB-S2 pilot tones from the known transponder when the card detected none.
+            // DVB-S2 pilot tones from the known transponder when the card detected none; the lookup
+            // below then matches the snapped position that the stored services hold.
             var satelliteConfig = IoC.Get<ISatelliteConfigs>().AllSatelliteConfigs.Aggregate((s1, s2) => (Math.Abs(s1.OrbitalPosition - scanned.OrbitalPosition) < Math.Abs(s2.OrbitalPosition - scanned.OrbitalPosition)) ? s1 : s2);
             if (Math.Abs(satelliteConfig.OrbitalPosition - scanned.OrbitalPosition) <= 5)
             {
@@ -42,6 +37,12 @@ namespace BelveNo.Recorder.Business.Services
                     }
                 }
             }
+
+            Service service = (from t in db.DvbSTunings
+                               where t.OrbitalPosition == scanned.OrbitalPosition && Math.Abs(t.Frequency - scanned.Frequency) < _frequencyFudgeValue
+                                  && t.SignalPolarisationValue == scanned.SignalPolarisationValue && t.ONID == scanned.ONID && t.TSID == scanned.TSID && t.SID == scanned.SID
+                               orderby Math.Abs(t.Frequency - scanned.Frequency)
+                               select t.Service).FirstOrDefault();
 
             if (service == null)
             {

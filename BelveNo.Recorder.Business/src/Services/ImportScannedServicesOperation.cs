@@ -165,21 +165,6 @@ namespace BelveNo.Recorder.Business.Services
         private Service ImportDvbSService(RecorderDatabase db, Service scannedService,
             IList<Service> newServices, IList<Service> updatedServices)
         {
-            // This lookup runs before the orbital position is snapped below, so an existing row is
-            // matched against the raw scanned position. Only new services get the snapped value.
-            // Sorting by frequency distance makes FirstOrDefault return the closest row inside the
-            // window.
-            var service = db.Context.FirstOrDefault<Service>(Sql.Builder.Select("Service.*")
-                .From("Service")
-                .InnerJoin("DvbSTuning")
-                    .On("Service.ServiceId = DvbSTuning.ServiceId")
-                .Where("DvbSTuning.OrbitalPosition = @0", scannedService.DvbSTuning.OrbitalPosition)
-                .Where("ABS(DvbSTuning.Frequency - @0) < @1", scannedService.DvbSTuning.Frequency, _frequencyFudgeValue)
-                .Where("DvbSTuning.SignalPolarisation = @0", scannedService.DvbSTuning.SignalPolarisation)
-                .Where("DvbSTuning.ONID = @0", scannedService.DvbSTuning.ONID)
-                .Where("DvbSTuning.TSID = @0", scannedService.DvbSTuning.TSID)
-                .Where("DvbSTuning.SID = @0", scannedService.DvbSTuning.SID)
-                .OrderBy(String.Format("ABS(DvbSTuning.Frequency - {0})", scannedService.DvbSTuning.Frequency)));
             // Tweak the scanned satellite configuration if it has a "similar" orbital position.
             var satelliteConfigs = IoC.Get<ISatelliteConfigs>();
             // Picks the configured satellite closest to the scanned orbital position; on a tie the
@@ -209,6 +194,22 @@ namespace BelveNo.Recorder.Business.Services
                     }
                 }
             }
+
+            // This lookup runs after the orbital position is snapped above, so an existing row is
+            // matched against the position that the stored services hold.
+            // Sorting by frequency distance makes FirstOrDefault return the closest row inside the
+            // window.
+            var service = db.Context.FirstOrDefault<Service>(Sql.Builder.Select("Service.*")
+                .From("Service")
+                .InnerJoin("DvbSTuning")
+                    .On("Service.ServiceId = DvbSTuning.ServiceId")
+                .Where("DvbSTuning.OrbitalPosition = @0", scannedService.DvbSTuning.OrbitalPosition)
+                .Where("ABS(DvbSTuning.Frequency - @0) < @1", scannedService.DvbSTuning.Frequency, _frequencyFudgeValue)
+                .Where("DvbSTuning.SignalPolarisation = @0", scannedService.DvbSTuning.SignalPolarisation)
+                .Where("DvbSTuning.ONID = @0", scannedService.DvbSTuning.ONID)
+                .Where("DvbSTuning.TSID = @0", scannedService.DvbSTuning.TSID)
+                .Where("DvbSTuning.SID = @0", scannedService.DvbSTuning.SID)
+                .OrderBy(String.Format("ABS(DvbSTuning.Frequency - {0})", scannedService.DvbSTuning.Frequency)));
 
             if (service == null)
             {
