@@ -2162,6 +2162,15 @@ namespace BelveNo.Recorder.Card.Cards
                     // Streams are closed while the parser and graph still exist, since closing
                     // uses both.
                     CloseAllStreams();
+                    if (BdaGraph != null)
+                    {
+                        BdaGraph.Dispose();
+                        BdaGraph = null;
+                    }
+                    // With the graph gone no packets arrive; the packet thread's last drain still
+                    // reaches the parser before it is disposed, and its own finally block frees the
+                    // unmanaged buffers.
+                    _asyncPacketsThread.Stop(true);
                     if (TsParser != null)
                     {
                         TsParser.RemoveProcessor(_epgProcessor, true);
@@ -2185,15 +2194,7 @@ namespace BelveNo.Recorder.Card.Cards
                         _foundTsProgramPmtEvent.Close();
                         _foundTsProgramPmtEvent = null;
                     }
-                    if (BdaGraph != null)
-                    {
-                        BdaGraph.Dispose();
-                        BdaGraph = null;
-                    }
                     _epgProcessor.EpgProcessed -= new EventHandler<EpgProcessor.EpgEventArgs>(_epgProcessor_EpgProcessed);
-                    // The packet thread is stopped last; its own finally block frees the unmanaged
-                    // buffers.
-                    _asyncPacketsThread.Stop(true);
                     if (_packetsPerSecondPerformanceCounter != null)
                     {
                         _packetsPerSecondPerformanceCounter.Dispose();

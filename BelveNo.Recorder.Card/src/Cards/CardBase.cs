@@ -2095,6 +2095,14 @@ namespace BelveNo.Recorder.Card.Cards
 
           CloseAllStreams();
 
+          if (BdaGraph != null)
+          {
+            BdaGraph.Dispose();
+            BdaGraph = null;
+          }
+
+          _asyncPacketsThread.Stop(true);
+
           if (TsParser != null)
           {
             TsParser.RemoveProcessor(_epgProcessor, true);
@@ -2120,15 +2128,7 @@ namespace BelveNo.Recorder.Card.Cards
             _foundTsProgramPmtEvent = null;
           }
 
-          if (BdaGraph != null)
-          {
-            BdaGraph.Dispose();
-            BdaGraph = null;
-          }
-
           _epgProcessor.EpgProcessed -= new EventHandler<EpgProcessor.EpgEventArgs>(_epgProcessor_EpgProcessed);
-
-          _asyncPacketsThread.Stop(true);
 
           if (_packetsPerSecondPerformanceCounter != null)
           {
